@@ -1,0 +1,174 @@
+using System;
+using System.Windows.Forms;
+
+using OpenCvSharp;
+using HalconDotNet;
+
+namespace DaldaRel.Alogrithms.OpenCvSharp
+{
+    public partial class FindModelToolEdit : DaldaRel.TAlgorithmEdit
+    {
+        private void btnCreateModel_Click(object sender, EventArgs e)
+        {
+            //从连接算法中获取图像
+            if (InputImage != null && InputImage is Mat)
+            {
+                imgTabControl.SelectedTab = tabPageModelImage;
+                Mat mat = (Mat)(InputImage);
+                HObject ho_Image = new HObject();
+                TAlgorithm.Mat2HObject(mat, out ho_Image);
+                HTuple width = new HTuple(), height = new HTuple();
+                HOperatorSet.GetImageSize(ho_Image, out width, out height);
+                createModelImageHSmartWindowControl.ShowHoImage(ho_Image, true);
+                createModelImageHSmartWindowControl.bAollowDraw = true;
+                // The default ROI sits at the image centre with no rotation. For a 640x480 image
+                // the arguments are 320, 240, 0, 160, 120.
+                createModelImageHSmartWindowControl.oRoi = new LB_VisionControls.HRectangle2(width.TupleReal() / 2, height.TupleReal() / 2, 0, width.TupleReal() / 4, height.TupleReal() / 4);
+            }
+        }
+
+        private void btnSaveModel_Click(object sender, EventArgs e)
+        {
+            // Every failure in this handler is swallowed. "创建模板成功" is the only feedback the user
+            // sees.
+            try
+            {
+                //从连接算法中获取图像
+                if (InputImage != null && InputImage is Mat)
+                {
+                    double score = 0.0;
+                    FindModelTool.ModelType modeltype;
+                    // Enum.TryParse also accepts numeric text, even for values the enum does not
+                    // define. Text that fails to parse skips model creation without feedback.
+                    if (Enum.TryParse(cmbModelType.Text, out modeltype))
+                    {
+                        string anlge_start = dtxtModelParam1.Text;
+                        string anlge_end = dtxtModelParam2.Text;
+                        double minscore = Convert.ToDouble(dtxtModelParam3.Text);
+                        double contrast = Convert.ToDouble(dtxtModelParam4.Text);
+                        double min_constrast = Convert.ToDouble(dtxtModelParam5.Text);
+                        double max_overlap = Convert.ToDouble(dtxtModelParam6.Text);
+                        double scaleMin = Convert.ToDouble(dtxtModelParam7.Text);
+                        double scaleMax = Convert.ToDouble(dtxtModelParam8.Text);
+                        string scaleca = dtxtModelParam9.Text;
+                        string ncluster = dtxtModelParam10.Text;
+                        string maxnumlevel = dtxtModelParam11.Text;
+                        int reduce_level = Convert.ToInt16(dtxtModelParam12.Text);
+
+
+                        //根据Roi获取结果区域
+                        LB_VisionControls.HRectangle2 hRectangle2 = (LB_VisionControls.HRectangle2)createModelImageHSmartWindowControl.oRoi;
+                        HObject ho_TestImage = new HObject();
+                        // If oRoi is null or not an HRectangle2, reading it throws. The outer
+                        // catch then ends the save with no message, which happens when no ROI was
+                        // set up first.
+                        HOperatorSet.GenRectangle2(out ho_TestImage, hRectangle2.Row, hRectangle2.Column, hRectangle2.Phi, hRectangle2.SemiLength1, hRectangle2.SemiLength2);
+
+
+                        Mat mat = (Mat)(InputImage);
+                        HObject ho_Image = new HObject();
+                        TAlgorithm.Mat2HObject(mat, out ho_Image);
+                        HTuple channels = new HTuple();
+                        using (HDevDisposeHelper dh = new HDevDisposeHelper())
+                        {
+                            try
+                            {
+                                HOperatorSet.CountChannels(ho_Image, out channels);
+                                // Only multi-channel images are converted, so a gray input passes
+                                // through unchanged. Any error here is ignored, and ho_Image keeps
+                                // whatever it held.
+                                if (channels.TupleInt() != 1)
+                                    HOperatorSet.Rgb1ToGray(ho_Image, out ho_Image);
+
+                                HOperatorSet.CountChannels(ho_Image, out channels);
+                                if (channels.TupleInt() != 1)
+                                    HOperatorSet.Rgb1ToGray(ho_Image, out ho_Image);
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        HObject ho_image;
+                        HOperatorSet.ReduceDomain(ho_Image, ho_TestImage, out ho_image);
+                        // The crop keeps the axis-aligned bounding box of the reduced domain. A
+                        // rotated ROI therefore yields a template that also includes pixels
+                        // outside the rectangle's edges.
+                        HOperatorSet.CropDomain(ho_image, out ho_image);
+
+                        Mat exmat;
+                        TAlgorithm.HObject2Mat(ho_image, out exmat);
+
+                        bool bok = false;
+                        switch (modeltype)
+                        {
+                            case FindModelTool.ModelType.金字塔模板:
+                                bok = ((FindModelTool)(Subject)).CreateModel(exmat, modeltype, anlge_start, (double)minscore, contrast, anlge_end, min_constrast, max_overlap, "auto", scaleMin, scaleMax, "auto", scaleca, ncluster, maxnumlevel, reduce_level);
+                                break;
+                            default:
+                                bok = ((FindModelTool)(Subject)).CreateModel(exmat, modeltype, anlge_start, (double)minscore, contrast, anlge_end, min_constrast, max_overlap, "auto", scaleMin, scaleMax, "auto", scaleca, ncluster, maxnumlevel, reduce_level);
+                                break;
+                        }
+                        if (bok)
+                        {
+                            HObject ho_Contours = new HObject();
+
+                            parasTabControl.SelectedTab = tabPageRunParas;
+                            HObject hoImage;
+                            TAlgorithm.Mat2HObject(((FindModelTool)(Subject)).ModelID.hoImage, out hoImage);
+                            modelImageHSmartWindowControl.ShowHoImage(hoImage, true);
+                            modelImageHSmartWindowControl.DispObj(ho_Contours);
+
+                            modelImageHSmartWindowControl.ShowMsg("创建模板成功");
+                        }
+                    }
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// The model is stored on the tool even when null. It is drawn only when its width is
+        /// positive, and display errors are ignored.
+        /// </summary>
+        public void ShowModel(OModel ModelID)
+        {
+            try
+            {
+                ((FindModelTool)(Subject)).ModelID = ModelID;
+                if (ModelID != null && ModelID.Width > 0)
+                {
+                    HObject ho_Contours;
+                    HOperatorSet.GenEmptyObj(out ho_Contours);
+                    modelImageHSmartWindowControl.ClearObj();
+                    HObject hoImage;
+                    TAlgorithm.Mat2HObject(ModelID.hoImage, out hoImage);
+                    modelImageHSmartWindowControl.ShowHoImage(hoImage, true);
+                    modelImageHSmartWindowControl.DispObj(ho_Contours);
+                    modelImageHSmartWindowControl.ShowMsg("创建模板成功");
+                }
+            }
+            catch
+            {
+            }
+        }
+
+        /// <summary>
+        /// A resize redraws the current model by passing it back through ShowModel.
+        /// </summary>
+        private void HFindModelToolEdit_SizeChanged(object sender, EventArgs e)
+        {
+            ShowModel(((FindModelTool)(Subject)).ModelID);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
