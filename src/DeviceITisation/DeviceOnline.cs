@@ -3,9 +3,7 @@
 //</summary>
 using System;
 using System.Collections.Generic;
-using LB_SmartVisionCommon;
 using static DeviceITisation.GetWebserver;
-using OpenCvSharp;
 using DeviceITisation;
 using Newtonsoft.Json;
 
