@@ -1,0 +1,135 @@
+using System.Reflection;
+using ClassLibrary1;
+using DeviceITisation;
+
+namespace DaldaRel.App
+{
+    /// <summary>
+    /// The program's start: typed commands, one family per part. With arguments it runs that one
+    /// command; without, it reads commands line by line until "exit".
+    /// </summary>
+    public static class Program
+    {
+        const string Usage = "commands:\n" +
+            "  mes <method> [args...]                         call a Class1 call (MES/TPM)\n" +
+            "  db [--connection <cs>] <method> [args...]      call a DeviceOnline or MySqlCommand call\n" +
+            "  exit\n" +
+            "arrays are written a,b,c; a trailing params array takes the remaining args";
+
+        [STAThread]
+        public static int Main(string[] args)
+        {
+            if (args.Length > 0) return Execute(args);
+            Console.WriteLine(Usage);
+            string line;
+            while ((line = Console.ReadLine()) != null && line.Trim() != "exit")
+                if (line.Trim().Length > 0) Execute(Split(line));
+            return 0;
+        }
+
+        public static int Execute(string[] args)
+        {
+            try
+            {
+                var rest = args.Skip(1).ToList();
+                switch (args[0])
+                {
+                    case "mes":
+                        return Invoke(new[] { typeof(Class1) }, rest);
+                    case "db":
+                        int i = rest.IndexOf("--connection");
+                        if (i >= 0) { MySqlCommand.ConnectionString = rest[i + 1]; rest.RemoveRange(i, 2); }
+                        return Invoke(new[] { typeof(DeviceOnline), typeof(MySqlCommand) }, rest);
+                    default:
+                        Console.WriteLine(Usage);
+                        return 1;
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("error: " + (ex is TargetInvocationException t ? t.InnerException : ex).Message);
+                return 1;
+            }
+        }
+
+        /// <summary>Calls the public method of that name whose parameters fit the given arguments, and prints its return and out values.</summary>
+        static int Invoke(Type[] types, List<string> args)
+        {
+            var candidates = types.SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                .Where(m => args.Count > 0 && string.Equals(m.Name, args[0], StringComparison.Ordinal))
+                .Select(m => new { m, values = Bind(m.GetParameters(), args.Skip(1).ToList()) })
+                .Where(c => c.values != null).ToList();
+            if (candidates.Count == 0)
+            {
+                Console.WriteLine("no call fits; calls: " + string.Join(", ", types.SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly)).Select(m => m.Name).Distinct()));
+                return 1;
+            }
+            var call = candidates[0];
+            object target = call.m.IsStatic ? null : Activator.CreateInstance(call.m.DeclaringType);
+            object result = call.m.Invoke(target, call.values);
+            Console.WriteLine(Show(result));
+            var ps = call.m.GetParameters();
+            for (int i = 0; i < ps.Length; i++)
+                if (ps[i].IsOut) Console.WriteLine(ps[i].Name + " = " + Show(call.values[i]));
+            return 0;
+        }
+
+        static object[] Bind(ParameterInfo[] ps, List<string> args)
+        {
+            var values = new object[ps.Length];
+            int a = 0;
+            for (int i = 0; i < ps.Length; i++)
+            {
+                var p = ps[i];
+                if (p.IsOut) continue;
+                if (p.IsDefined(typeof(ParamArrayAttribute)))
+                {
+                    values[i] = args.Skip(a).Cast<object>().ToArray();
+                    a = args.Count;
+                }
+                else if (a < args.Count) values[i] = Convert(args[a++], p.ParameterType);
+                else if (p.HasDefaultValue) values[i] = p.DefaultValue;
+                else return null;
+            }
+            return a == args.Count ? values : null;
+        }
+
+        static object Convert(string text, Type type)
+        {
+            if (type.IsArray) return text.Length == 0 ? null : text.Split(',').Select(s => Convert(s, type.GetElementType())).ToArray().ToArrayOf(type.GetElementType());
+            if (type == typeof(string) || type == typeof(object)) return text;
+            return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        static Array ToArrayOf(this object[] items, Type element)
+        {
+            var array = Array.CreateInstance(element, items.Length);
+            Array.Copy(items, array, items.Length);
+            return array;
+        }
+
+        static string Show(object value)
+        {
+            if (value == null) return "(null)";
+            if (value is string s) return s;
+            if (value is System.Collections.IEnumerable e) return string.Join(", ", e.Cast<object>().Select(Show));
+            return Newtonsoft.Json.JsonConvert.SerializeObject(value);
+        }
+
+        /// <summary>Splits a typed line on spaces, keeping "quoted parts" whole.</summary>
+        static string[] Split(string line)
+        {
+            var parts = new List<string>();
+            var current = new System.Text.StringBuilder();
+            bool quoted = false, any = false;
+            foreach (char c in line)
+            {
+                if (c == '"') { quoted = !quoted; any = true; }
+                else if (c == ' ' && !quoted) { if (any) parts.Add(current.ToString()); current.Clear(); any = false; }
+                else { current.Append(c); any = true; }
+            }
+            if (any) parts.Add(current.ToString());
+            return parts.ToArray();
+        }
+    }
+}
