@@ -14,7 +14,7 @@ namespace DaldaRel.App
             "  mes <method> [args...]                         call a Class1 call (MES/TPM)\n" +
             "  db [--connection <cs>] <method> [args...]      call a DeviceOnline or MySqlCommand call\n" +
             "  exit\n" +
-            "arrays are written a,b,c; a trailing params array takes the remaining args";
+            "arrays are written a,b,c; a Hashtable k=v,k=v; a trailing params array takes the remaining args";
 
         [STAThread]
         public static int Main(string[] args)
@@ -98,6 +98,7 @@ namespace DaldaRel.App
         {
             if (type.IsArray) return text.Length == 0 ? null : text.Split(',').Select(s => Convert(s, type.GetElementType())).ToArray().ToArrayOf(type.GetElementType());
             if (type == typeof(string) || type == typeof(object)) return text;
+            if (type == typeof(System.Collections.Hashtable)) return new System.Collections.Hashtable(text.Split(',').Select(p => p.Split(new[] { '=' }, 2)).ToDictionary(p => p[0], p => (object)p[1]));
             return System.Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
         }
 
