@@ -55,7 +55,7 @@ namespace DeviceITisation
                     // the write below replaces them.
                     string location_old = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "location", "");
                     string remark_old = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "remark", "");
-                    string date = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "date", "");
+                    string date = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "test_date", "");
                     // When the device has moved, the old location and its date are appended to the
                     // new remark. The string comparison is exact, so a difference in case or
                     // spacing also counts as a move.
@@ -149,7 +149,7 @@ namespace DeviceITisation
                 {
                     string location_old = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "location", "");
                     string remark_old = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "remark", "");
-                    string date = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "date", "");
+                    string date = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "test_date", "");
                     if(location_old != location)
                     {
                         remark += $"[{date}位置为{location_old}]";
@@ -247,7 +247,7 @@ namespace DeviceITisation
                 try
                 {
                     // Fallback to the second service when the first one returned "null".
-                    string jsonContent = ClassLibrary1.Class1.PostXml(" http://10.222.16.22:9002/SAPService.asmx?op=GetMaInfo", sn);
+                    string jsonContent = ClassLibrary1.Class1.PostXml(" http://mes-server.example:9002/SAPService.asmx?op=GetMaInfo", sn);
                     // If the response is the JSON literal null, tvInfos is null and the field read
                     // throws, which leads to the empty-and-false path.
                     RootObject5 tvInfos = JsonConvert.DeserializeObject<RootObject5>(jsonContent);

@@ -333,7 +333,7 @@ namespace DeviceITisation
             {
                 for (int i = 0; i < columnNames.Length; i++)
                 {
-                    command.Parameters.AddWithValue("@p" + i, columnValues[i]);
+                    command.Parameters.AddWithValue("@p" + i, columnValues[i] ?? DBNull.Value);
                 }
 
                 int rowsAffected = command.ExecuteNonQuery();
