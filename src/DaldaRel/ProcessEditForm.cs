@@ -1,16 +1,4 @@
 using DaldaRel.Alogrithms;
-using DaldaRel.Alogrithms.CameraForFlow;
-using DaldaRel.Alogrithms.DefectMerger;
-using DaldaRel.Alogrithms.ImageProcessor;
-using DaldaRel.Alogrithms.LBTablePlug;
-using DaldaRel.Alogrithms.LogicFlow;
-using DaldaRel.Alogrithms.Mpe;
-using DaldaRel.Alogrithms.OCR;
-using DaldaRel.Alogrithms.PLC;
-using DaldaRel.Alogrithms.ROI;
-using DaldaRel.Alogrithms.Script;
-using DaldaRel.Alogrithms.TaskSync;
-using DaldaRel.Alogrithms.Utility;
 using Newtonsoft.Json;
 using System;
 using System.Drawing;

@@ -1,9 +1,6 @@
-using LB_VisionControls.LBUB;
 using DaldaRel.Alogrithms.OpenCvSharp;
 using DaldaRel.Cameras;
 using SmartMore.ViMo.Inference;
-using static DaldaRel.Alogrithms.Halcon.CommonHalcon;
-using static DaldaRel.ExternalInterfaces.SupportForm;
 
 namespace DaldaRel.Processes
 {

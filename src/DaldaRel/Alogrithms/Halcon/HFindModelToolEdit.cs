@@ -1,12 +1,4 @@
-using LB_SoftwareDog;
 using LB_VisionControls;
-using LB_VisionControls.ImageDisplay;
-using DaldaRel.Controls;
-using DaldaRel.Loggers;
-using DaldaRel.OperationDialog;
-using DaldaRel.Properties;
-using DaldaRel.Runner;
-using DaldaRel.Visions;
 using System;
 using System.Net.Http.Headers;
 using System.Windows.Forms;

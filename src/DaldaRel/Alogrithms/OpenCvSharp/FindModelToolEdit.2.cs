@@ -1,8 +1,6 @@
 using System;
 using System.Windows.Forms;
 using LB_VisionControls;
-using DaldaRel.ProjectConfig;
-using DaldaRel.Toolkits;
 
 namespace DaldaRel.Alogrithms.OpenCvSharp
 {

@@ -6,7 +6,7 @@ using HalconDotNet;
 
 namespace DaldaRel.Alogrithms.OpenCvSharp
 {
-    public partial class FindModelToolEdit : DaldaRel.TAlgorithmEdit
+    public partial class FindModelToolEdit : TAlgorithmEdit
     {
         private void btnCreateModel_Click(object sender, EventArgs e)
         {
@@ -160,6 +160,11 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         private void HFindModelToolEdit_SizeChanged(object sender, EventArgs e)
         {
             ShowModel(((FindModelTool)(Subject)).ModelID);
+        }
+
+        private void cmbModelType_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            UpdataInputsUI();
         }
 
         protected override void Dispose(bool disposing)

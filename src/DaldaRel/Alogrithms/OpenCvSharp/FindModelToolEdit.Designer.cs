@@ -10,7 +10,6 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
     using System.Windows.Forms;
     using LB_SmartVisionCommon;
     using System.Xml.Linq;
-	using System.Reflection.Emit;
 	using ZXing;
 
 	partial class FindModelToolEdit
