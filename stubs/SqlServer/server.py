@@ -7,7 +7,8 @@ import os, re, socketserver, sqlite3, struct
 
 DATA = os.path.join(os.path.dirname(os.path.abspath(__file__)), 'data')
 COLLATION = b'\x09\x04\xd0\x00\x34'  # SQL_Latin1_General_CP1_CI_AS
-ID = r'"(?:[^"]|"")*"|\w+'
+ID = r'`(?:[^`]|``)*`|\w+'
+DEFAULT = object()
 NAME = r'\[((?:[^\]]|\]\])*)\]|(\w+)'
 
 
@@ -194,7 +195,7 @@ class Session(socketserver.BaseRequestHandler):
         while p < len(d):
             n = d[p]
             key = d[p + 1:p + 1 + 2 * n].decode('utf-16-le').lstrip('@')
-            t = d[p + 2 + 2 * n]
+            default, t = d[p + 1 + 2 * n] & 0x02, d[p + 2 + 2 * n]  # a null .NET value comes as 'use the default'
             p += 3 + 2 * n
             if t == 0x26:  # INTN
                 size = d[p + 1]
@@ -223,7 +224,7 @@ class Session(socketserver.BaseRequestHandler):
                 p += 13 + max(size, 0)
             else:
                 raise SqlError(8016, 'Parameter type 0x%02X is not supported.' % t)
-            values.append((key, value))
+            values.append((key, DEFAULT if default else value))
         if proc.lower() != 'sp_executesql':
             raise SqlError(2812, "Could not find stored procedure '%s'." % proc)
         return self.run(values[0][1], dict(values[2:]), True)
@@ -279,6 +280,8 @@ class Session(socketserver.BaseRequestHandler):
         if m:
             old, new = (params.get(a[1:]) if a.startswith('@') else a.lstrip('N')[1:-1].replace("''", "'") for a in m.groups())
             s = 'ALTER TABLE [%s] RENAME TO [%s]' % (old.replace(']', ']]'), new.replace(']', ']]'))
+        for key in (k for k, v in params.items() if v is DEFAULT and re.search(r'(?i)@%s\b' % k, s)):
+            raise SqlError(8178, "The parameterized query expects the parameter '@%s', which was not supplied." % key)
         cur = self.conn.execute(self.translate(s), params)
         rows = cur.fetchall()
         if cur.description:
@@ -304,16 +307,16 @@ class Session(socketserver.BaseRequestHandler):
         return b''
 
     def translate(self, s):
-        # [names] and N'text' to SQLite's "names" and 'text'
+        # [names] and N'text' to SQLite's `names` (never taken for text, unlike "names") and 'text'
         s = re.sub(r"(?<!\w)N?'(?:[^']|'')*'|\[((?:[^\]]|\]\])*)\]",
-                   lambda m: '"%s"' % m.group(1).replace(']]', ']').replace('"', '""') if m.group(1) is not None else m.group(0).lstrip('N'), s)
+                   lambda m: '`%s`' % m.group(1).replace(']]', ']').replace('`', '``') if m.group(1) is not None else m.group(0).lstrip('N'), s)
         s = re.sub(r'(?i)\s+WITH\s*\(\s*(?:UPDLOCK|SERIALIZABLE|HOLDLOCK|ROWLOCK|NOLOCK)[^)]*\)', '', s)
         dbs = ['master', 'tempdb', 'model', 'msdb'] + sorted(f[:-3] for f in os.listdir(DATA) if f.endswith('.db') and f != 'master.db')
         s = re.sub(r'(?i)\bsys\s*\.\s*databases\b', '(%s)' % ' UNION ALL '.join(
             "SELECT %d AS database_id, '%s' AS name, NULL AS source_database_id" % (i + 1, d.replace("'", "''")) for i, d in enumerate(dbs)), s)
         s = re.sub(r'(?i)\bsys\s*\.\s*tables\b', "(SELECT name FROM sqlite_master WHERE type = 'table')", s)
         s = re.sub(r'(?i)\bINFORMATION_SCHEMA\s*\.\s*TABLES\b', "(SELECT name AS TABLE_NAME FROM sqlite_master WHERE type IN ('table', 'view'))", s)
-        s = re.sub(r'(?i)(%s)\s*\.\s*dbo\s*\.\s*(%s)' % (ID, ID), lambda m: self.attach(m.group(1).strip('"').replace('""', '"')) + '.' + m.group(2), s)
+        s = re.sub(r'(?i)(%s)\s*\.\s*dbo\s*\.\s*(%s)' % (ID, ID), lambda m: self.attach(m.group(1).strip('`').replace('``', '`')) + '.' + m.group(2), s)
         s = re.sub(r'(?i)\bdbo\s*\.\s*', '', s)
         # UPDATE t SET ... FROM t s JOIN o ON c  ->  UPDATE t AS s SET ... FROM o WHERE c
         s = re.sub(r'(?is)\bUPDATE\s+(%s)\s+SET\s+(.*?)\s+FROM\s+\1\s+(?:AS\s+)?(\w+)\s+(?:INNER\s+)?JOIN\s+(.*?)\s+ON\s+' % ID, r'UPDATE \1 AS \3 SET \2 FROM \4 WHERE ', s)
@@ -323,7 +326,7 @@ class Session(socketserver.BaseRequestHandler):
     def attach(self, db):
         if db == self.db:
             return 'main'
-        alias = '"%s"' % db.replace('"', '""')
+        alias = '`%s`' % db.replace('`', '``')
         if not os.path.exists(path(db)):
             raise SqlError(911, "Database '%s' does not exist. Make sure that the name is entered correctly." % db)
         if db not in [r[1] for r in self.conn.execute('PRAGMA database_list')]:
