@@ -115,7 +115,7 @@ public class HTuple : IDisposable
     HTuple Map(Func<object, object> f) => new HTuple(v.Select(f).ToList());
 
     static object Arith(object x, object y, Func<long, long, long> fi, Func<double, double, double> fd) =>
-        x is long a && y is long b ? fi(a, b) : fd(Num(x), Num(y));
+        x is long a && y is long b ? (object)fi(a, b) : fd(Num(x), Num(y));
 
     public static HTuple operator +(HTuple a, HTuple b) => Zip(a, b, (x, y) =>
         x is string || y is string ? Str(x) + Str(y) : Arith(x, y, (p, q) => p + q, (p, q) => p + q));

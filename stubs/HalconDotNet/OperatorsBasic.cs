@@ -113,6 +113,8 @@ public static partial class HOperatorSet
     public static void ConcatObj(HObject objects1, HObject objects2, out HObject objectsConcat) =>
         objectsConcat = new HObject(HObject.Items(objects1).Concat(HObject.Items(objects2)));
 
+    public static void CountObj(HObject objects, out HTuple number) => number = HObject.Items(objects).Count;
+
     public static void SelectObj(HObject objects, out HObject objectSelected, HTuple index)
     {
         var all = HObject.Items(objects);
