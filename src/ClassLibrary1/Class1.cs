@@ -30,7 +30,7 @@ namespace ClassLibrary1
                 request.Method = "GET";
                 request.ContentType = "application/json";
                 request.Headers.Add("Authorization", Header);
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
                 string retString = new StreamReader(myResponseStream, Encoding.UTF8).ReadToEnd();
                 return retString;
@@ -78,7 +78,7 @@ namespace ClassLibrary1
 
             try
             {
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
                 // The response is decoded with Encoding.Default, while the other calls use UTF-8.
                 string retString = new StreamReader(myResponseStream, Encoding.Default).ReadToEnd();
@@ -273,7 +273,7 @@ namespace ClassLibrary1
 
                 SetWebRequest(request);
 
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
                 StreamReader myStreamReader = null;
                 myStreamReader = new StreamReader(myResponseStream, Encoding.UTF8);
@@ -351,7 +351,7 @@ namespace ClassLibrary1
                 }
                 // ContentType is assigned after the body has been written.
                 request.ContentType = "application/json";
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
                 string retString = new StreamReader(myResponseStream, Encoding.UTF8).ReadToEnd();
                 RootObject1 root = JsonConvert.DeserializeObject<RootObject1>(retString);
@@ -388,7 +388,7 @@ namespace ClassLibrary1
                 request.ContentType = "application/json";
                 request.Headers.Add("Authorization", Header);
                 SetWebRequest(request);
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
                 StreamReader myStreamReader = null;
                 myStreamReader = new StreamReader(myResponseStream, Encoding.UTF8);
@@ -428,7 +428,7 @@ namespace ClassLibrary1
                 request.ContentType = "application/json";
                 request.Headers.Add("Authorization", Header);
                 SetWebRequest(request);
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
                 StreamReader myStreamReader = null;
                 myStreamReader = new StreamReader(myResponseStream, Encoding.UTF8);
@@ -462,7 +462,7 @@ namespace ClassLibrary1
                 // query string.
                 request.ContentLength = 0;
                 SetWebRequest(request);
-                HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+                using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
                 StreamReader myStreamReader = null;
                 myStreamReader = new StreamReader(myResponseStream, Encoding.UTF8);
@@ -568,7 +568,7 @@ namespace ClassLibrary1
             {
                 return "ERROR:网络无连接";
             }
-            HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+            using HttpWebResponse response = request.GetResponse() as HttpWebResponse;
             System.IO.StreamReader sr = new System.IO.StreamReader(response.GetResponseStream(), System.Text.Encoding.UTF8);
             string retString = sr.ReadToEnd();
             RootObject6 root = JsonConvert.DeserializeObject<RootObject6>(retString);
@@ -598,7 +598,7 @@ namespace ClassLibrary1
             {
                 return "ERROR:网络无连接[" + e.Message + "]";
             }
-            HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+            using HttpWebResponse response = request.GetResponse() as HttpWebResponse;
             System.IO.StreamReader sr = new System.IO.StreamReader(response.GetResponseStream(), System.Text.Encoding.UTF8);
             string retString = sr.ReadToEnd();
             RootObject6 root = JsonConvert.DeserializeObject<RootObject6>(retString);
@@ -629,7 +629,7 @@ namespace ClassLibrary1
                 // The error text includes the whole request body, token included.
                 return "ERROR:网络无连接" + param;
             }
-            HttpWebResponse response = request.GetResponse() as HttpWebResponse;
+            using HttpWebResponse response = request.GetResponse() as HttpWebResponse;
             System.IO.StreamReader sr = new System.IO.StreamReader(response.GetResponseStream(), System.Text.Encoding.UTF8);
             string retString = sr.ReadToEnd();
             JObject resultRoot = JObject.Parse(retString);
