@@ -59,6 +59,8 @@ def split(text):
 
 
 def sqlite_error(e):
+    if isinstance(e, SqlError):
+        return e
     for pattern, number, text in ((r'no such table: (?:\w+\.)?(.*)', 208, "Invalid object name '%s'."),
                                   (r'no such column: (.*)', 207, "Invalid column name '%s'."),
                                   (r'table "?(.*?)"? already exists', 2714, "There is already an object named '%s' in the database."),
@@ -125,7 +127,8 @@ class Session(socketserver.BaseRequestHandler):
                     self.send(self.manage(data))
                 elif kind == 0x06:
                     self.send(done(0xFD, 0x20))
-            except SqlError as e:
+            except (SqlError, sqlite3.Error) as e:
+                e = sqlite_error(e)
                 self.send(error(e.number, str(e)) + done(0xFD, 0x02))
                 if kind == 0x10:
                     break
@@ -218,10 +221,6 @@ class Session(socketserver.BaseRequestHandler):
                     size = struct.unpack_from('<H', d, p)[0]
                     value = d[p + 2:p + 2 + size].decode('utf-16-le') if size != 0xFFFF else None
                     p += 2 + (size if size != 0xFFFF else 0)
-            elif t == 0x63:  # NTEXT
-                size = struct.unpack_from('<i', d, p + 9)[0]
-                value = d[p + 13:p + 13 + size].decode('utf-16-le') if size >= 0 else None
-                p += 13 + max(size, 0)
             else:
                 raise SqlError(8016, 'Parameter type 0x%02X is not supported.' % t)
             values.append((key, DEFAULT if default else value))
@@ -261,7 +260,7 @@ class Session(socketserver.BaseRequestHandler):
             try:
                 out += self.execute(statement, params, 0xFF if rpc else 0xFD)
             except (SqlError, sqlite3.Error) as e:
-                e = e if isinstance(e, SqlError) else sqlite_error(e)
+                e = sqlite_error(e)
                 out += error(e.number, str(e))
                 status = 0x02
                 break
