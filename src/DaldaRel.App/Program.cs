@@ -14,7 +14,7 @@ namespace DaldaRel.App
             "  mes <method> [args...]                         call a Class1 call (MES/TPM)\n" +
             "  db [--connection <cs>] <method> [args...]      call a DeviceOnline or MySqlCommand call\n" +
             "  exit\n" +
-            "arrays are written a,b,c; a Hashtable k=v,k=v; a trailing params array takes the remaining args";
+            "arrays are written a,b,c; a Hashtable k=v,k=v; out parameters may be written out; a trailing params array takes the remaining args";
 
         [STAThread]
         public static int Main(string[] args)
@@ -58,7 +58,7 @@ namespace DaldaRel.App
             var candidates = types.SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly))
                 .Where(m => args.Count > 0 && string.Equals(m.Name, args[0], StringComparison.Ordinal))
                 .Select(m => new { m, values = Bind(m.GetParameters(), args.Skip(1).ToList()) })
-                .Where(c => c.values != null).ToList();
+                .Where(c => c.values != null).OrderBy(c => c.m.GetParameters().Count(p => p.IsOut)).ToList();
             if (candidates.Count == 0)
             {
                 Console.WriteLine("no call fits; calls: " + string.Join(", ", types.SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly)).Select(m => m.Name).Distinct()));
@@ -81,7 +81,7 @@ namespace DaldaRel.App
             for (int i = 0; i < ps.Length; i++)
             {
                 var p = ps[i];
-                if (p.IsOut) continue;
+                if (p.IsOut) { if (a < args.Count && args[a] == "out") a++; continue; }
                 if (p.IsDefined(typeof(ParamArrayAttribute)))
                 {
                     values[i] = args.Skip(a).Cast<object>().ToArray();
