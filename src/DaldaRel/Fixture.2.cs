@@ -50,7 +50,7 @@ namespace DaldaRel
                 // A repeated name keeps its first value. Any exception returns an empty
                 // dictionary.
                 for (int i = 0; i < _items.Count; i++)
-                    dicResults.TryAdd(_items[i].Name, _items[i].Value);
+                    if (!dicResults.ContainsKey(_items[i].Name)) dicResults.Add(_items[i].Name, _items[i].Value);
                 return dicResults;
             }
             catch (Exception ex)

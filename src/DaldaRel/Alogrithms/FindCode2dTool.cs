@@ -67,7 +67,7 @@ namespace DaldaRel.Alogrithms
                         return;
                     }
 
-                    if (!(InputImage is OpenCvSharp.Mat))
+                    if (!(InputImage is Mat))
                     {
                         Msg = $"输入图片格式不为Mat";
                         Result = false;
@@ -89,13 +89,13 @@ namespace DaldaRel.Alogrithms
                     Mat gray = new Mat();
                     // Three-channel images are treated as BGR and converted to gray; any other
                     // channel count is cloned unchanged.
-                    if (((OpenCvSharp.Mat)image).Channels() == 3)
+                    if (((Mat)image).Channels() == 3)
                     {
-                        OpenCvSharp.Cv2.CvtColor((Mat)image, gray, ColorConversionCodes.BGR2GRAY);
+                        Cv2.CvtColor((Mat)image, gray, ColorConversionCodes.BGR2GRAY);
                     }
                     else
                     {
-                        gray = ((OpenCvSharp.Mat)image).Clone();
+                        gray = ((Mat)image).Clone();
                     }
                     TAlgorithm.Mat2Bitmap(gray, out bitmap_Ori);
                     string codeHead = ProcessParams.ConvertToString(Params.Inputs["CodeHead"]).TrimEnd();

@@ -1,16 +1,11 @@
 using HalconDotNet;
 using LB_VisionControls;
-using DaldaRel.Camera;
-using DaldaRel.LBPLC;
-using DaldaRel.LBScanner;
-using DaldaRel.Vision;
 using Newtonsoft.Json;
 using System;
 using System.IO.Ports;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Security.Cryptography;
-using static DaldaRel.Vision.TAlgorithm;
 
 namespace DaldaRel.Alogrithms
 {
@@ -40,7 +35,7 @@ namespace DaldaRel.Alogrithms
                 bool check = Convert.ToBoolean(Params.Inputs["要求交点在线段上"]);
                 double iAngle = 0;
 
-                OpenCvSharp.Point2d? opt = null;
+                global::OpenCvSharp.Point2d? opt = null;
                    
                 if (!(hSeg is HSegment segment) || !(hSeg2 is HSegment segment2))
                 {

@@ -1,7 +1,4 @@
 using HalconDotNet;
-using LB_VisionProcess.Implement;
-using LB_VisionProcess.Interface;
-using DaldaRel.Interface;
 using Newtonsoft.Json;
 using OpenCvSharp;
 using OpenCvSharp.Extensions;

@@ -216,7 +216,7 @@ namespace DaldaRel.Alogrithms.Halcon
                         Radius = hv_Radius.D;
                         // Angle is the direction of the chord from the first to the last measured
                         // point, relative to the horizontal axis, in radians.
-                        HOperatorSet.AngleLx(MeasureRowE[0], MeasureColumnE[0], MeasureRowE[^1], MeasureColumnE[^1], out var hv_Angle);
+                        HOperatorSet.AngleLx(MeasureRowE[0], MeasureColumnE[0], MeasureRowE[MeasureRowE.Count - 1], MeasureColumnE[MeasureColumnE.Count - 1], out var hv_Angle);
                         Angle = hv_Angle;
                         // Both radii are the fitted radius, so the reported shape is a circular
                         // arc. X comes first here, matching the ROI's order.

@@ -41,6 +41,7 @@ namespace DaldaRel.Alogrithms.Halcon
         /// fills hvModel.
         /// </summary>
         public HModel ModelID = new HModel("");  
+        private static readonly object lockObj = new object();
         public HFindModelTool()
         {
             strProcessClass = "DaldaRel.Alogrithms.Halcon.HFindModelTool";

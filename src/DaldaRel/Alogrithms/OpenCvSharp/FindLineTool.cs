@@ -9,8 +9,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using static DaldaRel.Alogrithms.OpenCvSharp.ColorExtractionTool;
-using static DaldaRel.Alogrithms.OpenCvSharp.FindCircleRemoveDupTool;
+using Point = OpenCvSharp.Point;
 
 
 namespace DaldaRel.Alogrithms.OpenCvSharp

@@ -16,6 +16,8 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Runtime.InteropServices;
 using System.Drawing.Drawing2D;
+using Point = OpenCvSharp.Point;
+using Size = OpenCvSharp.Size;
 
 namespace DaldaRel.Alogrithms.OpenCvSharp
 {
@@ -821,6 +823,10 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         public enum ModelType
         {
             灰度匹配 = 0,
+            MatchShape,
+            基于形状,
+            基于模板匹配,
+            金字塔模板,
         }
     }
 }

@@ -141,6 +141,11 @@ public class SiemensLBS7 : BaseCommunicator
     }
 
     /// <summary>
+    /// 发送字节数组: the bytes are the UTF-8 text of a message for SendMessage(string)
+    /// </summary>
+    public override bool SendMessage(byte[] message) => SendMessage(System.Text.Encoding.UTF8.GetString(message));
+
+    /// <summary>
     /// 发送消息
     /// </summary>
     public override bool SendMessage(string message)

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
+using Point = OpenCvSharp.Point;
 
 namespace DaldaRel.Alogrithms.BigModel.Segment
 {
