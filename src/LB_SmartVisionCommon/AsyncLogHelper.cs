@@ -34,8 +34,14 @@ public static class AsyncLogHelper
 
     private static void Enqueue(string level, string msg)
     {
-        if (!queue.IsAddingCompleted)
-            queue.TryAdd($"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} [{level}] {msg}");
+        try
+        {
+            queue.Add($"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} [{level}] {msg}");
+        }
+        catch (InvalidOperationException)
+        {
+            // The program is exiting and the writer has stopped taking lines.
+        }
     }
 
     private static void WriteLoop()

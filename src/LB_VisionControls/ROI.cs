@@ -238,7 +238,7 @@ public class HEllipse : ROI
 
     internal override PointF[] Outline() => Arc(X, Y, Phi, Radius1, Radius2, StartPhi, EndPhi);
 
-    internal override PointF[] Handles() => Arc(X, Y, Phi, Radius1, Radius2, 0, 0).Take(1).ToArray();
+    internal override PointF[] Handles() => new[] { new PointF((float)(X + Radius1 * Math.Cos(Phi)), (float)(Y - Radius1 * Math.Sin(Phi))) };
 
     internal override void MoveHandle(int index, double x, double y)
     {
