@@ -285,16 +285,24 @@ public static partial class HOperatorSet
         catch (Exception e) { throw new HalconException("WriteImage: " + e.Message); }
     }
 
+    // One channel: 8-bit grey palette; otherwise the first three channels as 24-bit colour.
     static Bitmap ToBitmap(HImg img)
     {
-        int w = img.W, h = img.H;
-        var bmp = new Bitmap(w, h, PixelFormat.Format24bppRgb);
-        var data = bmp.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+        int w = img.W, h = img.H, nc = img.Channels >= 3 ? 3 : 1;
+        var fmt = nc == 1 ? PixelFormat.Format8bppIndexed : PixelFormat.Format24bppRgb;
+        var bmp = new Bitmap(w, h, fmt);
+        if (nc == 1)
+        {
+            var pal = bmp.Palette;
+            for (int k = 0; k < 256; k++) pal.Entries[k] = Color.FromArgb(k, k, k);
+            bmp.Palette = pal;
+        }
+        var data = bmp.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.WriteOnly, fmt);
         var raw = new byte[data.Stride * h];
         for (int y = 0; y < h; y++)
             for (int x = 0; x < w; x++)
-                for (int c = 0; c < 3; c++)
-                    raw[y * data.Stride + x * 3 + 2 - c] = (byte)img.P[img.Channels >= 3 ? c : 0][y * w + x];
+                for (int c = 0; c < nc; c++)
+                    raw[y * data.Stride + x * nc + nc - 1 - c] = (byte)img.P[c][y * w + x];
         Marshal.Copy(raw, 0, data.Scan0, raw.Length);
         bmp.UnlockBits(data);
         return bmp;

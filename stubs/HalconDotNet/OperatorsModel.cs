@@ -122,6 +122,7 @@ public static partial class HOperatorSet
     {
         public double A, SR, SC;
         public int[] Dr, Dc;
+        public double[] Fr, Fc; // exact offsets, for bilinear sampling
         public double[] Tv;
         public double Tss;
         public int MinR, MaxR, MinC, MaxC;
@@ -131,32 +132,46 @@ public static partial class HOperatorSet
     {
         double cy = (t.H - 1) / 2.0, cx = (t.W - 1) / 2.0, fy = cy - Math.Floor(cy), fx = cx - Math.Floor(cx);
         int n = mask.Count(b => b), step = Math.Max(1, (int)Math.Sqrt(n / (double)maxPts));
-        var dr = new List<int>(); var dc = new List<int>(); var tv = new List<double>();
+        var dr = new List<double>(); var dc = new List<double>(); var tv = new List<double>();
         double ca = Math.Cos(a), sa = Math.Sin(a);
         for (int y = 0; y < t.H; y += step)
             for (int x = 0; x < t.W; x += step)
             {
                 if (!mask[y * t.W + x]) continue;
                 double oy = (y - cy) * sr, ox = (x - cx) * sc;
-                dr.Add((int)Math.Round(fy + oy * ca - ox * sa));
-                dc.Add((int)Math.Round(fx + ox * ca + oy * sa));
+                dr.Add(fy + oy * ca - ox * sa);
+                dc.Add(fx + ox * ca + oy * sa);
                 tv.Add(t.P[y * t.W + x]);
             }
         double mean = tv.Average();
-        var p = new Pose { A = a, SR = sr, SC = sc, Dr = dr.ToArray(), Dc = dc.ToArray(), Tv = tv.Select(v => v - mean).ToArray() };
+        var p = new Pose
+        {
+            A = a, SR = sr, SC = sc, Fr = dr.ToArray(), Fc = dc.ToArray(), Tv = tv.Select(v => v - mean).ToArray(),
+            Dr = dr.Select(v => (int)Math.Round(v)).ToArray(), Dc = dc.Select(v => (int)Math.Round(v)).ToArray(),
+        };
         p.Tss = p.Tv.Sum(v => v * v);
-        p.MinR = p.Dr.Min(); p.MaxR = p.Dr.Max(); p.MinC = p.Dc.Min(); p.MaxC = p.Dc.Max();
+        p.MinR = (int)Math.Floor(p.Fr.Min()); p.MaxR = (int)Math.Ceiling(p.Fr.Max()); p.MinC = (int)Math.Floor(p.Fc.Min()); p.MaxC = (int)Math.Ceiling(p.Fc.Max());
         return p;
     }
 
-    static double Ncc(Gray g, Pose p, int r, int c, bool ignorePolarity)
+    // Nearest-neighbour sampling for the exhaustive search, bilinear for the refinement.
+    static double Ncc(Gray g, Pose p, int r, int c, bool ignorePolarity, bool bilinear = true)
     {
         if (r + p.MinR < 0 || r + p.MaxR >= g.H || c + p.MinC < 0 || c + p.MaxC >= g.W || p.Tss <= 0) return -1;
         double si = 0, sii = 0, sit = 0;
         int n = p.Tv.Length;
         for (int k = 0; k < n; k++)
         {
-            double v = g.P[(r + p.Dr[k]) * g.W + c + p.Dc[k]];
+            double v;
+            if (bilinear)
+            {
+                double y = r + p.Fr[k], x = c + p.Fc[k];
+                int y0 = Math.Min((int)y, g.H - 2), x0 = Math.Min((int)x, g.W - 2);
+                double fy = y - y0, fx = x - x0;
+                int i0 = y0 * g.W + x0;
+                v = (g.P[i0] * (1 - fx) + g.P[i0 + 1] * fx) * (1 - fy) + (g.P[i0 + g.W] * (1 - fx) + g.P[i0 + g.W + 1] * fx) * fy;
+            }
+            else v = g.P[(r + p.Dr[k]) * g.W + c + p.Dc[k]];
             si += v; sii += v * v; sit += v * p.Tv[k];
         }
         double vi = sii - si * si / n;
@@ -182,7 +197,8 @@ public static partial class HOperatorSet
         var imgs = new List<Gray> { GrayOf(img) };
         var tpls = new List<Gray> { new Gray { W = m.W, H = m.H, P = m.T } };
         var masks = new List<bool[]> { m.Mask };
-        while (Math.Min(tpls[tpls.Count - 1].W, tpls[tpls.Count - 1].H) >= 16 && imgs[imgs.Count - 1].W >= 32 && imgs[imgs.Count - 1].H >= 32 && tpls.Count < 6)
+        bool Deeper(Gray t, Gray i) => (Math.Min(t.W, t.H) >= 16 || Math.Min(t.W, t.H) >= 12 && i.W * i.H > 200000) && i.W >= 32 && i.H >= 32 && tpls.Count < 7;
+        while (Deeper(tpls[tpls.Count - 1], imgs[imgs.Count - 1]))
         {
             var t = tpls[tpls.Count - 1];
             var mk = masks[masks.Count - 1];
@@ -201,16 +217,16 @@ public static partial class HOperatorSet
         var best = new double[g0.W * g0.H];
         var bestPose = new Pose[g0.W * g0.H];
         for (int k = 0; k < best.Length; k++) best[k] = -1;
-        foreach (var a in Range(aS, aS + aE, AStep(top)))
-            foreach (var sr in Range(sRmin, sRmax, SStep(top)))
-                foreach (var sc in Range(sCmin, sCmax, SStep(top)))
+        foreach (var a in Range(aS, aS + aE, 2 * AStep(top)))
+            foreach (var sr in Range(sRmin, sRmax, 2 * SStep(top)))
+                foreach (var sc in Range(sCmin, sCmax, 2 * SStep(top)))
                 {
                     Check();
                     var p = MakePose(tpls[top], masks[top], a, sr, sc, 400);
                     for (int r = 0; r < g0.H; r++)
                         for (int c = 0; c < g0.W; c++)
                         {
-                            double s = Ncc(g0, p, r, c, m.IgnorePolarity);
+                            double s = Ncc(g0, p, r, c, m.IgnorePolarity, false);
                             if (s > best[r * g0.W + c]) { best[r * g0.W + c] = s; bestPose[r * g0.W + c] = p; }
                         }
                 }
@@ -229,32 +245,41 @@ public static partial class HOperatorSet
                     }
                 if (isMax) cands.Add((r, c, bestPose[r * g0.W + c].A, bestPose[r * g0.W + c].SR, bestPose[r * g0.W + c].SC, s));
             }
-        cands = cands.OrderByDescending(x => x.s).Take(num > 0 ? Math.Max(10, 4 * num) : 50).ToList();
+        int keep = num > 0 ? Math.Max(8, 2 * num) : 30;
+        cands = cands.OrderByDescending(x => x.s).Take(keep).ToList();
 
-        // Refinement level by level in a small window around each candidate.
+        // Refinement level by level: hill climbing over position, angle and scales.
+        bool In(double x, double lo, double hi) => x >= Math.Min(lo, hi) - 1e-9 && x <= Math.Max(lo, hi) + 1e-9;
         for (int l = top - 1; l >= 0; l--)
         {
             var g = imgs[l];
+            double da = AStep(l), ds = SStep(l);
             for (int k = 0; k < cands.Count; k++)
             {
-                Check();
                 var cd = cands[k];
-                double da = AStep(l), ds = SStep(l);
                 var res = (r: 2 * cd.r, c: 2 * cd.c, a: cd.a, sr: cd.sr, sc: cd.sc, s: -1.0);
-                foreach (var a in new[] { cd.a - da, cd.a, cd.a + da }.Where(x => x >= Math.Min(aS, aS + aE) - 1e-9 && x <= Math.Max(aS, aS + aE) + 1e-9))
-                    foreach (var sr in new[] { cd.sr - ds, cd.sr, cd.sr + ds }.Where(x => x >= Math.Min(sRmin, sRmax) - 1e-9 && x <= Math.Max(sRmin, sRmax) + 1e-9))
-                        foreach (var sc in new[] { cd.sc - ds, cd.sc, cd.sc + ds }.Where(x => x >= Math.Min(sCmin, sCmax) - 1e-9 && x <= Math.Max(sCmin, sCmax) + 1e-9))
-                        {
-                            var p = MakePose(tpls[l], masks[l], a, sr, sc, 1500);
-                            for (int dy = -2; dy <= 2; dy++)
-                                for (int dx = -2; dx <= 2; dx++)
-                                {
-                                    double s = Ncc(g, p, 2 * cd.r + dy, 2 * cd.c + dx, m.IgnorePolarity);
-                                    if (s > res.s) res = (2 * cd.r + dy, 2 * cd.c + dx, a, sr, sc, s);
-                                }
-                        }
+                for (int it = 0; it < 6; it++)
+                {
+                    Check();
+                    var start = res;
+                    int win = it == 0 ? 2 : 1;
+                    var poses = new[] { (start.a, start.sr, start.sc), (start.a - da, start.sr, start.sc), (start.a + da, start.sr, start.sc),
+                        (start.a, start.sr - ds, start.sc), (start.a, start.sr + ds, start.sc), (start.a, start.sr, start.sc - ds), (start.a, start.sr, start.sc + ds) };
+                    foreach (var (a, sr, sc) in poses.Where(x => In(x.Item1, aS, aS + aE) && In(x.Item2, sRmin, sRmax) && In(x.Item3, sCmin, sCmax)))
+                            {
+                                var p = MakePose(tpls[l], masks[l], a, sr, sc, 1500);
+                                for (int dy = -win; dy <= win; dy++)
+                                    for (int dx = -win; dx <= win; dx++)
+                                    {
+                                        double s = Ncc(g, p, start.r + dy, start.c + dx, m.IgnorePolarity);
+                                        if (s > res.s + 1e-12) res = (start.r + dy, start.c + dx, a, sr, sc, s);
+                                    }
+                            }
+                    if (it > 0 && res.r == start.r && res.c == start.c && res.a == start.a && res.sr == start.sr && res.sc == start.sc) break;
+                }
                 cands[k] = res;
             }
+            cands = cands.Where(x => x.s >= minScore - 0.1 * l).OrderByDescending(x => x.s).Take(keep).ToList();
         }
 
         // Sub-pixel position from a parabola through the neighbouring scores; overlap suppression.

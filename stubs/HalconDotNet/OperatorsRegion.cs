@@ -260,7 +260,7 @@ public static partial class HOperatorSet
             }
             double Ang(int k) => Math.Atan2(R0 - rs[k], cs[k] - C0);
             double area = 0;
-            for (int k = 0; k + 1 < rs.Length; k++) area += cs[k] * (-rs[k + 1]) - cs[k + 1] * (-rs[k]);
+            for (int k = 0; k + 1 < rs.Length; k++) area += (cs[k] - C0) * (R0 - rs[k + 1]) - (cs[k + 1] - C0) * (R0 - rs[k]);
             bool positive = area >= 0;
             int l = rs.Length - 1;
             bool closed = Math.Sqrt(Math.Pow(rs[0] - rs[l], 2) + Math.Pow(cs[0] - cs[l], 2)) <= closure;
