@@ -12,7 +12,8 @@ namespace DaldaRel.App
     {
         const string Usage = "commands:\n" +
             "  mes <method> [args...]                         call a Class1 call (MES/TPM)\n" +
-            "  db [--connection <cs>] <method> [args...]      call a DeviceOnline or MySqlCommand call\n" +
+            "  db [--connection <cs>] [--apply <file.sql>] [<method> [args...]]\n" +
+            "                                                 call a DeviceOnline or MySqlCommand call; --apply runs a schema file first\n" +
             "  exit\n" +
             "arrays are written a,b,c; a Hashtable k=v,k=v; out parameters may be written out; a trailing params array takes the remaining args";
 
@@ -39,6 +40,18 @@ namespace DaldaRel.App
                     case "db":
                         int i = rest.IndexOf("--connection");
                         if (i >= 0) { MySqlCommand.ConnectionString = rest[i + 1]; rest.RemoveRange(i, 2); }
+                        int s = rest.IndexOf("--apply");
+                        if (s >= 0)
+                        {
+                            using (var connection = new System.Data.SqlClient.SqlConnection(MySqlCommand.ConnectionString))
+                            {
+                                connection.Open();
+                                new System.Data.SqlClient.SqlCommand(File.ReadAllText(rest[s + 1]), connection).ExecuteNonQuery();
+                            }
+                            Console.WriteLine("applied " + rest[s + 1]);
+                            rest.RemoveRange(s, 2);
+                            if (rest.Count == 0) return 0;
+                        }
                         return Invoke(new[] { typeof(DeviceOnline), typeof(MySqlCommand) }, rest);
                     default:
                         Console.WriteLine(Usage);
