@@ -14,6 +14,11 @@ namespace DaldaRel.App
             "  mes <method> [args...]                         call a Class1 call (MES/TPM)\n" +
             "  db [--connection <cs>] [--apply <file.sql>] [<method> [args...]]\n" +
             "                                                 call a DeviceOnline or MySqlCommand call; --apply runs a schema file first\n" +
+            "  steps                                          list DaldaRel's steps (display name, class)\n" +
+            "  run <step> [input...] [key=value...] [--load <settings.json>] [--save <folder>]\n" +
+            "                                                 create a step, set inputs, run it once per input (image file or true/false)\n" +
+            "  edit <step> [settings.json]                    open the step's editor\n" +
+            "  globals <file.json>                            open the global variables dialog\n" +
             "  exit\n" +
             "arrays are written a,b,c; a Hashtable k=v,k=v; out parameters may be written out; a trailing params array takes the remaining args";
 
@@ -53,6 +58,14 @@ namespace DaldaRel.App
                             if (rest.Count == 0) return 0;
                         }
                         return Invoke(new[] { typeof(DeviceOnline), typeof(MySqlCommand) }, rest);
+                    case "steps":
+                        return StepCommands.Steps();
+                    case "run":
+                        return StepCommands.Run(rest);
+                    case "edit":
+                        return StepCommands.Edit(rest);
+                    case "globals":
+                        return StepCommands.Globals(rest[0]);
                     default:
                         Console.WriteLine(Usage);
                         return 1;
