@@ -185,13 +185,13 @@ internal sealed class HRegion : HElem
     public HRegion Intersect(HRegion o)
     {
         var res = new List<(int, int, int)>();
-        foreach (var g in Runs.GroupBy(x => x.r))
-            foreach (var a in g)
-                foreach (var b in o.Runs.Where(x => x.r == g.Key))
-                {
-                    int c0 = Math.Max(a.c0, b.c0), c1 = Math.Min(a.c1, b.c1);
-                    if (c0 <= c1) res.Add((g.Key, c0, c1));
-                }
+        var other = o.Runs.ToLookup(x => x.r);
+        foreach (var a in Runs)
+            foreach (var b in other[a.r])
+            {
+                int c0 = Math.Max(a.c0, b.c0), c1 = Math.Min(a.c1, b.c1);
+                if (c0 <= c1) res.Add((a.r, c0, c1));
+            }
         return new HRegion(res);
     }
 
