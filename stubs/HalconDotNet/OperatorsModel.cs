@@ -74,6 +74,7 @@ public static partial class HOperatorSet
     public static void SetShapeModelParam(HTuple modelID, HTuple genParamName, HTuple genParamValue)
     {
         var m = Handle<MatchModel>(modelID);
+        if (m.Kind != "shape") throw new HalconException("SetShapeModelParam: not a shape model");
         if (S1(genParamName) != "timeout") throw new HalconException("SetShapeModelParam: unknown parameter " + genParamName.S);
         m.TimeoutMs = (int)D1(genParamValue);
     }
