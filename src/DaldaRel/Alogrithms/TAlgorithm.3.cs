@@ -360,8 +360,9 @@ namespace DaldaRel.Alogrithms
         {
             HObject2Mat(ho_DeepImage, out Mat depth);
             var points = new List<double>();
-            for (int r = 0; r < depth.Rows; r++)
-                for (int c = 0; c < depth.Cols; c++)
+            int rows = depth.Rows, cols = depth.Cols;
+            for (int r = 0; r < rows; r++)
+                for (int c = 0; c < cols; c++)
                 {
                     double v = depth.At<byte>(r, c);
                     if (v < ZMin || v > ZMax) continue;

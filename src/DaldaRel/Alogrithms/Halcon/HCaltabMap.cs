@@ -90,8 +90,9 @@ namespace DaldaRel.Alogrithms.Halcon
             TAlgorithm.HObject2Mat(OriImage, out Mat src);
             using var mapX = new Mat(src.Rows, src.Cols, MatType.CV_32FC1);
             using var mapY = new Mat(src.Rows, src.Cols, MatType.CV_32FC1);
-            for (int r = 0; r < src.Rows; r++)
-                for (int c = 0; c < src.Cols; c++)
+            int rows = src.Rows, cols = src.Cols;
+            for (int r = 0; r < rows; r++)
+                for (int c = 0; c < cols; c++)
                 {
                     // Inverse of the division model: the distorted point that maps onto (r, c).
                     double x = (c - Cx) * Sx, y = (r - Cy) * Sy, ru2 = x * x + y * y;
