@@ -19,6 +19,7 @@ namespace DaldaRel.App
             "                                                 create a step, set inputs, run it once per input (image file or true/false)\n" +
             "  edit <step> [settings.json]                    open the step's editor\n" +
             "  globals <file.json>                            open the global variables dialog\n" +
+            "  reader <image file>                            open the code reader on that image, soft-trigger once, print each code\n" +
             "  exit\n" +
             "arrays are written a,b,c; a Hashtable k=v,k=v; out parameters may be written out; a trailing params array takes the remaining args";
 
@@ -66,6 +67,8 @@ namespace DaldaRel.App
                         return StepCommands.Edit(rest);
                     case "globals":
                         return StepCommands.Globals(rest[0]);
+                    case "reader":
+                        return ReaderCommand.Read(rest[0]);
                     default:
                         Console.WriteLine(Usage);
                         return 1;
