@@ -25,10 +25,11 @@ namespace DaldaRel.Processes
             DataGridInputs.Columns.Add("Key", "键");
             DataGridInputs.Columns.Add("Value", "值");
 
-            // Rebuild on resize so each RecordControl takes the new pnlOutput width.
+            // Rebuild on resize so each RecordControl takes the new pnlOutput width. Before the
+            // handle exists (docking in a host) LoadParas cannot Invoke; Load fills the panel then.
             this.SizeChanged += (s, e) =>
             {
-                this.LoadParas();
+                if (IsHandleCreated) this.LoadParas();
             };
         }
         private void ScriptToolEdit_Load(object sender, EventArgs e)
