@@ -20,6 +20,7 @@ namespace DaldaRel.App
             "  edit <step> [settings.json]                    open the step's editor\n" +
             "  globals <file.json>                            open the global variables dialog\n" +
             "  reader <image file>                            open the code reader on that image, soft-trigger once, print each code\n" +
+            "  plc [setting=value...] <address[:value]>...    connect to the PLC (SiemensLBS7), write address:value or read address, in order\n" +
             "  exit\n" +
             "arrays are written a,b,c; a Hashtable k=v,k=v; out parameters may be written out; a trailing params array takes the remaining args";
 
@@ -69,6 +70,8 @@ namespace DaldaRel.App
                         return StepCommands.Globals(rest[0]);
                     case "reader":
                         return ReaderCommand.Read(rest[0]);
+                    case "plc":
+                        return PlcCommand.Run(rest);
                     default:
                         Console.WriteLine(Usage);
                         return 1;

@@ -207,8 +207,8 @@ namespace DaldaRel.Communicators
 
                 // Example: "01 A3 FF" becomes "01A3FF", giving { 0x01, 0xA3, 0xFF }.
                 hexString = hexString.Replace(" ", "");
-                // Pads odd-length input so Length / 2 includes the last lone digit.
-                if ((hexString.Length % 2) != 0) hexString += " ";
+                // Pads odd-length input so Length / 2 includes the last lone digit ("ABC" gives AB 0C).
+                if ((hexString.Length % 2) != 0) hexString = hexString.Insert(hexString.Length - 1, "0");
                 byte[] returnBytes = new byte[hexString.Length / 2]; //创建一个命令长度一半的空数组
 
                 for (int i = 0; i < returnBytes.Length; i++) //遍历新数组赋值

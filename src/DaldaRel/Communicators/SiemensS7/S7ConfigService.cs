@@ -33,7 +33,7 @@ public static class S7ConfigService
     {
         string dir = Path.GetDirectoryName(ConfigFilePath);
         // Path.GetDirectoryName returns an empty string for a bare file name.
-        if (!Directory.Exists(dir))
+        if (dir != "" && !Directory.Exists(dir))
         {
             Directory.CreateDirectory(dir);
         }

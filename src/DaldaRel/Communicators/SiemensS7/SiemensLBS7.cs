@@ -100,6 +100,7 @@ public class SiemensLBS7 : BaseCommunicator
             if (plc.IsConnected)
             {
                 bConnected = true;
+                if (heartbeatThread?.IsAlive != true) (heartbeatThread = new System.Threading.Thread(SendHeartbeat) { IsBackground = true }).Start();
                 AsyncLogHelper.Info($"Device:[{CommunicatorName}] 已连接到 {ip} 机架:{rack} 插槽:{slot}");
                 return true;
             }
@@ -246,8 +247,8 @@ public class SiemensLBS7 : BaseCommunicator
                 return false;
             }
 
-            // S7.Net 的 Plc.Write 方法接收地址字符串和对象值
-            plc.Write(targetVariable, typedValue);
+            // S7.Net 的 Plc.Write 方法接收地址字符串和对象值; a String at a DB address gets the S7 String header ReceiveMsg reads
+            if (!(getDataType == "String" && WriteS7StringWithPadding(targetVariable, valueStr))) plc.Write(targetVariable, typedValue);
 
             AsyncLogHelper.Info($"Device:[{CommunicatorName}] 写入({getDataType}) {targetVariable} = {typedValue}");
             return true;
@@ -295,8 +296,8 @@ public class SiemensLBS7 : BaseCommunicator
 
         else if(signal.DataType.Equals("Int"))
         {
-            // The 32-bit read is converted to a signed value by S7.Net's ConvertToInt.
-            dynamic value = S7.Net.Conversion.ConvertToInt((uint)plc.Read(address));
+            // The read (32-bit at DB, a byte at I, Q, M) is converted to a signed value by S7.Net's ConvertToInt.
+            dynamic value = S7.Net.Conversion.ConvertToInt(Convert.ToUInt32(plc.Read(address)));
             strReceiveMsg = value.ToString();
         }
 
@@ -474,6 +475,8 @@ public class SiemensLBS7 : BaseCommunicator
                     float floatValue = BitConverter.ToSingle(bytes, 0);
                     strReceiveMsg = floatValue.ToString();
                 }
+                else if (getDataType == "Int" && value is ushort word) strReceiveMsg = ((short)word).ToString();
+                else if (getDataType == "DInt" && value is uint dword) strReceiveMsg = ((int)dword).ToString();
                 else
                 {
                     strReceiveMsg = value.ToString();
@@ -569,6 +572,7 @@ public class SiemensLBS7 : BaseCommunicator
         {
             LB_SmartVisionCommon.AsyncLogHelper.Info($"Device:[{CommunicatorName}],释放资源(Dispose)");
             // 释放托管资源
+            bConnected = false; // ends the heartbeat, which would otherwise connect again
             plc?.Close();
             plc = null;
             // Close errors are logged and swallowed, so Dispose does not throw.
