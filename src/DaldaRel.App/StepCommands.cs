@@ -111,6 +111,7 @@ namespace DaldaRel.App
                 case null: return "(null)";
                 case string s: return s;
                 case HObject o: return $"HObject({o.CountObj()})";
+                case HTuple t: return t.Length <= 20 ? t.ToString() : $"HTuple({t.Length} values)";
                 case Mat m: return $"Mat({m.Width}x{m.Height})";
                 case IConvertible c: return c.ToString(CultureInfo.InvariantCulture);
                 default:
