@@ -201,6 +201,7 @@ namespace DaldaRel.Processes
         public TyreCounterProcess()
         {
             strProcessClass = "DaldaRel.Processes.TyreCounterProcess";
+            strProcessName = "轮胎计数";
             _tyreStatistics = new TyreStatistics();
             // Keys are added only when absent, so values that are already present are kept.
             InitParams();
@@ -318,15 +319,16 @@ namespace DaldaRel.Processes
         {
             // A TyreID of zero or less means the result carries no tyre number. In that case the
             // ID comes from the statistics object, and a default result after a reset still shows
-            // the current tyre.
-            CurrentTyreID = result.TyreID > 0 ? result.TyreID : _tyreStatistics.CurrentTyreID;
+            // the current tyre. After Dispose a fresh statistics object gives the default values.
+            var statistics = _tyreStatistics ?? new TyreStatistics();
+            CurrentTyreID = result.TyreID > 0 ? result.TyreID : statistics.CurrentTyreID;
             CurrentImageIndex = result.CurrentImageIndex;
             IsTyreComplete = result.IsTyreComplete;
             TyreResult = result.TyreResult;
-            TyreTotal = _tyreStatistics.TyreTotal;
-            TyreOK = _tyreStatistics.TyreOK;
-            TyreNG = _tyreStatistics.TyreNG;
-            TyreRateOK = _tyreStatistics.TyreRateOK;
+            TyreTotal = statistics.TyreTotal;
+            TyreOK = statistics.TyreOK;
+            TyreNG = statistics.TyreNG;
+            TyreRateOK = statistics.TyreRateOK;
         }
 
         /// <summary>
