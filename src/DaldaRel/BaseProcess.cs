@@ -1,5 +1,6 @@
 using System.Text;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace DaldaRel
@@ -39,6 +40,9 @@ namespace DaldaRel
                 ProcessParams loaded = JsonConvert.DeserializeObject<ProcessParams>(File.ReadAllText(fullPath, Encoding.UTF8));
                 if (loaded == null) return false;
                 loaded.FixDeserializedData();
+                // An input written as a JSON object (a segment, a dictionary) takes back the type of the step's default.
+                foreach (var item in loaded.Inputs)
+                    if (item.Value is JObject o && process.Params.Inputs.Get(item.Name)?.Value is object d) item.Value = o.ToObject(d.GetType());
                 process.Params = loaded;
                 process.strProcessName = Path.GetFileNameWithoutExtension(fullPath);
                 return true;

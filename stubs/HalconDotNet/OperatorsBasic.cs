@@ -250,7 +250,8 @@ public static partial class HOperatorSet
         if (!File.Exists(f))
             f = new[] { ".bmp", ".png", ".jpg", ".jpeg", ".tif", ".tiff" }.Select(e => f + e).FirstOrDefault(File.Exists)
                 ?? throw new HalconException("ReadImage: file not found: " + f);
-        using var bmp = new Bitmap(f);
+        using var file = File.OpenRead(f); // through Mono's path mapping, which GDI+ does not see
+        using var bmp = new Bitmap(file);
         int w = bmp.Width, h = bmp.Height;
         bool gray = bmp.PixelFormat == PixelFormat.Format8bppIndexed && bmp.Palette.Entries.All(c => c.R == c.G && c.G == c.B);
         bool alpha = Image.IsAlphaPixelFormat(bmp.PixelFormat);
@@ -281,7 +282,7 @@ public static partial class HOperatorSet
             : throw new HalconException("WriteImage: unsupported format " + fmt);
         if (Path.GetExtension(f) == "") f += ext;
         using var bmp = ToBitmap(img);
-        try { bmp.Save(f, imf); }
+        try { using var file = File.Create(f); bmp.Save(file, imf); }
         catch (Exception e) { throw new HalconException("WriteImage: " + e.Message); }
     }
 

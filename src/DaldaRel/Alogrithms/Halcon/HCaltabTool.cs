@@ -365,9 +365,7 @@ namespace DaldaRel.Alogrithms.Halcon
                     if (image != null && image.IsInitialized())
                         lst_CaltbImages.Add(image.CopyObj(1, -1));
                 }
-                return Caltb(lst_CaltbImages, HCaltabParam.XNum, HCaltabParam.YNum, HCaltabParam.MarkDist, HCaltabParam.DiameterRatio,
-                      HCaltabParam.Focus, HCaltabParam.Kappa, HCaltabParam.Sx, HCaltabParam.Sy, HCaltabParam.Width, HCaltabParam.Height
-                    );
+                return Caltb(lst_CaltbImages, XNum, YNum, MarkDist, DiameterRatio, Focus, Kappa, Sx, Sy, Width, Height);
             }
             catch
             {
