@@ -90,13 +90,13 @@ namespace DaldaRel.Tests
             Reload(fixture, "创建固定跟随");
             Assert.Equal(10, IProcess.dicFixtures["PartA"].Y);
 
-            IProcess line = Create("Halcon2D_找线工具");
-            line.InputImage = Draw(300, 200, (x, y) => x > 150);
-            line.Params.ROI = new HSegment(120, 20, 120, 160);
-            line.Params.Fixture = IProcess.dicFixtures["PartA"];
-            Assert.True(line.Run(), line.Msg);
-            Assert.Equal(150.5, (double)line.Params.Outputs["CenterX"], 0.5);
-            Assert.Equal(100, (double)line.Params.Outputs["CenterY"], 1.0);
+            IProcess arc = Create("Halcon2D_找弧工具");
+            arc.InputImage = Draw(300, 300, (x, y) => (x - 180) * (x - 180) + (y - 150) * (y - 150) <= 80 * 80);
+            arc.Params.ROI = new HEllipse(150, 140, 0, 80, 80, 0, Math.PI);
+            arc.Params.Fixture = IProcess.dicFixtures["PartA"];
+            Assert.True(arc.Run(), arc.Msg);
+            Assert.Equal(180, (double)arc.Params.Outputs["CenterX"], 1.0);
+            Assert.Equal(150, (double)arc.Params.Outputs["CenterY"], 1.0);
         }
 
         /// <summary>A lens map centred at (320, 240) with 1e-6 per pixel² of distortion: (520, 240) ↦ (512.308, 240), (320, 140) ↦ (320, 140.990).</summary>
