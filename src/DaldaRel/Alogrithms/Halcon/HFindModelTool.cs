@@ -187,10 +187,6 @@ namespace DaldaRel.Alogrithms.Halcon
                     switch (modelType)
                     {
                         case ModelType.局部变形模板:
-                            // HALCON timeout in milliseconds is kept 1000 ms below MaxTimeOut so
-                            // the operator gives up before the step's own deadline; with 8e3 it is
-                            // 7000.
-                            HOperatorSet.SetShapeModelParam(ModelID.hvModel, "timeout", MaxTimeOut - 1000);
                             // Angles are stored in degrees and converted to radians here;
                             // AngleStart -5 and AngleExtent 10 search -0.087..0.087 rad.
                             HOperatorSet.FindLocalDeformableModel(inputImage_Roi, out _, out _, out _,
@@ -256,13 +252,11 @@ namespace DaldaRel.Alogrithms.Halcon
 
 
                         HObject hv_Rect;
-                        // row, col and angle are indexed by the HALCON index i, which only lines
-                        // up with the list position while no earlier candidate was skipped for a
-                        // low score.
-                        HOperatorSet.GenRectangle2(out hv_Rect, row[i], col[i], angle[i], width / 2, height / 2);
+                        int k = row.Count - 1;
+                        HOperatorSet.GenRectangle2(out hv_Rect, row[k], col[k], angle[k], width / 2, height / 2);
                         // The record origin is the match centre minus half the template size, i.e.
                         // its top-left corner.
-                        Record.AddRecord("", row[i] - height / 2, col[i] - width / 2, hv_Rect, hv_Score[i].D < MinScore ? false : true);
+                        Record.AddRecord("", row[k] - height / 2, col[k] - width / 2, hv_Rect, hv_Score[i].D < MinScore ? false : true);
                     }
                     // X is the column and Y the row, following HALCON's row/column order.
                     Params.Outputs["CenterX"] = col;

@@ -153,7 +153,7 @@ namespace DaldaRel.Alogrithms.Halcon
                             ImageEnhancement(HImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
                             break;
                         case LB_SmartVisionCommon.ImageEnhancementDataType.ScaleImageMax:
-                            FilterName = "scaleimageMax";
+                            FilterName = "scaleImageMax";
                             ImageEnhancement(HImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
                             break;
                         default:
@@ -166,8 +166,8 @@ namespace DaldaRel.Alogrithms.Halcon
                 //生成OutputImage
                 try
                 {
-                    // The output is the cropped grayscale image, not ImageEmphasize.
-                    OutputImage = HImage;
+                    // The last filter's result; without filters, the cropped grayscale image.
+                    OutputImage = recordImageEnhancementDatas.Count > 0 ? ImageEmphasize.CopyObj(1, -1) : HImage;
                 }
                 catch (Exception ex)
                 {

@@ -103,8 +103,7 @@ namespace DaldaRel.Alogrithms.Halcon
                 switch (modelType)
                 {
                     case HFindModelTool.ModelType.局部变形模板:
-                        // The local-deformable file gets an extra ".dfm"; Save(string, ModelType)
-                        // does not add it, so both sides need changing together.
+                        // The local-deformable file gets an extra ".dfm", as Save(string, ModelType) writes it.
                         ModelFullPath += ".dfm";
                         if (System.IO.File.Exists(ModelFullPath))
                         {
@@ -182,7 +181,7 @@ namespace DaldaRel.Alogrithms.Halcon
         }
 
         /// <summary>
-        /// Writes to &lt;dir&gt;\&lt;name&gt;.model for both model kinds, sets Type, and saves the
+        /// Writes to &lt;dir&gt;\&lt;name&gt;.model (.model.dfm for a local-deformable model), sets Type, and saves the
         /// reference image as &lt;dir&gt;\&lt;name&gt;.bmp.
         /// </summary>
         public bool Save(string fullPath, HFindModelTool.ModelType modelType)
@@ -209,6 +208,7 @@ namespace DaldaRel.Alogrithms.Halcon
                 switch (modelType)
                 {
                     case HFindModelTool.ModelType.局部变形模板:
+                        ModelFullPath += ".dfm";
                         HOperatorSet.WriteDeformableModel(hvModel, ModelFullPath);
                         break;
                     case HFindModelTool.ModelType.各向异形模板:

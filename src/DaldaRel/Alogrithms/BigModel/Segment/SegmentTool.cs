@@ -202,8 +202,9 @@ namespace DaldaRel.Alogrithms.BigModel.Segment
             Params.Outputs["Count"] = ngCount;
             Params.Outputs["ClassID"] = classIDs;
             Params.Outputs["Area"] = areas;
-            Params.Outputs["LongSideList"] = longSides;
-            Params.Outputs["ShortSideList"] = shortSides;
+            Params.Outputs["Labels"] = labels;
+            Params.Outputs["LongSide"] = longSides;
+            Params.Outputs["ShortSide"] = shortSides;
             Params.Outputs["MeanScore"] = meanScores;
             Params.Outputs["X"] = xs;
             Params.Outputs["Y"] = ys;
@@ -346,8 +347,9 @@ namespace DaldaRel.Alogrithms.BigModel.Segment
             Params.Outputs["Count"] = ngCount;
             Params.Outputs["ClassID"] = classIDs;
             Params.Outputs["Area"] = areas;
-            Params.Outputs["LongSideList"] = longSides;
-            Params.Outputs["ShortSideList"] = shortSides;
+            Params.Outputs["Labels"] = labels;
+            Params.Outputs["LongSide"] = longSides;
+            Params.Outputs["ShortSide"] = shortSides;
             Params.Outputs["MeanScore"] = meanScores;
             Params.Outputs["X"] = xs;
             Params.Outputs["Y"] = ys;
