@@ -63,6 +63,7 @@ namespace DaldaRel
             { "OpenCvSharp_模板匹配工具", "DaldaRel.Alogrithms.OpenCvSharp.FindModelTool" },
             { "OpenCvSharp_斑点工具", "DaldaRel.Alogrithms.OpenCvSharp.BlobTool" },
             { "OpenCvSharp_找线工具", "DaldaRel.Alogrithms.OpenCvSharp.FindLineTool" },
+            { "Z读码工具", "DaldaRel.Alogrithms.FindCode2dTool" },
 
             //结果输出
             { "创建绘制工具", "DaldaRel.Processes.RecordTool" },

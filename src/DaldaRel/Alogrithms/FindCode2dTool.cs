@@ -49,6 +49,7 @@ namespace DaldaRel.Alogrithms
             Params.Inputs.Add("MinCount", 0);
             Params.Inputs.Add("MaxCount", 9999);
             Params.Outputs.Add("CodeStrings", new List<string>());
+            Params.Outputs.Add("Count", 0);
         }
 
         public override void TAlgorithmMain()
@@ -268,7 +269,7 @@ namespace DaldaRel.Alogrithms
         /// <returns></returns>
         public BarcodeReader<Bitmap> CreateCodeMode()
         {
-            BarcodeReader<Bitmap> reader = new BarcodeReader<Bitmap>(null);
+            BarcodeReader<Bitmap> reader = new BarcodeReader();
 
             //默认识别所有一维码
             reader.Options = new ZXing.Common.DecodingOptions

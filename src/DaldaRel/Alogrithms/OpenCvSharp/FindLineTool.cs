@@ -422,21 +422,21 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 double centerX = startPoint.X + t * lineLength * unitX;
                 double centerY = startPoint.Y + t * lineLength * unitY;
 
-                // 计算卡尺端点（沿法线方向）
+                // The caliper spans caliperWidth along the line; each of its profiles runs caliperLength across it
                 Point caliperStart = new Point(
-                    (int)Math.Round(centerX - (caliperLength / 2.0) * normalX),
-                    (int)Math.Round(centerY - (caliperLength / 2.0) * normalY)
+                    (int)Math.Round(centerX - (caliperWidth / 2.0) * unitX),
+                    (int)Math.Round(centerY - (caliperWidth / 2.0) * unitY)
                 );
 
                 Point caliperEnd = new Point(
-                    (int)Math.Round(centerX + (caliperLength / 2.0) * normalX),
-                    (int)Math.Round(centerY + (caliperLength / 2.0) * normalY)
+                    (int)Math.Round(centerX + (caliperWidth / 2.0) * unitX),
+                    (int)Math.Round(centerY + (caliperWidth / 2.0) * unitY)
                 );
 
                 // 在卡尺范围内检测边缘
                 List<Point2f> caliperEdges = DetectEdgesAlongLine(grayImage,
                     caliperStart.X, caliperStart.Y, caliperEnd.X, caliperEnd.Y,
-                    caliperWidth, contrastThreshold, polarity, edgePosition);
+                    caliperLength, contrastThreshold, polarity, edgePosition);
 
                 allEdgePoints.AddRange(caliperEdges);
             }
@@ -638,10 +638,11 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
             if (edgeIndex <= 0 || edgeIndex >= profile.Count - 1)
                 return new Point2f(profilePoints[edgeIndex].X, profilePoints[edgeIndex].Y);
 
-            // 使用二次曲线拟合亚像素位置
-            double y1 = profile[edgeIndex - 1];
-            double y2 = profile[edgeIndex];
-            double y3 = profile[edgeIndex + 1];
+            // 使用二次曲线拟合亚像素位置 (on the gradient magnitude)
+            double G(int j) => j <= 0 || j >= profile.Count - 1 ? 0 : Math.Abs(profile[j + 1] - profile[j - 1]) / 2;
+            double y1 = G(edgeIndex - 1);
+            double y2 = G(edgeIndex);
+            double y3 = G(edgeIndex + 1);
 
             // 简化的亚像素估计
             double offset = (y1 - y3) / (2 * (y1 - 2 * y2 + y3));

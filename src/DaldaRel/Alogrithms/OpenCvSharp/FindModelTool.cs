@@ -185,7 +185,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                     // floating-point drift.
                     double scaleStep2 = (finalScaleMax - finalScaleMin) / greediness;
 
-                    List<RotatedRect> results = new List<RotatedRect>();
+                    List<MatchResult> results = new List<MatchResult>();
                     // Only grayscale matching is dispatched; any other type fails the run.
                     switch (Type)
                     {
@@ -203,6 +203,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                                 threshold: minScore,          // 匹配阈值
                                 NMS: maxOverlap            // 非极大值抑制阈值
                             );
+                            if (numMatches > 0) results = results.Take(numMatches).ToList();
                             break;
                         default:
                             Msg = "不支持的模板";
@@ -214,15 +215,14 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                     List<double> CenterY = new List<double>();
                     List<double> Phi = new List<double>();
                     List<double> Score = new List<double>();
-                    // Score is never filled here, so the Score output stays empty and Count is
-                    // always 0 whenever matches were found.
                     for (int i = 0; i < results.Count; i++)
                     {
-                        CenterX.Add(results[i].Center.X);
-                        CenterY.Add(results[i].Center.Y);
+                        CenterX.Add(results[i].RotatedRect.Center.X);
+                        CenterY.Add(results[i].RotatedRect.Center.Y);
+                        Score.Add(results[i].Score);
                         // The matcher angle is in degrees. HALCON needs radians, so 180 degrees
                         // becomes pi.
-                        Phi.Add(results[i].Angle / 180f * Math.PI);
+                        Phi.Add(results[i].RotatedRect.Angle / 180f * Math.PI);
                         HObject obj;
                         // GenRectangle2 takes (row, column), so Y goes first. The half lengths
                         // come from the unscaled template, so they ignore the matched scale.
@@ -233,7 +233,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                     Params.Outputs["CenterY"] = CenterY;
                     Params.Outputs["Phi"] = Phi;
                     Params.Outputs["Score"] = Score;
-                    Params.Outputs["Count"] = Score.Count;
+                    Params.Outputs["Count"] = CenterX.Count;
 
                     try
                     {
@@ -321,7 +321,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         /// <param name="threshold">匹配阈值</param>
         /// <param name="NMS"></param>
         /// <returns></returns>
-        public static List<RotatedRect> MultiAngleTemplateMatch(
+        public static List<MatchResult> MultiAngleTemplateMatch(
             Mat source,
             Mat template,
             double startAngle = 0,
@@ -585,14 +585,14 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         /// <param name="matches">匹配结果</param>
         /// <param name="overlapThreshold">重叠阈值</param>
         /// <returns>筛选后的旋转矩形</returns>
-        private static List<RotatedRect> ApplyRotatedNMS(List<MatchResult> matches, double overlapThreshold)
+        private static List<MatchResult> ApplyRotatedNMS(List<MatchResult> matches, double overlapThreshold)
         {
-            var selected = new List<RotatedRect>();
+            var selected = new List<MatchResult>();
             var boxes = new List<MatchResult>(matches.OrderByDescending(m => m.Score));
             while (boxes.Count > 0)
             {
                 var current = boxes[0];
-                selected.Add(current.RotatedRect);
+                selected.Add(current);
                 boxes.RemoveAt(0);
                 // Iterates backwards so RemoveAt does not shift indices still to be visited.
                 for (int i = boxes.Count - 1; i >= 0; i--)
@@ -621,15 +621,16 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
             Point2f[] vertices2 = rect2.Points();
 
             // 创建掩码来计算交集
-            using (Mat mask1 = new Mat(1000, 1000, MatType.CV_8UC1, Scalar.Black))
+            Rect box = Cv2.BoundingRect(vertices1.Concat(vertices2));
+            using (Mat mask1 = new Mat(box.Height + 2, box.Width + 2, MatType.CV_8UC1, Scalar.Black))
             {
-                using (Mat mask2 = new Mat(1000, 1000, MatType.CV_8UC1, Scalar.Black))
+                using (Mat mask2 = new Mat(box.Height + 2, box.Width + 2, MatType.CV_8UC1, Scalar.Black))
                 {
                     // 将旋转矩形转换为多边形
-                    var points1 = vertices1.Select(p => new Point(p.X + 500, p.Y + 500)).ToArray();
+                    var points1 = vertices1.Select(p => new Point(p.X - box.X, p.Y - box.Y)).ToArray();
                     Cv2.FillConvexPoly(mask1, points1, Scalar.White);
 
-                    var points2 = vertices2.Select(p => new Point(p.X + 500, p.Y + 500)).ToArray();
+                    var points2 = vertices2.Select(p => new Point(p.X - box.X, p.Y - box.Y)).ToArray();
                     Cv2.FillConvexPoly(mask2, points2, Scalar.White);
 
                     // 计算交集
@@ -642,8 +643,6 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                         double intersectionArea = Cv2.CountNonZero(intersection);
                         double unionArea = area1 + area2 - intersectionArea;
 
-                        // Two boxes entirely off the canvas give 0/0, which is NaN. NaN is not
-                        // greater than the threshold, so neither box is dropped.
                         return intersectionArea / unionArea;
                     }
                 }
@@ -656,9 +655,8 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         private static double[] GenerateAngleSequence(double start, double end, double step)
         {
             List<double> sequence = new List<double>();
-            // The end is exclusive. A step of zero or less never terminates when start is below
-            // end.
-            for (double angle = start; angle < end; angle += step)
+            if (step <= 0) return new[] { start };
+            for (double angle = start; angle <= end + 1e-9; angle += step)
             {
                 sequence.Add(angle);
             }
@@ -765,7 +763,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 string dirPath = Path.GetDirectoryName(fullPath);
                 strProcessName = Path.GetFileNameWithoutExtension(fullPath);
                 // Settings live in a subfolder named after the file: dir\Name\Name.json.
-                fullPath = dirPath + "\\" + strProcessName + "\\" + strProcessName + ".json";
+                fullPath = Path.Combine(dirPath, strProcessName, strProcessName + ".json");
                 // A missing file creates defaults and writes them, and the call still returns
                 // true.
                 if (!File.Exists(fullPath))
@@ -805,13 +803,13 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         {
             try
             {
-                filePath = filePath + "\\" + strProcessName;
+                filePath = Path.Combine(filePath, strProcessName);
                 // Inputs.Add after a Load, which already contains ModelType, may throw on a
                 // duplicate key. The catch then returns false.
                 Params.Inputs.Add("ModelType", ModelID.Type.ToString());
                 // Parameters and template both go under dir\Name, and the template is saved as
                 // Name.bmp next to the JSON.
-                if (!base.Save(filePath) || !ModelID.Save(filePath + "\\" + strProcessName + ".json", ModelID.Type)) return false;
+                if (!base.Save(filePath) || !ModelID.Save(Path.Combine(filePath, strProcessName + ".json"), ModelID.Type)) return false;
                 return true;
             }
             catch

@@ -80,7 +80,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
 
                 string fileName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
                 // The template image is dir\<name>.bmp, named after the JSON or model path.
-                string _filename = $@"{_dirPath}\{fileName}.bmp";
+                string _filename = Path.Combine(_dirPath, fileName + ".bmp");
                 if (System.IO.File.Exists(_filename))
                     hoImage = Cv2.ImRead(_filename, ImreadModes.Color);
 
@@ -120,7 +120,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 ModelName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
 
                 string fileName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
-                string _filename = $@"{_dirPath}\{fileName}.bmp";
+                string _filename = Path.Combine(_dirPath, fileName + ".bmp");
                 Cv2.ImWrite(_filename, hoImage);
                 return true;
             }
@@ -152,7 +152,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 this.Type = modelType;
 
                 string fileName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
-                string _filename = $@"{_dirPath}\{fileName}.bmp";
+                string _filename = Path.Combine(_dirPath, fileName + ".bmp");
                 Cv2.ImWrite(_filename, hoImage);
                 return true;
             }
