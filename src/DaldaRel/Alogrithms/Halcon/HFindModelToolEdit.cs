@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace DaldaRel.Alogrithms.Halcon
 {
-    public partial class HFindModelToolEdit : TAlgorithmEdit
+    public partial class HFindModelToolEdit : OpenCvSharp.FindModelToolEdit
     {
         /// <summary>
         /// Rebuilds both parameter grids for the template type currently in cmbModelType. Every row
@@ -14,7 +14,7 @@ namespace DaldaRel.Alogrithms.Halcon
         /// Subject.Params.Inputs. Template-creation fields always get the literal defaults written
         /// below, so any edits to them are overwritten each time this runs.
         /// </summary>
-        private void UpdataInputsUI()
+        protected override void UpdataInputsUI()
         {
             // BeginInvoke queues the work on the control's UI thread, so this method can be called
             // from a worker thread. It returns before any field has changed, so callers must not

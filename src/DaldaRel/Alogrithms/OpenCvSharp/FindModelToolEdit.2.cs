@@ -16,7 +16,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         /// Code that reads the text boxes right after calling it will still see the previous
         /// layout.
         /// </summary>
-        private void UpdataInputsUI()
+        protected virtual void UpdataInputsUI()
         {
             BeginInvoke(new Action(() =>
             {

@@ -11,12 +11,9 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         private void btnCreateModel_Click(object sender, EventArgs e)
         {
             //从连接算法中获取图像
-            if (InputImage != null && InputImage is Mat)
+            if (InputHImage() is HObject ho_Image)
             {
                 imgTabControl.SelectedTab = tabPageModelImage;
-                Mat mat = (Mat)(InputImage);
-                HObject ho_Image = new HObject();
-                TAlgorithm.Mat2HObject(mat, out ho_Image);
                 HTuple width = new HTuple(), height = new HTuple();
                 HOperatorSet.GetImageSize(ho_Image, out width, out height);
                 createModelImageHSmartWindowControl.ShowHoImage(ho_Image, true);
@@ -27,7 +24,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
             }
         }
 
-        private void btnSaveModel_Click(object sender, EventArgs e)
+        protected virtual void btnSaveModel_Click(object sender, EventArgs e)
         {
             // Every failure in this handler is swallowed. "创建模板成功" is the only feedback the user
             // sees.
@@ -159,7 +156,28 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         /// </summary>
         private void HFindModelToolEdit_SizeChanged(object sender, EventArgs e)
         {
-            ShowModel(((FindModelTool)(Subject)).ModelID);
+            ShowModel();
+        }
+
+        // What differs between the template tools; HFindModelToolEdit overrides these for HFindModelTool.
+        protected virtual Type ModelTypes => typeof(FindModelTool.ModelType);
+        protected virtual string ModelTypeName => ((FindModelTool)Subject).ModelID.Type.ToString();
+        protected virtual void ShowModel() => ShowModel(((FindModelTool)Subject).ModelID);
+        /// <summary>A loaded grey image in the form the tool takes.</summary>
+        protected virtual object ToolImage(Mat mat) => mat;
+
+        /// <summary>
+        /// The input image as a HALCON image for the windows: a Mat is converted, an HObject is
+        /// taken as it is.
+        /// </summary>
+        protected HObject InputHImage()
+        {
+            if (InputImage is Mat mat && !mat.Empty())
+            {
+                TAlgorithm.Mat2HObject(mat, out HObject image);
+                return image;
+            }
+            return InputImage as HObject;
         }
 
         private void cmbModelType_SelectedIndexChanged(object sender, EventArgs e)

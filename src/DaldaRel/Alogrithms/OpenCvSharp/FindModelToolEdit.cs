@@ -13,14 +13,14 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
     public partial class FindModelToolEdit : TAlgorithmEdit
     {
         private System.Windows.Forms.TableLayoutPanel tablePanelParas;
-        private System.Windows.Forms.Label lblInputParam1;
-        private System.Windows.Forms.Label lblInputParam2;
-        private System.Windows.Forms.Label lblInputParam3;
-        private System.Windows.Forms.Label lblInputParam4;
-        private System.Windows.Forms.TextBox dtxtInputParam1;
-        private System.Windows.Forms.TextBox dtxtInputParam2;
-        private System.Windows.Forms.TextBox dtxtInputParam3;
-        private System.Windows.Forms.TextBox dtxtInputParam4;
+        protected System.Windows.Forms.Label lblInputParam1;
+        protected System.Windows.Forms.Label lblInputParam2;
+        protected System.Windows.Forms.Label lblInputParam3;
+        protected System.Windows.Forms.Label lblInputParam4;
+        protected System.Windows.Forms.TextBox dtxtInputParam1;
+        protected System.Windows.Forms.TextBox dtxtInputParam2;
+        protected System.Windows.Forms.TextBox dtxtInputParam3;
+        protected System.Windows.Forms.TextBox dtxtInputParam4;
 
         private System.Windows.Forms.ToolStrip TopToolStrip;
 
@@ -30,31 +30,31 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         private System.Windows.Forms.ToolStripStatusLabel lblMsg;
         private System.Windows.Forms.TableLayoutPanel MainTableLayoutPanel;
         private ToolStripButton btnLoadImage;
-        private TabControl parasTabControl;
+        protected TabControl parasTabControl;
         private TabPage tabPage1;
         private TabPage tabPage2;
-        private TabPage tabPageRunParas;
+        protected TabPage tabPageRunParas;
         private TabControl imgTabControl;
         private TabPage tabPageRecordImage;
         private ToolStripButton btnSaveParas;
         private ToolStripButton btnLoadParas;
         private Panel pnlRecordImage;
-        private Label lblInputParam5;
-        private Label lblInputParam6;
-        private Label lblInputParam7;
-        private Label lblInputParam8;
-        private Label lblInputParam9;
-        private Label lblInputParam10;
-        private Label lblInputParam11;
-        private Label lblInputParam12;
-        private TextBox dtxtInputParam12;
-        private TextBox dtxtInputParam11;
-        private TextBox dtxtInputParam10;
-        private TextBox dtxtInputParam9;
-        private TextBox dtxtInputParam8;
-        private TextBox dtxtInputParam7;
-        private TextBox dtxtInputParam6;
-        private TextBox dtxtInputParam5;
+        protected Label lblInputParam5;
+        protected Label lblInputParam6;
+        protected Label lblInputParam7;
+        protected Label lblInputParam8;
+        protected Label lblInputParam9;
+        protected Label lblInputParam10;
+        protected Label lblInputParam11;
+        protected Label lblInputParam12;
+        protected TextBox dtxtInputParam12;
+        protected TextBox dtxtInputParam11;
+        protected TextBox dtxtInputParam10;
+        protected TextBox dtxtInputParam9;
+        protected TextBox dtxtInputParam8;
+        protected TextBox dtxtInputParam7;
+        protected TextBox dtxtInputParam6;
+        protected TextBox dtxtInputParam5;
         private TabPage tabPageModelImage;
         private TabPage tabPage7;
         private TableLayoutPanel tableLayoutResults;
@@ -64,55 +64,55 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         private TextBox dtxtCenterX;
         private TextBox dtxtCenterY;
         private TextBox dtxtPhi;
-        private Label lblInputParam13;
-        private Label lblInputParam14;
-        private Label lblInputParam15;
-        private Label lblInputParam16;
-        private Label lblInputParam17;
-        private Label lblInputParam18;
-        private TextBox dtxtInputParam13;
-        private TextBox dtxtInputParam14;
-        private TextBox dtxtInputParam15;
-        private TextBox dtxtInputParam16;
-        private TextBox dtxtInputParam17;
-        private TextBox dtxtInputParam18;
+        protected Label lblInputParam13;
+        protected Label lblInputParam14;
+        protected Label lblInputParam15;
+        protected Label lblInputParam16;
+        protected Label lblInputParam17;
+        protected Label lblInputParam18;
+        protected TextBox dtxtInputParam13;
+        protected TextBox dtxtInputParam14;
+        protected TextBox dtxtInputParam15;
+        protected TextBox dtxtInputParam16;
+        protected TextBox dtxtInputParam17;
+        protected TextBox dtxtInputParam18;
         private TableLayoutPanel tableLayoutPanel2;
-        private Label lblModelParam1;
-        private TextBox dtxtModelParam1;
-        private Label lblModelParam2;
-        private TextBox dtxtModelParam2;
-        private Label lblModelParam3;
-        private TextBox dtxtModelParam3;
-        private Label lblModelParam4;
-        private TextBox dtxtModelParam4;
-        private Label lblModelParam5;
-        private TextBox dtxtModelParam5;
-        private Label lblModelParam6;
-        private TextBox dtxtModelParam6;
-        private Label lblModelParam7;
-        private TextBox dtxtModelParam7;
-        private Label lblModelParam8;
-        private TextBox dtxtModelParam8;
-        private Label lblModelParam9;
-        private TextBox dtxtModelParam9;
-        private Label lblModelParam10;
-        private TextBox dtxtModelParam10;
-        private Label lblModelParam11;
-        private TextBox dtxtModelParam11;
-        private Label lblModelParam12;
-        private TextBox dtxtModelParam12;
-        private Label lblModelParam13;
-        private Label lblModelParam14;
-        private Label lblModelParam15;
-        private Label lblModelParam16;
-        private Label lblModelParam17;
-        private Label lblModelParam18;
-        private TextBox dtxtModelParam13;
-        private TextBox dtxtModelParam14;
-        private TextBox dtxtModelParam15;
-        private TextBox dtxtModelParam16;
-        private TextBox dtxtModelParam17;
-        private TextBox dtxtModelParam18;
+        protected Label lblModelParam1;
+        protected TextBox dtxtModelParam1;
+        protected Label lblModelParam2;
+        protected TextBox dtxtModelParam2;
+        protected Label lblModelParam3;
+        protected TextBox dtxtModelParam3;
+        protected Label lblModelParam4;
+        protected TextBox dtxtModelParam4;
+        protected Label lblModelParam5;
+        protected TextBox dtxtModelParam5;
+        protected Label lblModelParam6;
+        protected TextBox dtxtModelParam6;
+        protected Label lblModelParam7;
+        protected TextBox dtxtModelParam7;
+        protected Label lblModelParam8;
+        protected TextBox dtxtModelParam8;
+        protected Label lblModelParam9;
+        protected TextBox dtxtModelParam9;
+        protected Label lblModelParam10;
+        protected TextBox dtxtModelParam10;
+        protected Label lblModelParam11;
+        protected TextBox dtxtModelParam11;
+        protected Label lblModelParam12;
+        protected TextBox dtxtModelParam12;
+        protected Label lblModelParam13;
+        protected Label lblModelParam14;
+        protected Label lblModelParam15;
+        protected Label lblModelParam16;
+        protected Label lblModelParam17;
+        protected Label lblModelParam18;
+        protected TextBox dtxtModelParam13;
+        protected TextBox dtxtModelParam14;
+        protected TextBox dtxtModelParam15;
+        protected TextBox dtxtModelParam16;
+        protected TextBox dtxtModelParam17;
+        protected TextBox dtxtModelParam18;
         private Button btnCreateModel;
         private Button btnSaveModel;
         private GroupBox grpModel;
@@ -129,7 +129,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         private Label label9;
         private ToolStripStatusLabel lblRunTime;
         private Label lblModelType;
-        private ComboBox cmbModelType;
+        protected ComboBox cmbModelType;
         private TableLayoutPanel tableLayoutPanel1;
         public System.Windows.Forms.ComboBox cmbTypeRoi;
         private Label label21;
@@ -189,7 +189,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
             cmbFixture.Items.Add("");
             foreach (var key in IProcess.dicFixtures.Keys) cmbFixture.Items.Add(key.ToString());
 
-            foreach (var item in Enum.GetValues(typeof(ModelType))) cmbModelType.Items.Add(item.ToString());
+            foreach (var item in Enum.GetValues(ModelTypes)) cmbModelType.Items.Add(item.ToString());
 
             // Starts on None so nothing is drawn until LoadParas picks the stored region type.
             cmbTypeRoi.Text = (RoiType.None).ToString();
@@ -264,36 +264,43 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                         Subject.Params.Inputs["MaxCount"] = dtxtInputParam14.Text;
                         break;
                 }
+                UpdataRoi();
+            }
+        }
 
-                // The region on screen is in image coordinates. It is stored relative to the
-                // fixture so it moves with the part. For example, a rectangle drawn at X=300,
-                // Y=200, Phi=0.5 with a fixture at X=100, Y=50, Phi=0.2 is stored as X=200, Y=150,
-                // Phi=0.3. Width and height are kept as they are.
-                Type roiType = inputImageHSmartWindowControl.oRoi?.GetType();
-                if (roiType == typeof(HRectangle2))
-                {
-                    HRectangle2 tempRoi = ((HRectangle2)inputImageHSmartWindowControl.oRoi);
-                    Subject.Params.ROI = new HRectangle2(tempRoi.X - Subject.Params.Fixture.X, tempRoi.Y - Subject.Params.Fixture.Y, tempRoi.Phi - Subject.Params.Fixture.Phi, tempRoi.Width, tempRoi.Height);
-                }
-                else if (roiType == typeof(HCircle))
-                {
-                    HCircle tempRoi = ((HCircle)inputImageHSmartWindowControl.oRoi);
-                    // A circle has no angle, so only its centre is shifted and the radius is kept.
-                    Subject.Params.ROI = new HCircle(tempRoi.X - Subject.Params.Fixture.X, tempRoi.Y - Subject.Params.Fixture.Y, tempRoi.Radius);
-                }
-                else if (roiType == typeof(HSegment))
-                {
-                    HSegment tempHSegment = ((HSegment)inputImageHSmartWindowControl.oRoi);
-                    // Both end points of a segment are shifted by the fixture offset. The fixture
-                    // angle is not applied.
-                    Subject.Params.ROI = new HSegment(tempHSegment.StartX - Subject.Params.Fixture.X, tempHSegment.StartY - Subject.Params.Fixture.Y, tempHSegment.EndX - Subject.Params.Fixture.X, tempHSegment.EndY - Subject.Params.Fixture.Y);
-                }
-                else
-                {
-                    // Any other shape, or no region at all, is stored as an empty ROI rather than
-                    // null.
-                    Subject.Params.ROI = new ROI();
-                }
+        /// <summary>
+        /// Stores the region drawn on the input image in Subject.Params.ROI.
+        /// </summary>
+        protected void UpdataRoi()
+        {
+            // The region on screen is in image coordinates. It is stored relative to the
+            // fixture so it moves with the part. For example, a rectangle drawn at X=300,
+            // Y=200, Phi=0.5 with a fixture at X=100, Y=50, Phi=0.2 is stored as X=200, Y=150,
+            // Phi=0.3. Width and height are kept as they are.
+            Type roiType = inputImageHSmartWindowControl.oRoi?.GetType();
+            if (roiType == typeof(HRectangle2))
+            {
+                HRectangle2 tempRoi = ((HRectangle2)inputImageHSmartWindowControl.oRoi);
+                Subject.Params.ROI = new HRectangle2(tempRoi.X - Subject.Params.Fixture.X, tempRoi.Y - Subject.Params.Fixture.Y, tempRoi.Phi - Subject.Params.Fixture.Phi, tempRoi.Width, tempRoi.Height);
+            }
+            else if (roiType == typeof(HCircle))
+            {
+                HCircle tempRoi = ((HCircle)inputImageHSmartWindowControl.oRoi);
+                // A circle has no angle, so only its centre is shifted and the radius is kept.
+                Subject.Params.ROI = new HCircle(tempRoi.X - Subject.Params.Fixture.X, tempRoi.Y - Subject.Params.Fixture.Y, tempRoi.Radius);
+            }
+            else if (roiType == typeof(HSegment))
+            {
+                HSegment tempHSegment = ((HSegment)inputImageHSmartWindowControl.oRoi);
+                // Both end points of a segment are shifted by the fixture offset. The fixture
+                // angle is not applied.
+                Subject.Params.ROI = new HSegment(tempHSegment.StartX - Subject.Params.Fixture.X, tempHSegment.StartY - Subject.Params.Fixture.Y, tempHSegment.EndX - Subject.Params.Fixture.X, tempHSegment.EndY - Subject.Params.Fixture.Y);
+            }
+            else
+            {
+                // Any other shape, or no region at all, is stored as an empty ROI rather than
+                // null.
+                Subject.Params.ROI = new ROI();
             }
         }
 
@@ -306,7 +313,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
             // Queued on the UI thread. The caller returns before the controls are filled.
             BeginInvoke(new Action(() =>
             {
-                cmbModelType.Text = ((FindModelTool)Subject).ModelID.Type.ToString();
+                cmbModelType.Text = ModelTypeName;
                 // Every key read below must already exist in Params.Inputs, or the indexer fails
                 // before the rest of the panel is filled.
                 if (Enum.TryParse(cmbModelType.Text, out ModelType modelType))
@@ -340,7 +347,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                             dtxtInputParam7.Text = Subject.Params.Inputs["MinScore"].ToString();
                             dtxtInputParam8.Text = Subject.Params.Inputs["NumMatches"].ToString();
                             dtxtInputParam9.Text = Subject.Params.Inputs["MaxOverlap"].ToString();
-                            dtxtInputParam10.Text = Subject.Params.Inputs["ResultType"].ToString();
+                            dtxtInputParam10.Text = Subject.Params.Inputs["SubPixel"].ToString();
                             dtxtInputParam11.Text = Subject.Params.Inputs["NumLevels"].ToString();
                             dtxtInputParam12.Text = Subject.Params.Inputs["Greediness"].ToString();
                             dtxtInputParam13.Text = Subject.Params.Inputs["MinCount"].ToString();
@@ -348,11 +355,9 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                             break;
                     }
                 }
-                // The image is converted from the OpenCV Mat to a HALCON object only for display.
-                // Subject keeps the Mat.
-                if (Subject.InputImage != null && Subject.InputImage is Mat mat1)
+                // A Mat is converted to a HALCON object only for display. Subject keeps the Mat.
+                if (InputHImage() is HalconDotNet.HObject hImage)
                 {
-                    TAlgorithm.Mat2HObject(mat1, out HalconDotNet.HObject hImage);
                     inputImageHSmartWindowControl.ShowHoImage(hImage, true);
                 }
                 // The type is captured once and reused by the second switch. That switch still
@@ -419,7 +424,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                         inputImageHSmartWindowControl.oRoi = null;
                         break;
                 }
-                ShowModel(((FindModelTool)Subject).ModelID);
+                ShowModel();
             }
             ));
         }
@@ -479,9 +484,8 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 //图片
 
                 imgTabControl.SelectedTab = tabPageRecordImage;
-                if (Subject.InputImage != null && Subject.InputImage is Mat inputImage)
+                if (InputHImage() is HalconDotNet.HObject hSrcImage)
                 {
-                    TAlgorithm.Mat2HObject(inputImage, out HalconDotNet.HObject hSrcImage);
                     // The size is read but not used further in this method.
                     HalconDotNet.HOperatorSet.GetImageSize(hSrcImage, out HalconDotNet.HTuple imageWidth, out HalconDotNet.HTuple imageHeight);
                     recordImageHSmartWindowControl.ShowHoImage(hSrcImage, true);
@@ -536,7 +540,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                     Cv2.CvtColor(mat, mat, ColorConversionCodes.RGB2GRAY);
                     BeginInvoke(new Action(() => { lblMsg.Text = "导入图片非灰度图,自动转换为灰度图"; }));
                 }
-                InputImage = mat;
+                InputImage = ToolImage(mat);
                 imgTabControl.SelectedTab = tabPageInputImage;
                 inputImageHSmartWindowControl.oRoi = inputImageHSmartWindowControl.oRoi;
             }
@@ -564,7 +568,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                     // is given only the folder. Choosing C:\data\Find1.json renames the process to
                     // Find1 and saves into C:\data.
                     Subject.strProcessName = Path.GetFileNameWithoutExtension(filePath);
-                    ((FindModelTool)Subject).Save(Path.GetDirectoryName(filePath));
+                    Subject.Save(Path.GetDirectoryName(filePath));
                 }
             }
         }
