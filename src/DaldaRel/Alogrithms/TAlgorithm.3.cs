@@ -26,7 +26,8 @@ namespace DaldaRel.Alogrithms
             InitRunParams();
             HOperatorSet.GenEmptyObj(out HObject empty);
             OutputImage = empty;
-            Task worker = Task.Run(() =>
+            // Its own thread, so that the deadline does not wait for a free thread-pool thread.
+            Task worker = Task.Factory.StartNew(() =>
             {
                 try
                 {
@@ -42,7 +43,7 @@ namespace DaldaRel.Alogrithms
                     // Callers waiting for completion are released even if the tool forgot it.
                     bCompleted = true;
                 }
-            });
+            }, TaskCreationOptions.LongRunning);
             // A tool still running at the deadline fails the run; when it ends it sees this Msg.
             if (!worker.Wait(MaxTimeOut > 0 ? (int)MaxTimeOut : -1))
             {
