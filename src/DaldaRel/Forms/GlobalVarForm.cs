@@ -69,9 +69,8 @@ namespace DaldaRel.Forms
                 }
                 GlobalVarControl globalVarControl = new GlobalVarControl(newKey, null);
                 globalVarControl.Size = new Size(controlsPanel.Size.Width, globalVarControl.Size.Height);
-                // Count is read before the TryAdd below. With 3 entries, the new row goes at index
-                // 3, below the existing rows.
-                globalVarControl.Location = new Point(0, globalVarControl.Size.Height * dicGlobalVars.Count);
+                // With 3 rows on the panel, the new row goes at index 3, below them.
+                globalVarControl.Location = new Point(0, globalVarControl.Size.Height * controlsPanel.Controls.OfType<GlobalVarControl>().Count());
                 controlsPanel.Controls.Add(globalVarControl);
                 dicGlobalVars.TryAdd(newKey, string.Empty);
             }
@@ -168,6 +167,7 @@ namespace DaldaRel.Forms
                         }
 
                         File.WriteAllText(fullPath, jsonText, Encoding.UTF8);
+                        isSave = true;
                         e.Cancel = false;
                         return;
                     }

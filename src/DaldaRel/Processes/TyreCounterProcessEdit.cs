@@ -390,12 +390,12 @@ namespace DaldaRel.Processes
             // 
             groupBoxStatistics.BackColor = System.Drawing.Color.FromArgb(32, 41, 50);
             groupBoxStatistics.Controls.Add(tableLayoutPanelStats);
-            groupBoxStatistics.Dock = DockStyle.Fill;
+            groupBoxStatistics.Dock = DockStyle.Left;
             groupBoxStatistics.Font = new System.Drawing.Font("Microsoft YaHei UI", 12F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, 134);
             groupBoxStatistics.ForeColor = System.Drawing.SystemColors.Control;
             groupBoxStatistics.Location = new System.Drawing.Point(0, 180);
             groupBoxStatistics.Name = "groupBoxStatistics";
-            groupBoxStatistics.Size = new System.Drawing.Size(586, 278);
+            groupBoxStatistics.Size = new System.Drawing.Size(290, 278);
             groupBoxStatistics.TabIndex = 2;
             groupBoxStatistics.TabStop = false;
             groupBoxStatistics.Text = "统计信息";
@@ -573,6 +573,7 @@ namespace DaldaRel.Processes
             // groupBoxOutputs
             // 
             groupBoxOutputs.BackColor = System.Drawing.Color.FromArgb(32, 41, 50);
+            groupBoxOutputs.Controls.Add(dataGridOutputs);
             groupBoxOutputs.Controls.Add(groupBoxStatistics);
             groupBoxOutputs.Controls.Add(groupBoxConfig);
             groupBoxOutputs.Dock = DockStyle.Fill;
