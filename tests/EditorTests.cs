@@ -76,5 +76,96 @@ namespace DaldaRel.Tests
             Assert.Same(fixture, step.Params.Fixture);
             dialog.Close();
         }
+
+        [Fact]
+        public void FixtureEditorMakesTheFixtureOtherToolsList()
+        {
+            var editor = Open(new CreateFixtureToolEdit(new CreateFixtureTool()));
+            Find(editor, "dtxtX").Text = "12.5";
+            Find(editor, "dtxtY").Text = "30";
+            Find(editor, "dtxtPhi").Text = "0.5";
+            Find(editor, "dtxtName").Text = "EditorTestsPart";
+            Click(editor, "btnRun_Click");
+            Assert.True(editor.Subject.Result, editor.Subject.Msg);
+            Fixture fixture = IProcess.dicFixtures["EditorTestsPart"];
+            Assert.Equal((12.5, 30.0, 0.5), (fixture.X, fixture.Y, fixture.Phi));
+            editor.FindForm().Close();
+        }
+
+        [Fact]
+        public void RecordEditorAddsRemovesAndDrawsRecords()
+        {
+            var editor = Open(new RecordToolEdit(new RecordTool()));
+            editor.Subject.Params.Inputs.Add("Part", "A-17");
+            Click(editor, "btnAdd_Click");
+            Click(editor, "btnAdd_Click");
+            Click(editor, "btnAdd_Click");
+            Click(editor, "btnDel_Click");
+            var rows = editor.Controls.Find("pnlOutput", true).Single().Controls.OfType<RecordControl>().ToList();
+            Assert.Equal(2, rows.Count);
+            void Set(RecordControl row, params string[] texts)
+            {
+                var combos = row.Controls[0].Controls.OfType<ComboBox>().ToList();
+                for (int i = 0; i < texts.Length; i++) combos[i].Text = texts[i];
+            }
+            Set(rows[0], "Part", "", "OK", "10", "20");
+            Set(rows[1], "ng here", "", "NG", "30", "40");
+            Click(editor, "btnRunCode_Click");
+            var record = Assert.IsType<MsgRecord>(editor.Subject.Record);
+            Assert.Equal(2, record.Msg.Length);
+            Assert.Equal(("A-17", 1, 10.0, 20.0), ((string)record.Msg[0], (int)record.Result[0], (double)record.Column[0], (double)record.Row[0]));
+            Assert.Equal(("ng here", 0, 30.0, 40.0), ((string)record.Msg[1], (int)record.Result[1], (double)record.Column[1], (double)record.Row[1]));
+            editor.FindForm().Close();
+        }
+
+        [Fact]
+        public void TyreCounterEditorShowsItsOutputs()
+        {
+            var step = new TyreCounterProcess();
+            var editor = Open(new TyreCounterProcessEdit(step));
+            var grid = (DataGridView)Find(editor, "dataGridOutputs");
+            Assert.True(grid.Visible && grid.Width > 100 && grid.Height > 100);
+            step.InputImage = false;
+            Click(editor, "btnRun_Click");
+            var shown = ((System.Data.DataTable)grid.DataSource).Rows.Cast<System.Data.DataRow>().ToDictionary(r => (string)r[0], r => r[1].ToString());
+            Assert.Equal(8, shown.Count);
+            Assert.Equal("1", shown["CurrentImageIndex"]);
+            editor.FindForm().Close();
+        }
+
+        [Fact]
+        public void GlobalVariablesListNaturallyAndRowsComeAndGo()
+        {
+            IProcess.dicGlobalVars.Clear();
+            IProcess.dicGlobalVars["var10"] = "ten";
+            IProcess.dicGlobalVars["var2"] = 2;
+            IProcess.dicGlobalVars["var1"] = "one";
+            var form = Open(new GlobalVarForm());
+            var panel = Find(form, "controlsPanel");
+            List<GlobalVarControl> Rows() => panel.Controls.OfType<GlobalVarControl>().OrderBy(r => r.Top).ToList();
+            Assert.Equal(new[] { "var1", "var2", "var10" }, Rows().Select(r => r.Key));
+            Assert.Equal(2, Rows()[1].Value);
+
+            Rows()[1].Controls[0].Controls.OfType<CheckBox>().Single().Checked = true;
+            Click(form, "btnDelete_Click");
+            Click(form, "btnAdd_Click");
+            Assert.Equal(new[] { "var1", "var10", "全局变量" }, Rows().Select(r => r.Key));
+            Assert.Equal(new[] { 0, 40, 80 }, Rows().Select(r => r.Top));
+            form.Close();
+        }
+
+        [Fact]
+        public void StepWithoutEditorShowsItsSettingsFile()
+        {
+            IProcess step = Create("创建线段工具");
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Assert.True(step.Save(dir));
+            string file = Path.Combine(dir, "创建线段工具.json");
+            var dialog = Open(new ProcessEditForm(step, file));
+            Assert.Same(dialog.textBox, dialog.panel.Controls.Cast<Control>().Single());
+            Assert.Equal(File.ReadAllText(file), dialog.textBox.Text);
+            Assert.Equal("创建线段工具", dialog.Text);
+            dialog.Hide();
+        }
     }
 }

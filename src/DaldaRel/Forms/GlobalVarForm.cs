@@ -102,6 +102,8 @@ namespace DaldaRel.Forms
                 {
                     controlsPanel.Controls.Remove(item);
                 }
+                // The rows left close up.
+                controlsPanel_SizeChanged(controlsPanel, EventArgs.Empty);
             }
             catch (Exception ex)
             {
