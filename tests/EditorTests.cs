@@ -57,7 +57,8 @@ namespace DaldaRel.Tests
             Cv2.Rectangle(image, new Rect(120, 90, 60, 20), Scalar.All(220), -1);
             Cv2.Rectangle(image, new Rect(120, 90, 20, 60), Scalar.All(220), -1);
             TAlgorithm.Mat2HObject(image, out HObject hImage);
-            editor.InputImage = step is HFindModelTool ? hImage : image;
+            object input = step is HFindModelTool ? hImage : image;
+            editor.InputImage = input;
 
             Click(editor, "btnCreateModel_Click");
             editor.createModelImageHSmartWindowControl.oRoi = new HRectangle2(150, 120, 0, 80, 80);
@@ -74,6 +75,19 @@ namespace DaldaRel.Tests
 
             ((ComboBox)Find(editor, "cmbFixture")).SelectedItem = fixture.strName;
             Assert.Same(fixture, step.Params.Fixture);
+
+            // Saved settings and template, loaded into a new step, show in its editor and find the part.
+            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Assert.True(step.Save(dir));
+            dialog.Close();
+            IProcess loaded = Create(name);
+            Assert.True(loaded.Load(Path.Combine(dir, loaded.strProcessName + ".json")));
+            dialog = Open(new ProcessEditForm(loaded, ""));
+            Assert.Equal("0.7", Find(dialog.userControl, "dtxtInputParam7").Text);
+            ((TAlgorithmEdit)dialog.userControl).InputImage = input;
+            Click(dialog.userControl, "btnRun_Click");
+            Assert.True(loaded.Result, loaded.Msg);
+            Assert.InRange(((List<double>)loaded.Params.Outputs["CenterX"])[0], 149, 151);
             dialog.Close();
         }
 
