@@ -93,13 +93,13 @@ namespace DaldaRel.App
             step.Params.Inputs.Add(key, value);
         }
 
-        /// <summary>An image file in the form the step takes: the one its 输入格式 names, Mat for OpenCvSharp tools, else HObject.</summary>
+        /// <summary>An image file in the form the step takes: the one its 输入格式 names, Mat for the OpenCvSharp tools, SegmentTool and FindCode2dTool, else HObject.</summary>
         static object LoadImage(IProcess step, string file)
         {
             if (!File.Exists(file)) throw new FileNotFoundException("no such image", file);
             string kind = ProcessParams.ConvertToString(step.Params.Inputs["输入格式"]);
             if (kind == "Bitmap") return new Bitmap(file);
-            if (kind == "Mat" || step.GetType().Namespace.EndsWith("OpenCvSharp") || step is SegmentTool) return Cv2.ImRead(file);
+            if (kind == "Mat" || step.GetType().Namespace.EndsWith("OpenCvSharp") || step is SegmentTool || step is DaldaRel.Alogrithms.FindCode2dTool) return Cv2.ImRead(file);
             HOperatorSet.ReadImage(out HObject image, file);
             return image;
         }
