@@ -183,6 +183,13 @@ namespace DaldaRel.Tests
             {
                 File.Delete(config);
             }
+            // A colour Bitmap keeps its channels: pure red becomes the grey of red.
+            var red = new Bitmap(8, 8);
+            using (var g = Graphics.FromImage(red)) g.Clear(Color.Red);
+            IProcess fromBitmap = Create("Halcon2D_图像增强工具");
+            fromBitmap.InputImage = red;
+            Assert.True(fromBitmap.Run(), fromBitmap.Msg);
+            Assert.InRange(AsMat(fromBitmap.OutputImage).At<byte>(4, 4), 75, 77);
         }
 
         [Fact]

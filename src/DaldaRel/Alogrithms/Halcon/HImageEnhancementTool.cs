@@ -49,10 +49,10 @@ namespace DaldaRel.Alogrithms.Halcon
                             Bitmap bitmap = (Bitmap)InputImage;
                             Rectangle rect = new Rectangle(0, 0, bitmap.Width, bitmap.Height);
                             System.Drawing.Imaging.BitmapData bmpData = bitmap.LockBits(rect, System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
-                            // The 32-bit RGB lock with "rgbx" makes every pixel four bytes, so a
+                            // The 32-bit RGB lock (bytes b, g, r, x) makes every pixel four bytes, so a
                             // width of 640 gives a 2560-byte stride and HALCON reads each row
                             // without padding.
-                            hImage.GenImageInterleaved(bmpData.Scan0, "rgbx", bitmap.Width, bitmap.Height, 0, "byte", bitmap.Width, bitmap.Height, 0, 0, -1, 0);
+                            hImage.GenImageInterleaved(bmpData.Scan0, "bgrx", bitmap.Width, bitmap.Height, 0, "byte", bitmap.Width, bitmap.Height, 0, 0, -1, 0);
                             bitmap.UnlockBits(bmpData);
                             bitmap.Dispose();
                             bitmap = null;
