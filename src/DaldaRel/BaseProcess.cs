@@ -7,8 +7,8 @@ namespace DaldaRel
 {
     /// <summary>
     /// A step that keeps its settings as JSON of its Params: Save(folder) writes
-    /// folder\&lt;strProcessName&gt;.json, Load(file) reads that file back. TAlgorithm uses the same
-    /// two procedures.
+    /// folder\&lt;strProcessName&gt;.json, Load(file) reads that file back. TAlgorithm, the tools'
+    /// base, is one.
     /// </summary>
     public abstract class BaseProcess : IProcess
     {
@@ -20,17 +20,13 @@ namespace DaldaRel
             bCompleted = false;
         }
 
-        public override bool Load(string fullPath) => LoadParams(this, fullPath);
-
-        public override bool Save(string filePath) => SaveParams(this, filePath);
-
         public override void Dispose()
         {
             Record?.Dispose();
         }
 
         /// <summary>Reads fullPath (a leading .\ means the program's folder) into the step's Params.</summary>
-        public static bool LoadParams(IProcess process, string fullPath)
+        public override bool Load(string fullPath)
         {
             try
             {
@@ -42,9 +38,9 @@ namespace DaldaRel
                 loaded.FixDeserializedData();
                 // An input written as a JSON object (a segment, a dictionary) takes back the type of the step's default.
                 foreach (var item in loaded.Inputs)
-                    if (item.Value is JObject o && process.Params.Inputs.Get(item.Name)?.Value is object d) item.Value = o.ToObject(d.GetType());
-                process.Params = loaded;
-                process.strProcessName = Path.GetFileNameWithoutExtension(fullPath);
+                    if (item.Value is JObject o && Params.Inputs.Get(item.Name)?.Value is object d) item.Value = o.ToObject(d.GetType());
+                Params = loaded;
+                strProcessName = Path.GetFileNameWithoutExtension(fullPath);
                 return true;
             }
             catch (Exception ex)
@@ -55,7 +51,7 @@ namespace DaldaRel
         }
 
         /// <summary>Writes the step's Params to filePath\&lt;strProcessName&gt;.json (indented, camelCase, UTF-8).</summary>
-        public static bool SaveParams(IProcess process, string filePath)
+        public override bool Save(string filePath)
         {
             try
             {
@@ -69,7 +65,7 @@ namespace DaldaRel
                     Error = (sender, e) => e.ErrorContext.Handled = true
                 };
                 Directory.CreateDirectory(filePath);
-                File.WriteAllText(Path.Combine(filePath, process.strProcessName + ".json"), JsonConvert.SerializeObject(process.Params, settings), Encoding.UTF8);
+                File.WriteAllText(Path.Combine(filePath, strProcessName + ".json"), JsonConvert.SerializeObject(Params, settings), Encoding.UTF8);
                 return true;
             }
             catch (Exception ex)

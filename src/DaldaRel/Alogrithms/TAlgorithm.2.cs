@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace DaldaRel.Alogrithms
 { 
-    public partial class TAlgorithm: IProcess
+    public partial class TAlgorithm: BaseProcess
     {
         // Local procedures 
         public static void RakeEllipse(HObject ho_Image, out HObject ho_Regions, HTuple hv_Elements, HTuple hv_DetectHeight, HTuple hv_DetectWidth, HTuple hv_Sigma, HTuple hv_Threshold, HTuple hv_Transition, HTuple hv_Select, HTuple hv_CenterRow, HTuple hv_CenterColumn, HTuple hv_Radius1, HTuple hv_Radius2, HTuple hv_StartPhi, HTuple hv_EndPhi, out HTuple hv_ResultRow, out HTuple hv_ResultColumn)

@@ -11,9 +11,9 @@ namespace DaldaRel.Alogrithms
 {
     /// <summary>
     /// The body every tool shares: Run calls the tool's TAlgorithmMain on a worker under the
-    /// step's own deadline (MaxTimeOut ms); settings are the JSON of Params.
+    /// step's own deadline (MaxTimeOut ms); settings are the JSON of Params, as for every BaseProcess.
     /// </summary>
-    public partial class TAlgorithm : IProcess
+    public partial class TAlgorithm : BaseProcess
     {
         public TAlgorithm() { }
 
@@ -54,26 +54,7 @@ namespace DaldaRel.Alogrithms
             return Result;
         }
 
-        public override void InitRunParams()
-        {
-            Result = true;
-            Msg = "运行成功";
-            RunTime = 0;
-            bCompleted = false;
-        }
-
-        /// <summary>Reads the settings file fullPath; the step takes its name from the file name.</summary>
-        public override bool Load(string fullPath) => BaseProcess.LoadParams(this, fullPath);
-
-        /// <summary>Writes filePath\&lt;strProcessName&gt;.json.</summary>
-        public override bool Save(string filePath) => BaseProcess.SaveParams(this, filePath);
-
         public override object Clone() => MemberwiseClone();
-
-        public override void Dispose()
-        {
-            Record?.Dispose();
-        }
 
         /// <summary>
         /// Restricts the image to Params.ROI moved by Params.Fixture, keeping its kind (HObject,

@@ -16,7 +16,7 @@ using static LB_VisionControls.frmImageViewImpl.PTZ;
 
 namespace DaldaRel.Alogrithms
 {
-    public partial class TAlgorithm : IProcess
+    public partial class TAlgorithm : BaseProcess
     {
         /// <summary>
         /// Lays hv_Elements measuring rectangles evenly from (Row1, Column1) to (Row2, Column2) and
