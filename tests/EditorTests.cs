@@ -8,6 +8,7 @@ using LB_VisionControls;
 using OpenCvSharp;
 using System.Windows.Forms;
 using Xunit;
+using static DaldaRel.App.StepCommands;
 
 namespace DaldaRel.Tests
 {
@@ -17,8 +18,6 @@ namespace DaldaRel.Tests
     /// </summary>
     public class EditorTests
     {
-        static IProcess Create(string name) => (IProcess)IProcess.GetExecutingAssembly().CreateInstance(IProcess.dicProcesses[name]);
-
         /// <summary>Shows the control in a form (or the form) and lets its Load and queued work run.</summary>
         static T Open<T>(T control) where T : Control
         {

@@ -4,14 +4,13 @@ using HalconDotNet;
 using LB_VisionControls;
 using OpenCvSharp;
 using Xunit;
+using static DaldaRel.App.StepCommands;
 
 namespace DaldaRel.Tests
 {
     public class HalconMeasureTests
     {
         static readonly string Dir = Path.Combine(Path.GetTempPath(), "HalconMeasureTests", Guid.NewGuid().ToString("N"));
-
-        static IProcess Create(string name) => (IProcess)IProcess.GetExecutingAssembly().CreateInstance(IProcess.dicProcesses[name]);
 
         /// <summary>A grey image (200 where bright, else 40) written as PNG and read back as the host reads it.</summary>
         static HObject Draw(int w, int h, Func<double, double, bool> bright)

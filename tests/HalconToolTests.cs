@@ -8,13 +8,12 @@ using OpenCvSharp;
 using OpenCvSharp.Extensions;
 using Xunit;
 using ZXing;
+using static DaldaRel.App.StepCommands;
 
 namespace DaldaRel.Tests
 {
     public class HalconToolTests
     {
-        static IProcess Create(string name) => (IProcess)IProcess.GetExecutingAssembly().CreateInstance(IProcess.dicProcesses[name]);
-
         /// <summary>Saves the step to a new folder and loads it into a new instance.</summary>
         static IProcess Reload(IProcess step)
         {

@@ -4,13 +4,12 @@ using LB_VisionControls;
 using OpenCvSharp;
 using Xunit;
 using ZXing;
+using static DaldaRel.App.StepCommands;
 
 namespace DaldaRel.Tests
 {
     public class OpenCvToolTests
     {
-        static IProcess Create(string name) => (IProcess)IProcess.GetExecutingAssembly().CreateInstance(IProcess.dicProcesses[name]);
-
         /// <summary>A 40x28 plate (200) with a dark hole and a dark notch, turned deg counter-clockwise (as seen) about c.</summary>
         static void Part(Mat m, Point2f c, double deg)
         {

@@ -1,12 +1,11 @@
 using DaldaRel.Alogrithms;
 using Xunit;
+using static DaldaRel.App.StepCommands;
 
 namespace DaldaRel.Tests
 {
     public class StepTests
     {
-        static IProcess Create(string name) => (IProcess)IProcess.GetExecutingAssembly().CreateInstance(IProcess.dicProcesses[name]);
-
         [Fact]
         public void StepFromItsNameRunsAndKeepsItsSettings()
         {

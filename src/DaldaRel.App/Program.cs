@@ -45,18 +45,16 @@ namespace DaldaRel.App
                     case "mes":
                         return Invoke(new[] { typeof(Class1) }, rest);
                     case "db":
-                        int i = rest.IndexOf("--connection");
-                        if (i >= 0) { MySqlCommand.ConnectionString = rest[i + 1]; rest.RemoveRange(i, 2); }
-                        int s = rest.IndexOf("--apply");
-                        if (s >= 0)
+                        string connectionString = Option(rest, "--connection"), schema = Option(rest, "--apply");
+                        if (connectionString != null) MySqlCommand.ConnectionString = connectionString;
+                        if (schema != null)
                         {
                             using (var connection = new System.Data.SqlClient.SqlConnection(MySqlCommand.ConnectionString))
                             {
                                 connection.Open();
-                                new System.Data.SqlClient.SqlCommand(File.ReadAllText(rest[s + 1]), connection).ExecuteNonQuery();
+                                new System.Data.SqlClient.SqlCommand(File.ReadAllText(schema), connection).ExecuteNonQuery();
                             }
-                            Console.WriteLine("applied " + rest[s + 1]);
-                            rest.RemoveRange(s, 2);
+                            Console.WriteLine("applied " + schema);
                             if (rest.Count == 0) return 0;
                         }
                         return Invoke(new[] { typeof(DeviceOnline), typeof(MySqlCommand) }, rest);
@@ -82,6 +80,16 @@ namespace DaldaRel.App
                 Console.WriteLine("error: " + (ex is TargetInvocationException t ? t.InnerException : ex).Message);
                 return 1;
             }
+        }
+
+        /// <summary>Takes "name value" out of the arguments and gives the value, or null when the option is not there.</summary>
+        internal static string Option(List<string> args, string name)
+        {
+            int i = args.IndexOf(name);
+            if (i < 0) return null;
+            string value = args[i + 1];
+            args.RemoveRange(i, 2);
+            return value;
         }
 
         /// <summary>Calls the public method of that name whose parameters fit the given arguments, and prints its return and out values.</summary>

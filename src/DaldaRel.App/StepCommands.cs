@@ -34,7 +34,7 @@ namespace DaldaRel.App
         public static int Run(List<string> args)
         {
             IProcess step = Create(args[0]);
-            string load = Option(args, "--load"), save = Option(args, "--save");
+            string load = Program.Option(args, "--load"), save = Program.Option(args, "--save");
             if (load != null && !step.Load(load)) throw new ArgumentException("cannot load " + load);
             var inputs = new List<string>();
             foreach (string arg in args.Skip(1))
@@ -72,15 +72,6 @@ namespace DaldaRel.App
                     IProcess.dicGlobalVars[v.Key] = v.Value;
             Application.Run(new Forms.GlobalVarForm(path));
             return 0;
-        }
-
-        static string Option(List<string> args, string name)
-        {
-            int i = args.IndexOf(name);
-            if (i < 0) return null;
-            string value = args[i + 1];
-            args.RemoveRange(i, 2);
-            return value;
         }
 
         /// <summary>The value takes the type of the input's current value (text when there is none).</summary>
