@@ -53,6 +53,7 @@ namespace DaldaRel.Alogrithms.Halcon
         private HTuple errors = new HTuple();
         private HTuple pose = new HTuple();
         private List<HObject> images = new List<HObject>();
+        private Mat mapX, mapY;
 
         public HCaltabMap() { }
 
@@ -88,19 +89,28 @@ namespace DaldaRel.Alogrithms.Halcon
             CaltbImage = OriImage;
             if (!IsCaltab) return false;
             TAlgorithm.HObject2Mat(OriImage, out Mat src);
-            using var mapX = new Mat(src.Rows, src.Cols, MatType.CV_32FC1);
-            using var mapY = new Mat(src.Rows, src.Cols, MatType.CV_32FC1);
             int rows = src.Rows, cols = src.Cols;
-            for (int r = 0; r < rows; r++)
-                for (int c = 0; c < cols; c++)
-                {
-                    // Inverse of the division model: the distorted point that maps onto (r, c).
-                    double x = (c - Cx) * Sx, y = (r - Cy) * Sy, ru2 = x * x + y * y;
-                    double root = 1 - 4 * Kappa * ru2;
-                    double g = root <= 0 ? 1 : 2 / (1 + Math.Sqrt(root));
-                    mapX.Set(r, c, (float)(x * g / Sx + Cx));
-                    mapY.Set(r, c, (float)(y * g / Sy + Cy));
-                }
+            if (mapX == null || mapX.Rows != rows || mapX.Cols != cols)
+            {
+                // Built once per image size: every image of the camera is corrected the same way.
+                var xs = new float[rows * cols];
+                var ys = new float[rows * cols];
+                for (int r = 0; r < rows; r++)
+                    for (int c = 0; c < cols; c++)
+                    {
+                        // Inverse of the division model: the distorted point that maps onto (r, c).
+                        double x = (c - Cx) * Sx, y = (r - Cy) * Sy, ru2 = x * x + y * y;
+                        double root = 1 - 4 * Kappa * ru2;
+                        double g = root <= 0 ? 1 : 2 / (1 + Math.Sqrt(root));
+                        xs[r * cols + c] = (float)(x * g / Sx + Cx);
+                        ys[r * cols + c] = (float)(y * g / Sy + Cy);
+                    }
+                ClearMaps();
+                mapX = new Mat(rows, cols, MatType.CV_32FC1);
+                mapY = new Mat(rows, cols, MatType.CV_32FC1);
+                mapX.SetArray(xs);
+                mapY.SetArray(ys);
+            }
             using var dst = new Mat();
             Cv2.Remap(src, dst, mapX, mapY, InterpolationFlags.Linear);
             TAlgorithm.Mat2HObject(dst, out CaltbImage);
@@ -158,6 +168,7 @@ namespace DaldaRel.Alogrithms.Halcon
                 string file = Path.Combine(dir, MapFile);
                 if (!File.Exists(file)) return false;
                 var data = JsonConvert.DeserializeObject<Dictionary<string, List<object>>>(File.ReadAllText(file));
+                ClearMaps();
                 camParam = Tuple(data["CamParam"]);
                 errors = Tuple(data["Errors"]);
                 pose = Tuple(data["Pose"]);
@@ -183,8 +194,16 @@ namespace DaldaRel.Alogrithms.Halcon
             return t;
         }
 
+        private void ClearMaps()
+        {
+            mapX?.Dispose();
+            mapY?.Dispose();
+            mapX = mapY = null;
+        }
+
         public void Dispose()
         {
+            ClearMaps();
             foreach (var image in images) image?.Dispose();
             images.Clear();
         }
