@@ -30,14 +30,25 @@ namespace DaldaRel.Alogrithms
             set
             {
                 if (Subject != null) Subject.InputImage = value;
-                if (value is HObject hImage)
+                if (ToHImage(value) is HObject hImage)
                     inputImageHSmartWindowControl.ShowHoImage(hImage, true);
-                else if (value is Mat mat && !mat.Empty())
-                {
-                    TAlgorithm.Mat2HObject(mat, out HObject hMat);
-                    inputImageHSmartWindowControl.ShowHoImage(hMat, true);
-                }
             }
+        }
+
+        /// <summary>
+        /// The input image as a HALCON image for the windows: a Mat is converted, an HObject is
+        /// taken as it is.
+        /// </summary>
+        protected HObject InputHImage() => ToHImage(InputImage);
+
+        private static HObject ToHImage(object image)
+        {
+            if (image is Mat mat && !mat.Empty())
+            {
+                TAlgorithm.Mat2HObject(mat, out HObject converted);
+                return converted;
+            }
+            return image as HObject;
         }
 
         public string Msg => Subject?.Msg ?? string.Empty;

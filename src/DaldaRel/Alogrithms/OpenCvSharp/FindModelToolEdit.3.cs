@@ -166,20 +166,6 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         /// <summary>A loaded grey image in the form the tool takes.</summary>
         protected virtual object ToolImage(Mat mat) => mat;
 
-        /// <summary>
-        /// The input image as a HALCON image for the windows: a Mat is converted, an HObject is
-        /// taken as it is.
-        /// </summary>
-        protected HObject InputHImage()
-        {
-            if (InputImage is Mat mat && !mat.Empty())
-            {
-                TAlgorithm.Mat2HObject(mat, out HObject image);
-                return image;
-            }
-            return InputImage as HObject;
-        }
-
         private void cmbModelType_SelectedIndexChanged(object sender, EventArgs e)
         {
             UpdataInputsUI();
