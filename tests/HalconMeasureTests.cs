@@ -5,6 +5,7 @@ using LB_VisionControls;
 using OpenCvSharp;
 using Xunit;
 using static DaldaRel.App.StepCommands;
+using static DaldaRel.Tests.StepFiles;
 
 namespace DaldaRel.Tests
 {
@@ -24,16 +25,6 @@ namespace DaldaRel.Tests
             Cv2.ImWrite(file, mat);
             HOperatorSet.ReadImage(out HObject image, file);
             return image;
-        }
-
-        /// <summary>Saves the step, loads it into a new instance of its key, and gives that instance.</summary>
-        static IProcess Reload(IProcess step, string key)
-        {
-            string dir = Path.Combine(Dir, Guid.NewGuid().ToString("N"));
-            Assert.True(step.Save(dir));
-            IProcess loaded = Create(key);
-            Assert.True(loaded.Load(Path.Combine(dir, step.strProcessName + ".json")));
-            return loaded;
         }
 
         [Fact]

@@ -9,21 +9,12 @@ using OpenCvSharp.Extensions;
 using Xunit;
 using ZXing;
 using static DaldaRel.App.StepCommands;
+using static DaldaRel.Tests.StepFiles;
 
 namespace DaldaRel.Tests
 {
     public class HalconToolTests
     {
-        /// <summary>Saves the step to a new folder and loads it into a new instance.</summary>
-        static IProcess Reload(IProcess step)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Assert.True(step.Save(dir));
-            IProcess loaded = Create(step.strProcessName);
-            Assert.True(loaded.Load(Path.Combine(dir, step.strProcessName + ".json")));
-            return loaded;
-        }
-
         /// <summary>
         /// A w×h grey image at level bg; marks (x, y, kind) are centred at (x, y): kind 0 an L of
         /// two bars, kind 1 a ring with a dot.
