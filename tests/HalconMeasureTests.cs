@@ -68,25 +68,22 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
-        public void FixtureIsSharedByNameAndMovesALaterToolsRoi()
+        public void LineStepFollowsTheFixtureItNamesAsItsStepLastMadeIt()
         {
+            IProcess line = Create("Halcon2D_找线工具");
+            line.Params.ROI = new HSegment(120, 20, 120, 180);
+            line.Params.Fixture = new Fixture("PartA"); // saved at 0,0
+            line = Reload(line, "Halcon2D_找线工具");
             IProcess fixture = Create("创建固定跟随");
             fixture.Params.Inputs.Add("X", 30.0);
             fixture.Params.Inputs.Add("Y", 10.0);
             fixture.Params.Inputs.Add("Name", "PartA");
             Assert.True(fixture.Run());
-            Assert.Equal(30, IProcess.dicFixtures["PartA"].X);
-            IProcess.dicFixtures.TryRemove("PartA", out _);
-            Reload(fixture, "创建固定跟随");
-            Assert.Equal(10, IProcess.dicFixtures["PartA"].Y);
 
-            IProcess arc = Create("Halcon2D_找弧工具");
-            arc.InputImage = Draw(300, 300, (x, y) => (x - 180) * (x - 180) + (y - 150) * (y - 150) <= 80 * 80);
-            arc.Params.ROI = new HEllipse(150, 140, 0, 80, 80, 0, Math.PI);
-            arc.Params.Fixture = IProcess.dicFixtures["PartA"];
-            Assert.True(arc.Run(), arc.Msg);
-            Assert.Equal(180, (double)arc.Params.Outputs["CenterX"], 1.0);
-            Assert.Equal(150, (double)arc.Params.Outputs["CenterY"], 1.0);
+            line.InputImage = Draw(300, 220, (x, y) => x > 150); // edge at column 150.5, 30 on from the ROI
+            Assert.True(line.Run(), line.Msg);
+            Assert.Equal(150.5, (double)line.Params.Outputs["CenterX"], 0.5);
+            Assert.Equal(110, (double)line.Params.Outputs["CenterY"], 1.0);
         }
 
         /// <summary>A lens map centred at (320, 240) with 1e-6 per pixel² of distortion: (520, 240) ↦ (512.308, 240), (320, 140) ↦ (320, 140.990).</summary>

@@ -18,6 +18,8 @@ namespace DaldaRel
             Msg = "运行成功";
             RunTime = 0;
             bCompleted = false;
+            // A step follows the fixture it names as its fixture step last made it.
+            if (!string.IsNullOrEmpty(Params.Fixture?.strName) && dicFixtures.TryGetValue(Params.Fixture.strName, out Fixture fixture)) Params.Fixture = fixture;
         }
 
         public override void Dispose()
