@@ -124,7 +124,7 @@ namespace DaldaRel.Alogrithms
                     Msg = "两条线段有交点";
                     Result = false;
                 }
-                if (!Result) LB_SmartVisionCommon.AsyncLogHelper.Error(Msg);
+                LB_SmartVisionCommon.AsyncLogHelper.Error(Msg);
                 return;
             }
             catch(Exception e)

@@ -177,10 +177,10 @@ namespace DaldaRel.Alogrithms.Halcon
                 }
 
                 // HALCON takes row before column, so the ROI's Y is passed as the row and X as the
-                // column; like the line tool's, the ROI is relative to the fixture.
+                // column.
                 TAlgorithm.RakeEllipse(hoVisImage, out RakeRegion, fRakeDetectNr, fRakeDetectLength, fRakeDetectWidth, fHalfRakeDetectWidth, fRakeDetectSensitivity, hvTransition, hvSelect,
-                    Convert.ToDouble(((HEllipse)Params.ROI).Y + Params.Fixture.Row)
-                    , Convert.ToDouble(((HEllipse)Params.ROI).X + Params.Fixture.Column)
+                    Convert.ToDouble(((HEllipse)Params.ROI).Y)
+                    , Convert.ToDouble(((HEllipse)Params.ROI).X)
                     , Convert.ToDouble(((HEllipse)Params.ROI).Radius1)
                     , Convert.ToDouble(((HEllipse)Params.ROI).Radius2)
                     , Convert.ToDouble(((HEllipse)Params.ROI).StartPhi)

@@ -153,7 +153,7 @@ namespace DaldaRel.Alogrithms.Halcon
                             ImageEnhancement(HImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
                             break;
                         case LB_SmartVisionCommon.ImageEnhancementDataType.ScaleImageMax:
-                            FilterName = "scaleImageMax";
+                            FilterName = "scaleimageMax";
                             ImageEnhancement(HImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
                             break;
                         default:

@@ -233,7 +233,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                     Params.Outputs["CenterY"] = CenterY;
                     Params.Outputs["Phi"] = Phi;
                     Params.Outputs["Score"] = Score;
-                    Params.Outputs["Count"] = CenterX.Count;
+                    Params.Outputs["Count"] = Score.Count;
 
                     try
                     {

@@ -139,8 +139,11 @@ namespace DaldaRel.BarcodeReaders.Huayray
                     // Grabbing is stopped before the device closes, so no frame callback runs
                     // against a closed device.
                     StopGrabbing();
-                    // 释放资源时必须显式关闭打开的相机句柄，否则下一次重启 eidCreateDevice_Net 会抛出 0x80000004
                     _camera.eidCloseDevice_Net();
+                    _camera.eidReleaseHandle_Net();
+
+                    // 释放资源时必须显式关闭打开的相机句柄，否则下一次重启 eidCreateDevice_Net 会抛出 0x80000004
+                    _camera?.eidCloseDevice_Net();
                 }
                 // When IsConnected is false, the early return above leaves this method before
                 // reaching this line.
