@@ -12,7 +12,6 @@ using System.Transactions;
 using System.Windows.Forms.VisualStyles;
 using ZXing;
 using ZXing.Common;
-using static LB_VisionControls.frmImageViewImpl.PTZ;
 
 namespace DaldaRel.Alogrithms
 {

@@ -3,7 +3,6 @@ using LB_VisionControls;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static LB_VisionControls.TShapeTool;
 
 namespace DaldaRel.Alogrithms.Halcon
 {
