@@ -357,76 +357,7 @@ public static partial class HOperatorSet
         height = i.H;
     }
 
-    static double[] ReadPlane(HTuple pointer, string type, int w, int h)
-    {
-        var p = Arg(pointer, "PixelPointer").IP;
-        if (p == IntPtr.Zero) throw new HalconException("Null pixel pointer");
-        var res = new double[w * h];
-        if (type == "byte")
-        {
-            var b = new byte[w * h];
-            Marshal.Copy(p, b, 0, b.Length);
-            for (int k = 0; k < b.Length; k++) res[k] = b[k];
-        }
-        else if (type == "real")
-        {
-            var f = new float[w * h];
-            Marshal.Copy(p, f, 0, f.Length);
-            for (int k = 0; k < f.Length; k++) res[k] = f[k];
-        }
-        else throw new HalconException("Unsupported pixel type " + type);
-        return res;
-    }
-
-    public static void GenImage1(out HObject image, HTuple type, HTuple width, HTuple height, HTuple pixelPointer)
-    {
-        string t = S1(type);
-        int w = (int)D1(width), h = (int)D1(height);
-        image = new HObject(new HImg(w, h, t == "real", new[] { ReadPlane(pixelPointer, t, w, h) }));
-    }
-
-    public static void GenImage3(out HObject imageRGB, HTuple type, HTuple width, HTuple height,
-        HTuple pixelPointerRed, HTuple pixelPointerGreen, HTuple pixelPointerBlue)
-    {
-        string t = S1(type);
-        int w = (int)D1(width), h = (int)D1(height);
-        imageRGB = new HObject(new HImg(w, h, t == "real", new[] { ReadPlane(pixelPointerRed, t, w, h), ReadPlane(pixelPointerGreen, t, w, h), ReadPlane(pixelPointerBlue, t, w, h) }));
-    }
-
     // "image", "region" or "xld_cont" per object.
     public static void GetObjClass(HObject objectVal, out HTuple className) =>
         className = new HTuple(HObject.Items(objectVal).Select(e => (object)(e is HImg ? "image" : e is HRegion ? "region" : "xld_cont")));
-
-    // ---- image enhancement ----
-
-    public static void Emphasize(HObject image, out HObject imageEmphasize, HTuple maskWidth, HTuple maskHeight, HTuple factor)
-    {
-        int mw = (int)D1(maskWidth), mh = (int)D1(maskHeight);
-        double f = D1(factor);
-        imageEmphasize = MapImages(image, i => i.WithPlanes(i.P.Select(p =>
-        {
-            var m = Mean(i, p, mw, mh);
-            return p.Select((g, k) => Math.Round((g - m[k]) * f) + g).ToArray();
-        }).ToArray()));
-    }
-
-    // Spreads the grey values linearly over 0..255.
-    public static void ScaleImageMax(HObject image, out HObject imageScaleMax) => imageScaleMax = MapImages(image, i =>
-    {
-        var all = i.P.SelectMany(p => p);
-        double min = all.Min(), max = all.Max();
-        return i.WithPlanes(i.P.Select(p => p.Select(g => max > min ? (g - min) * 255 / (max - min) : g).ToArray()).ToArray());
-    });
-
-    public static void EquHistoImage(HObject image, out HObject imageEquHisto) => imageEquHisto = MapImages(image, i =>
-    {
-        if (i.Real) throw new HalconException("EquHistoImage: only byte images");
-        return i.WithPlanes(i.P.Select(p =>
-        {
-            var cum = new double[256];
-            foreach (var g in p) cum[(int)g]++;
-            for (int k = 1; k < 256; k++) cum[k] += cum[k - 1];
-            return p.Select(g => cum[(int)g] * 255 / p.Length).ToArray();
-        }).ToArray());
-    });
 }

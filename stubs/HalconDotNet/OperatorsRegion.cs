@@ -25,23 +25,6 @@ public static partial class HOperatorSet
         });
     }
 
-    public static void GenCircle(out HObject circle, HTuple row, HTuple column, HTuple radius)
-    {
-        double[] r = Ds(row), c = Ds(column), rad = Ds(radius);
-        circle = PerElement(Count(r, c, rad), i =>
-        {
-            double r0 = At(r, i), c0 = At(c, i), R = At(rad, i);
-            var runs = new List<(int, int, int)>();
-            for (int y = (int)Math.Ceiling(r0 - R); y <= (int)Math.Floor(r0 + R); y++)
-            {
-                double h = Math.Sqrt(Math.Max(0, R * R - (y - r0) * (y - r0)));
-                int x0 = (int)Math.Ceiling(c0 - h), x1 = (int)Math.Floor(c0 + h);
-                if (x1 >= x0) runs.Add((y, x0, x1));
-            }
-            return new HRegion(runs);
-        });
-    }
-
     public static void GenRegionLine(out HObject regionLines, HTuple beginRow, HTuple beginCol, HTuple endRow, HTuple endCol)
     {
         double r0 = D1(beginRow), c0 = D1(beginCol), r1 = D1(endRow), c1 = D1(endCol);
@@ -182,112 +165,6 @@ public static partial class HOperatorSet
     {
         var x = HObject.Items<HXld>(contour).FirstOrDefault() ?? throw new HalconException("GetContourXld: no contour");
         row = Tup(x.Rows); col = Tup(x.Cols);
-    }
-
-    // Orthogonal least-squares line; "tukey" and "huber" reweight over the given iterations.
-    public static void FitLineContourXld(HObject contours, HTuple algorithm, HTuple maxNumPoints, HTuple clippingEndPoints,
-        HTuple iterations, HTuple clippingFactor, out HTuple rowBegin, out HTuple colBegin, out HTuple rowEnd,
-        out HTuple colEnd, out HTuple nr, out HTuple nc, out HTuple dist)
-    {
-        string alg = S1(algorithm);
-        int iter = alg == "regression" ? 0 : (int)D1(iterations), clip = (int)D1(clippingEndPoints);
-        double cf = D1(clippingFactor);
-        var res = HObject.Items<HXld>(contours).Select(x =>
-        {
-            var rs = x.Rows.Skip(clip).Take(x.Rows.Length - 2 * clip).ToArray();
-            var cs = x.Cols.Skip(clip).Take(x.Cols.Length - 2 * clip).ToArray();
-            if (rs.Length < 2) throw new HalconException("FitLineContourXld: too few points");
-            var w = Enumerable.Repeat(1.0, rs.Length).ToArray();
-            double mr = 0, mc = 0, n0 = 0, n1 = 0, d = 0;
-            for (int it = 0; it <= iter; it++)
-            {
-                double sw = w.Sum();
-                mr = rs.Select((v, k) => v * w[k]).Sum() / sw; mc = cs.Select((v, k) => v * w[k]).Sum() / sw;
-                double srr = 0, scc = 0, src = 0;
-                for (int k = 0; k < rs.Length; k++) { srr += w[k] * (rs[k] - mr) * (rs[k] - mr); scc += w[k] * (cs[k] - mc) * (cs[k] - mc); src += w[k] * (rs[k] - mr) * (cs[k] - mc); }
-                double th = 0.5 * Math.Atan2(2 * src, scc - srr); // direction of the line (column, row)
-                n0 = Math.Cos(th); n1 = -Math.Sin(th);            // normal (row, column)
-                d = n0 * mr + n1 * mc;
-                var dev = rs.Select((v, k) => Math.Abs(n0 * v + n1 * cs[k] - d)).ToArray();
-                double sigma = Math.Max(1e-9, dev.OrderBy(v => v).ElementAt(dev.Length / 2) / 0.675) * cf;
-                for (int k = 0; k < w.Length; k++)
-                    w[k] = alg.StartsWith("tukey") ? (dev[k] < sigma ? Math.Pow(1 - Math.Pow(dev[k] / sigma, 2), 2) : 0)
-                        : alg.StartsWith("huber") ? (dev[k] <= sigma ? 1 : sigma / dev[k]) : 1;
-                if (w.Sum() < 1e-9) break;
-            }
-            if (d < 0) { n0 = -n0; n1 = -n1; d = -d; }
-            double Pr(double r, double c) => r - (n0 * r + n1 * c - d) * n0;
-            double Pc(double r, double c) => c - (n0 * r + n1 * c - d) * n1;
-            int l = rs.Length - 1;
-            return (rb: Pr(rs[0], cs[0]), cb: Pc(rs[0], cs[0]), re: Pr(rs[l], cs[l]), ce: Pc(rs[l], cs[l]), n0, n1, d);
-        }).ToList();
-        rowBegin = Tup(res.Select(x => x.rb)); colBegin = Tup(res.Select(x => x.cb)); rowEnd = Tup(res.Select(x => x.re));
-        colEnd = Tup(res.Select(x => x.ce)); nr = Tup(res.Select(x => x.n0)); nc = Tup(res.Select(x => x.n1)); dist = Tup(res.Select(x => x.d));
-    }
-
-    // Algebraic circle fit; "geotukey"/"ahuber" etc. drop outlying points over the iterations.
-    public static void FitCircleContourXld(HObject contours, HTuple algorithm, HTuple maxNumPoints, HTuple maxClosureDist,
-        HTuple clippingEndPoints, HTuple iterations, HTuple clippingFactor, out HTuple row, out HTuple column,
-        out HTuple radius, out HTuple startPhi, out HTuple endPhi, out HTuple pointOrder)
-    {
-        string alg = S1(algorithm);
-        int iter = alg == "algebraic" || alg == "geometric" ? 0 : (int)D1(iterations), clip = (int)D1(clippingEndPoints);
-        double cf = D1(clippingFactor), closure = D1(maxClosureDist);
-        var res = HObject.Items<HXld>(contours).Select(x =>
-        {
-            var rs = x.Rows.Skip(clip).Take(x.Rows.Length - 2 * clip).ToArray();
-            var cs = x.Cols.Skip(clip).Take(x.Cols.Length - 2 * clip).ToArray();
-            if (rs.Length < 3) throw new HalconException("FitCircleContourXld: too few points");
-            var use = Enumerable.Repeat(true, rs.Length).ToArray();
-            double R0 = 0, C0 = 0, Rad = 0;
-            for (int it = 0; it <= iter; it++)
-            {
-                // Least squares of r^2 + c^2 + a r + b c + e = 0
-                var m = new double[3, 4];
-                for (int k = 0; k < rs.Length; k++)
-                {
-                    if (!use[k]) continue;
-                    double[] v = { rs[k], cs[k], 1, -(rs[k] * rs[k] + cs[k] * cs[k]) };
-                    for (int i = 0; i < 3; i++) for (int j = 0; j < 4; j++) m[i, j] += v[i] * v[j];
-                }
-                var sol = Solve3(m);
-                R0 = -sol[0] / 2; C0 = -sol[1] / 2;
-                Rad = Math.Sqrt(Math.Max(0, R0 * R0 + C0 * C0 - sol[2]));
-                var dev = rs.Select((v, k) => Math.Abs(Math.Sqrt((v - R0) * (v - R0) + (cs[k] - C0) * (cs[k] - C0)) - Rad)).ToArray();
-                double sigma = Math.Max(1e-9, dev.OrderBy(v => v).ElementAt(dev.Length / 2) / 0.675) * cf;
-                if (it < iter) for (int k = 0; k < use.Length; k++) use[k] = dev[k] <= sigma;
-                if (use.Count(u => u) < 3) break;
-            }
-            double Ang(int k) => Math.Atan2(R0 - rs[k], cs[k] - C0);
-            double area = 0;
-            for (int k = 0; k + 1 < rs.Length; k++) area += (cs[k] - C0) * (R0 - rs[k + 1]) - (cs[k + 1] - C0) * (R0 - rs[k]);
-            bool positive = area >= 0;
-            int l = rs.Length - 1;
-            bool closed = Math.Sqrt(Math.Pow(rs[0] - rs[l], 2) + Math.Pow(cs[0] - cs[l], 2)) <= closure;
-            double s = closed ? 0 : Ang(0), e = closed ? 2 * Math.PI : Ang(l);
-            if (!closed && positive && e < s) e += 2 * Math.PI;
-            if (!closed && !positive && e > s) e -= 2 * Math.PI;
-            return (R0, C0, Rad, s, e, order: positive ? "positive" : "negative");
-        }).ToList();
-        row = Tup(res.Select(x => x.R0)); column = Tup(res.Select(x => x.C0)); radius = Tup(res.Select(x => x.Rad));
-        startPhi = Tup(res.Select(x => x.s)); endPhi = Tup(res.Select(x => x.e)); pointOrder = new HTuple(res.Select(x => (object)x.order));
-    }
-
-    static double[] Solve3(double[,] m)
-    {
-        for (int i = 0; i < 3; i++)
-        {
-            int p = Enumerable.Range(i, 3 - i).OrderByDescending(k => Math.Abs(m[k, i])).First();
-            for (int j = 0; j < 4; j++) (m[i, j], m[p, j]) = (m[p, j], m[i, j]);
-            if (Math.Abs(m[i, i]) < 1e-12) throw new HalconException("Fitting: points are degenerate");
-            for (int k = 0; k < 3; k++)
-            {
-                if (k == i) continue;
-                double f = m[k, i] / m[i, i];
-                for (int j = i; j < 4; j++) m[k, j] -= f * m[i, j];
-            }
-        }
-        return new[] { m[0, 3] / m[0, 0], m[1, 3] / m[1, 1], m[2, 3] / m[2, 2] };
     }
 
     // ---- 1-D measuring ----
