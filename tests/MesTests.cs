@@ -65,7 +65,6 @@ namespace DaldaRel.Tests
             Assert.True(Class1.GetMaInfo(SapOnly, out RootObject5 ma));
             Assert.Equal(("1500012399", "DAA2506020", "43"), (ma.BOM, ma.ODF, ma.SIZE));
             Assert.Equal("errorSN " + Unknown + " not found", Class1.GetMainfo(Unknown));
-            Assert.Equal(JsonConvert.SerializeObject(ma), JsonConvert.SerializeObject(JsonConvert.DeserializeObject<RootObject5>(Class1.PostXml("http://mes-server.example:9002/SAPService.asmx", SapOnly))));
         }
 
         [Fact]

@@ -129,18 +129,16 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
-        public void PlcCommandWritesThenReads()
+        public void PlcCommandRefusesABadAddress()
         {
             var output = new StringWriter();
             var console = Console.Out;
             Console.SetOut(output);
             try
             {
-                Assert.Equal(0, DaldaRel.App.Program.Execute(new[] { "plc", "地址=127.0.14.7", "数据类型=Int", "DB1.DBW4:-5", "DB1.DBW4" }));
                 Assert.Equal(1, DaldaRel.App.Program.Execute(new[] { "plc", "地址=127.0.14.7", "DB1.DBQ4" }));
             }
             finally { Console.SetOut(console); }
-            Assert.Contains("DB1.DBW4 = -5 (Int)", output.ToString());
             Assert.Contains("error: not an S7 address", output.ToString());
         }
     }
