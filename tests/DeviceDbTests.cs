@@ -175,10 +175,15 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
-        public void GetUserDatabasesIsEmptyWithoutWindowsAuthentication()
+        public void GetUserDatabasesListsUserDatabasesByWindowsAuthentication()
         {
-            // Its fixed Integrated Security login needs Kerberos, which Mono's SqlClient can't get here.
-            Assert.Empty(MySqlCommand.GetUserDatabases());
+            // Its fixed Integrated Security login goes through gss-ntlmssp with the stand-in's NTLM user file.
+            Environment.SetEnvironmentVariable("NTLM_USER_FILE", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs/SqlServer/ntlm_users"));
+            MySqlCommand.CreateDatabase(Master, "DeviceDbListed");
+            var names = MySqlCommand.GetUserDatabases();
+            Assert.Contains("EngDB", names);
+            Assert.Contains("DeviceDbListed", names);
+            Assert.DoesNotContain("master", names);
         }
 
         [Fact]

@@ -64,7 +64,7 @@ namespace DaldaRel.Tests
         {
             Assert.True(Class1.GetMaInfo(SapOnly, out RootObject5 ma));
             Assert.Equal(("1500012399", "DAA2506020", "43"), (ma.BOM, ma.ODF, ma.SIZE));
-            Assert.Equal("errorSN " + Unknown + " not found", Class1.GetMainfo(Unknown));
+            Assert.Equal("errorSN 电视01 not found", Class1.GetMainfo("电视01")); // the body is sent whole in UTF-8
         }
 
         [Fact]
@@ -130,7 +130,7 @@ namespace DaldaRel.Tests
         public void BomListBySoap()
         {
             Assert.Equal(new[] { "1500012345", "MB-55UHD-01" }, JArray.Parse(mes.GetBOMList()).Select(m => (string)m["MATNR"]));
-            Assert.Equal("errorNo work order 000080858216 for ODF DAA2506020", mes.GetBOMList("DAA2506020"));
+            Assert.Equal("errorNo work order 工单 for ODF DAA2506010", mes.GetBOMList("DAA2506010", "工单"));
         }
     }
 }

@@ -501,7 +501,7 @@ namespace ClassLibrary1
             var strPost = @"<?xml version=""1.0"" encoding=""utf-8""?><soap:Envelope xmlns:xsi=""http://www.w3.org/2001/XMLSchema-instance"" xmlns:xsd=""http://www.w3.org/2001/XMLSchema"" xmlns:soap=""http://schemas.xmlsoap.org/soap/envelope/""><soap:Body><GetMaInfo xmlns=""http://tempuri.org/""><sn>" + System.Security.SecurityElement.Escape(SN) + @"</sn></GetMaInfo></soap:Body></soap:Envelope>";
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
             request.Method = "POST";
-            request.ContentLength = strPost.Length;
+            request.ContentLength = Encoding.UTF8.GetByteCount(strPost);
             request.ContentType = "text/xml";//"text/xml;charset='UTF-8'" 
             request.KeepAlive = false;
             request.Credentials = CredentialCache.DefaultCredentials;
@@ -517,10 +517,7 @@ namespace ClassLibrary1
             {
                 return "INT ERR";
             }
-            // The length is written as the UTF-16 character count, not bytes.Length. For
-            // ASCII-only payloads the two are equal, but with multi-byte characters they differ,
-            // and ContentLength uses the same count.
-            stream.Write(bytes, 0, strPost.Length);
+            stream.Write(bytes, 0, bytes.Length);
 
 
             myHttpWebResponse1 = (HttpWebResponse)request.GetResponse();
@@ -824,7 +821,7 @@ namespace ClassLibrary1
                 var strPost = @"<?xml version=""1.0"" encoding=""utf-8""?><soap12:Envelope xmlns:xsi=""http://www.w3.org/2001/XMLSchema-instance"" xmlns:xsd=""http://www.w3.org/2001/XMLSchema"" xmlns:soap12=""http://www.w3.org/2003/05/soap-envelope""><soap12:Body><GetBOMList xmlns=""http://tempuri.org/""><odf>" + System.Security.SecurityElement.Escape(ODF) + @"</odf><workorder>" + System.Security.SecurityElement.Escape(WorkOrderNo) + @"</workorder></GetBOMList></soap12:Body></soap12:Envelope>";
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.Method = "POST";
-                request.ContentLength = strPost.Length;
+                request.ContentLength = Encoding.UTF8.GetByteCount(strPost);
                 request.ContentType = "text/xml";//"text/xml;charset='UTF-8'" 
                 request.KeepAlive = false;
                 request.Credentials = CredentialCache.DefaultCredentials;
@@ -840,9 +837,7 @@ namespace ClassLibrary1
                 {
                     return "INT ERR";
                 }
-                // Like PostXml, this writes strPost.Length bytes, which matches the encoded byte
-                // count only when the payload is ASCII.
-                stream.Write(bytes, 0, strPost.Length);
+                stream.Write(bytes, 0, bytes.Length);
                 myHttpWebResponse1 = (HttpWebResponse)request.GetResponse();
                 using (StreamReader sr = new StreamReader(myHttpWebResponse1.GetResponseStream()))
                 {
