@@ -58,19 +58,22 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
-        public void SignalWrittenReadsBack()
+        public void PlcCommandWritesAndReadsTheSignalsOfItsConfigFile()
         {
-            var plc = Connected("127.0.14.3");
-            foreach (var (signal, value, expected) in new[] {
-                (new SignalConfig { Area = "DB", DataType = "Int", DbNumber = 5, ByteOffset = 4 }, (object)(-3), "-3"),
-                (new SignalConfig { Area = "M", DataType = "Int", ByteOffset = 7 }, (byte)200, "200"),
-                (new SignalConfig { Area = "Q", DataType = "Bool", ByteOffset = 0, BitOffset = 2 }, true, "True"),
-                (new SignalConfig { Area = "DB", DataType = "Real", DbNumber = 5, ByteOffset = 8 }, 2.5f, "2.5") })
-            {
-                plc.WriteSignal(signal, value);
-                Assert.Equal(expected, plc.ReadSignal(signal));
-            }
-            Assert.Equal((byte)0x04, plc.Read("QB0"));
+            var config = new PlcConfig { PlcIpAddress = "127.0.14.3" };
+            config.Signals.AddRange(new[] {
+                new SignalConfig { SignalName = "count", Area = "DB", DataType = "Int", DbNumber = 5, ByteOffset = 4 },
+                new SignalConfig { SignalName = "parts", Area = "M", DataType = "Int", ByteOffset = 7 },
+                new SignalConfig { SignalName = "lamp", Area = "Q", DataType = "Bool", ByteOffset = 0, BitOffset = 2 },
+                new SignalConfig { SignalName = "speed", Area = "DB", DataType = "Real", DbNumber = 5, ByteOffset = 8 } });
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".json");
+            S7ConfigService.SaveConfig(config, file);
+            string output = Plc(0, "--config", file, "count:-3", "parts:200", "lamp:true", "speed:2.5", "count", "parts", "lamp", "speed", "QB0");
+            Assert.Contains("count = -3 (Int at DB5.DBD4)", output);
+            Assert.Contains("parts = 200 (Int at MB7)", output);
+            Assert.Contains("lamp = True (Bool at Q0.2)", output);
+            Assert.Contains("speed = 2.5 (Real at DB5.DBD8)", output);
+            Assert.Contains("QB0 = 4 (String)", output);
         }
 
         [Fact]
@@ -128,18 +131,20 @@ namespace DaldaRel.Tests
             Assert.Empty(BaseCommunicator.strToHexByte("0G"));
         }
 
-        [Fact]
-        public void PlcCommandRefusesABadAddress()
+        static string Plc(int exitCode, params string[] args)
         {
             var output = new StringWriter();
             var console = Console.Out;
             Console.SetOut(output);
-            try
-            {
-                Assert.Equal(1, DaldaRel.App.Program.Execute(new[] { "plc", "地址=127.0.14.7", "DB1.DBQ4" }));
-            }
+            try { Assert.Equal(exitCode, DaldaRel.App.Program.Execute(new[] { "plc" }.Concat(args).ToArray())); }
             finally { Console.SetOut(console); }
-            Assert.Contains("error: not an S7 address", output.ToString());
+            return output.ToString();
+        }
+
+        [Fact]
+        public void PlcCommandRefusesABadAddress()
+        {
+            Assert.Contains("error: not an S7 address", Plc(1, "地址=127.0.14.7", "DB1.DBQ4"));
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using DaldaRel.Communicators.SiemensS7;
 
 namespace DaldaRel.App
@@ -5,7 +6,8 @@ namespace DaldaRel.App
     /// <summary>
     /// The host's part for the PLC: connects a SiemensLBS7 and writes or reads the given addresses
     /// in order. A setting (key=value, e.g. 地址=127.0.0.1, 数据类型=Int) applies to the addresses
-    /// after it; the connection settings take effect before the first address.
+    /// after it; the connection settings take effect before the first address. With --config, the
+    /// file's PLC address, rack and slot come first, and its signals are named by SignalName.
     /// </summary>
     public static class PlcCommand
     {
@@ -13,6 +15,14 @@ namespace DaldaRel.App
         {
             var plc = new SiemensLBS7();
             plc.CommunicatorConnections.Add("地址", "127.0.0.1");
+            string file = Program.Option(args, "--config");
+            PlcConfig config = S7ConfigService.LoadConfig(file ?? "");
+            if (file != null)
+            {
+                plc.CommunicatorConnections.Add("地址", config.PlcIpAddress);
+                plc.CommunicatorConnections.Add("机架号", config.Rack.ToString());
+                plc.CommunicatorConnections.Add("插槽号", config.Slot.ToString());
+            }
             bool connected = false, ok = true;
             foreach (string arg in args)
             {
@@ -25,7 +35,18 @@ namespace DaldaRel.App
                 if (!connected && !(connected = plc.Connect()))
                     throw new InvalidOperationException("cannot connect to " + plc.CommunicatorConnections["地址"]);
                 string type = plc.CommunicatorConnections["数据类型"].ToString();
-                if (colon > 0)
+                SignalConfig signal = config.Signals.Find(s => s.SignalName == (colon > 0 ? arg.Substring(0, colon) : arg));
+                if (signal != null && colon > 0)
+                {
+                    string text = arg.Substring(colon + 1);
+                    plc.WriteSignal(signal, signal.DataType == "Bool" ? text == "1" || text != "0" && bool.Parse(text)
+                        : signal.DataType == "Real" ? float.Parse(text, CultureInfo.InvariantCulture)
+                        : signal.Area.ToUpper() == "DB" ? int.Parse(text) : (object)byte.Parse(text));
+                    Console.WriteLine($"{signal.SignalName} <- {text} ({signal.DataType} at {plc.BuildAddress(signal)})");
+                }
+                else if (signal != null)
+                    Console.WriteLine($"{arg} = {plc.ReadSignal(signal)} ({signal.DataType} at {plc.BuildAddress(signal)})");
+                else if (colon > 0)
                 {
                     bool written = plc.SendMessage(arg);
                     ok &= written;

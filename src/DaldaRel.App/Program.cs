@@ -20,7 +20,8 @@ namespace DaldaRel.App
             "  edit <step> [settings.json]                    open the step's editor\n" +
             "  globals <file.json>                            open the global variables dialog\n" +
             "  reader <image file>                            open the code reader on that image, soft-trigger once, print each code\n" +
-            "  plc [setting=value...] <address[:value]>...    connect to the PLC (SiemensLBS7), write address:value or read address, in order\n" +
+            "  plc [--config <file.json>] [setting=value...] <address|signal[:value]>...\n" +
+            "                                                 connect to the PLC (SiemensLBS7), write address:value or signal:value, read address or signal, in order\n" +
             "  exit\n" +
             "arrays are written a,b,c; a Hashtable k=v,k=v; out parameters may be written out; a trailing params array takes the remaining args";
 
