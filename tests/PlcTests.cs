@@ -1,6 +1,7 @@
 using DaldaRel.Communicators;
 using DaldaRel.Communicators.SiemensS7;
 using Xunit;
+using static DaldaRel.Tests.StepFiles;
 
 namespace DaldaRel.Tests
 {
@@ -68,7 +69,7 @@ namespace DaldaRel.Tests
                 new SignalConfig { SignalName = "speed", Area = "DB", DataType = "Real", DbNumber = 5, ByteOffset = 8 } });
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".json");
             S7ConfigService.SaveConfig(config, file);
-            string output = Plc(0, "--config", file, "count:-3", "parts:200", "lamp:true", "speed:2.5", "count", "parts", "lamp", "speed", "QB0");
+            string output = Command(0, "plc", "--config", file, "count:-3", "parts:200", "lamp:true", "speed:2.5", "count", "parts", "lamp", "speed", "QB0");
             Assert.Contains("count = -3 (Int at DB5.DBD4)", output);
             Assert.Contains("parts = 200 (Int at MB7)", output);
             Assert.Contains("lamp = True (Bool at Q0.2)", output);
@@ -131,20 +132,10 @@ namespace DaldaRel.Tests
             Assert.Empty(BaseCommunicator.strToHexByte("0G"));
         }
 
-        static string Plc(int exitCode, params string[] args)
-        {
-            var output = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(output);
-            try { Assert.Equal(exitCode, DaldaRel.App.Program.Execute(new[] { "plc" }.Concat(args).ToArray())); }
-            finally { Console.SetOut(console); }
-            return output.ToString();
-        }
-
         [Fact]
         public void PlcCommandRefusesABadAddress()
         {
-            Assert.Contains("error: not an S7 address", Plc(1, "地址=127.0.14.7", "DB1.DBQ4"));
+            Assert.Contains("error: not an S7 address", Command(1, "plc", "地址=127.0.14.7", "DB1.DBQ4"));
         }
     }
 }

@@ -14,5 +14,16 @@ namespace DaldaRel.Tests
             Assert.True(loaded.Load(Path.Combine(dir, step.strProcessName + ".json")));
             return loaded;
         }
+
+        /// <summary>Runs one of the program's commands and gives what it printed.</summary>
+        public static string Command(int exitCode, params string[] args)
+        {
+            var output = new StringWriter();
+            var console = Console.Out;
+            Console.SetOut(output);
+            try { Assert.Equal(exitCode, DaldaRel.App.Program.Execute(args)); }
+            finally { Console.SetOut(console); }
+            return output.ToString();
+        }
     }
 }

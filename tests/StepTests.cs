@@ -1,6 +1,7 @@
 using DaldaRel.Alogrithms;
 using Xunit;
 using static DaldaRel.App.StepCommands;
+using static DaldaRel.Tests.StepFiles;
 
 namespace DaldaRel.Tests
 {
@@ -23,6 +24,7 @@ namespace DaldaRel.Tests
             Assert.Equal(4, loaded.Params.Inputs["P2Y"]);
             Assert.True(loaded.Run());
             Assert.Equal(5.0, (double)loaded.Params.Outputs["Length"], 6);
+            Assert.Equal("error: cannot load missing.json", Command(1, "run", "创建线段工具", "--load", "missing.json").Trim());
         }
 
         class SlowStep : TAlgorithm

@@ -28,6 +28,9 @@ namespace DaldaRel.App
         [STAThread]
         public static int Main(string[] args)
         {
+            // The console's writer is made before a step can start the log writer's thread: under Mono, a
+            // TextWriter made while another thread runs TextWriter's type initialiser is left without its newline.
+            _ = Console.Out;
             if (args.Length > 0) return Execute(args);
             Console.WriteLine(Usage);
             string line;
