@@ -13,15 +13,15 @@ namespace DaldaRel.Tests
     {
         static readonly string Dir = Path.Combine(Path.GetTempPath(), "HalconMeasureTests", Guid.NewGuid().ToString("N"));
 
-        /// <summary>A grey image (200 where bright, else 40) written as PNG and read back as the host reads it.</summary>
-        static HObject Draw(int w, int h, Func<double, double, bool> bright)
+        /// <summary>A grey image (200 where bright, else 40) written as PNG (to file, or a new one) and read back as the host reads it.</summary>
+        static HObject Draw(int w, int h, Func<double, double, bool> bright, string file = null)
         {
             using var mat = new Mat(h, w, MatType.CV_8UC1);
             for (int r = 0; r < h; r++)
                 for (int c = 0; c < w; c++)
                     mat.Set(r, c, bright(c, r) ? (byte)200 : (byte)40);
             Directory.CreateDirectory(Dir);
-            string file = Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".png");
+            file ??= Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".png");
             Cv2.ImWrite(file, mat);
             HOperatorSet.ReadImage(out HObject image, file);
             return image;
@@ -174,23 +174,17 @@ namespace DaldaRel.Tests
                 return (u - i * s) * (u - i * s) + (v - j * s) * (v - j * s) > s * s / 16;
             };
             var views = new[] { (155.0, 75.0, 55.0), (40.0, 30.0, 50.0), (300.0, 150.0, 48.0), (60.0, 180.0, 45.0) };
-            var tool = (HCaltabTool)Create("畸变矫正工具");
-            tool.FilePath = Path.Combine(Dir, "caltab");
-            foreach (var (ox, oy, s) in views)
-                Assert.True(tool.AddCaltbImage(Draw(640, 480, Plate(ox, oy, s))));
-            Assert.True(tool.Caltb(7, 7, 10, 0.5, 4, 0, 2.4, 2.4, 640, 480), tool.Msg);
+            string plates = Path.Combine(Dir, "plates"), saved = Path.Combine(Dir, "caltab"), view = Path.Combine(Dir, "view.png"), corrected = Path.Combine(Dir, "corrected.png");
+            Directory.CreateDirectory(plates);
+            for (int n = 0; n < views.Length; n++)
+                Draw(640, 480, Plate(views[n].Item1, views[n].Item2, views[n].Item3), Path.Combine(plates, $"plate{n}.png"));
+            Assert.Contains("calibrated=True", Command(0, "run", "畸变矫正工具", "--calibrate", plates, "XNum=7", "YNum=7", "MarkDist=10", "Focus=4", "Width=640", "Height=480", "--save", saved));
 
-            HObject image = Draw(640, 480, Plate(155, 75, 55));
-            IProcess loaded = Reload(tool, "畸变矫正工具");
-            Assert.True(IProcess.dicHCaltabMaps[loaded.strProcessName].IsCaltab);
-            foreach (IProcess step in new IProcess[] { tool, loaded })
-            {
-                step.InputImage = image;
-                Assert.True(step.Run(), step.Msg);
-                TAlgorithm.HObject2Mat((HObject)step.OutputImage, out Mat corrected);
-                Assert.True(Cv2.FindCirclesGrid(corrected, new Size(7, 7), out Point2f[] dots));
-                Assert.All(dots, p => Assert.True(Math.Abs(Math.IEEERemainder(p.X - 155, 55)) < 1 && Math.Abs(Math.IEEERemainder(p.Y - 75, 55)) < 1, $"{p}"));
-            }
+            Draw(640, 480, Plate(155, 75, 55), view);
+            Assert.Contains("OutputImage = 640x480, 1 channel(s)", Command(0, "run", "畸变矫正工具", view, "--load", Path.Combine(saved, "Halcon2D_畸变矫正工具.json"), "--out", corrected));
+            Assert.True(IProcess.dicHCaltabMaps["Halcon2D_畸变矫正工具"].IsCaltab);
+            Assert.True(Cv2.FindCirclesGrid(Cv2.ImRead(corrected, ImreadModes.Grayscale), new Size(7, 7), out Point2f[] dots));
+            Assert.All(dots, p => Assert.True(Math.Abs(Math.IEEERemainder(p.X - 155, 55)) < 1 && Math.Abs(Math.IEEERemainder(p.Y - 75, 55)) < 1, $"{p}"));
         }
     }
 }

@@ -15,8 +15,9 @@ namespace DaldaRel.App
             "  db [--connection <cs>] [--apply <file.sql>] [<method> [args...]]\n" +
             "                                                 call a DeviceOnline or MySqlCommand call; --apply runs a schema file first\n" +
             "  steps                                          list DaldaRel's steps (display name, class)\n" +
-            "  run <step> [input...] [key=value...] [--load <settings.json>] [--save <folder>]\n" +
-            "                                                 create a step, set inputs, run it once per input (image file or true/false)\n" +
+            "  run <step> [input...] [key=value...] [--load <settings.json>] [--save <folder>] [--out <image>] [--calibrate <folder>]\n" +
+            "                                                 create a step, set inputs, run it once per input (image file or true/false);\n" +
+            "                                                 --out writes its output image, --calibrate calibrates 畸变矫正工具 from plate images\n" +
             "  edit <step> [settings.json]                    open the step's editor\n" +
             "  globals <file.json>                            open the global variables dialog\n" +
             "  reader <image file>                            open the code reader on that image, soft-trigger once, print each code\n" +

@@ -1,7 +1,9 @@
 using System.Drawing;
 using System.Globalization;
 using System.Windows.Forms;
+using DaldaRel.Alogrithms;
 using DaldaRel.Alogrithms.BigModel.Segment;
+using DaldaRel.Alogrithms.Halcon;
 using HalconDotNet;
 using Newtonsoft.Json;
 using OpenCvSharp;
@@ -30,11 +32,11 @@ namespace DaldaRel.App
                 ?? throw new ArgumentException($"step {name}: class {className} does not exist");
         }
 
-        /// <summary>run &lt;name&gt; [input ...] [key=value ...] [--load settings.json] [--save folder]</summary>
+        /// <summary>run &lt;name&gt; [input ...] [key=value ...] [--load settings.json] [--save folder] [--out image] [--calibrate folder]</summary>
         public static int Run(List<string> args)
         {
             IProcess step = Create(args[0]);
-            string load = Program.Option(args, "--load"), save = Program.Option(args, "--save");
+            string load = Program.Option(args, "--load"), save = Program.Option(args, "--save"), output = Program.Option(args, "--out"), plates = Program.Option(args, "--calibrate");
             if (load != null && !step.Load(load)) throw new ArgumentException("cannot load " + load);
             var inputs = new List<string>();
             foreach (string arg in args.Skip(1))
@@ -44,13 +46,29 @@ namespace DaldaRel.App
                 else inputs.Add(arg);
             }
             bool ok = true;
-            foreach (string input in inputs.DefaultIfEmpty(null))
+            IEnumerable<string> runs = inputs.DefaultIfEmpty(null);
+            if (plates != null && step is HCaltabTool caltab)
+            {
+                // The plate images of the folder, calibrated with the step's inputs.
+                caltab.FilePath = plates;
+                var p = step.Params.Inputs;
+                ok = caltab.LoadCaltbImages() && caltab.Caltb(Convert.ToInt32(p["XNum"]), Convert.ToInt32(p["YNum"]), Convert.ToDouble(p["MarkDist"]), Convert.ToDouble(p["DiameterRatio"]),
+                    Convert.ToInt32(p["Focus"]), Convert.ToInt32(p["Kappa"]), Convert.ToDouble(p["Sx"]), Convert.ToDouble(p["Sy"]), Convert.ToInt32(p["Width"]), Convert.ToInt32(p["Height"]));
+                Console.WriteLine($"calibrated={ok} Msg={step.Msg}");
+                runs = inputs;
+            }
+            foreach (string input in runs)
             {
                 step.InputImage = input == null ? null : bool.TryParse(input, out bool b) ? b : LoadImage(step, input);
                 ok &= step.Run();
                 Console.WriteLine($"{(input == null ? "" : input + ": ")}Result={step.Result} Msg={step.Msg} RunTime={step.RunTime:F1}ms");
-                foreach (var output in step.Params.Outputs)
-                    Console.WriteLine($"  {output.Name} = {Show(output.Value)}");
+                foreach (var item in step.Params.Outputs)
+                    Console.WriteLine($"  {item.Name} = {Show(item.Value)}");
+                if (OutputMat(step.OutputImage) is Mat image)
+                {
+                    Console.WriteLine($"  OutputImage = {image.Width}x{image.Height}, {image.Channels()} channel(s)");
+                    if (output != null) Cv2.ImWrite(output, image);
+                }
             }
             if (save != null && !step.Save(save)) throw new ArgumentException("cannot save to " + save);
             return ok ? 0 : 2;
@@ -93,6 +111,20 @@ namespace DaldaRel.App
             if (kind == "Mat" || step.GetType().Namespace.EndsWith("OpenCvSharp") || step is SegmentTool || step is DaldaRel.Alogrithms.FindCode2dTool) return Cv2.ImRead(file);
             HOperatorSet.ReadImage(out HObject image, file);
             return image;
+        }
+
+        /// <summary>The image a step left (HObject, Bitmap or Mat) as a Mat, through the project's conversions; null when it left none.</summary>
+        static Mat OutputMat(object image)
+        {
+            switch (image)
+            {
+                case Mat m when !m.Empty(): return m;
+                case Bitmap b: return OpenCvSharp.Extensions.BitmapConverter.ToMat(b);
+                case HObject o when o.IsInitialized() && o.CountObj() > 0:
+                    TAlgorithm.HObject2Mat(o, out Mat mat);
+                    return mat;
+                default: return null;
+            }
         }
 
         static string Show(object value)

@@ -455,8 +455,8 @@ namespace DaldaRel.Alogrithms.Halcon
                 // Load and Save share one layout: the step's folder is named after the file.
                 // Loading "D:\P\Tool1.json" sets FilePath to "D:\P\Tool1" and reads
                 // "D:\P\Tool1\Tool1.json".
-                FilePath = directoryPath + "\\" + strProcessName;
-                fullPath = FilePath + "\\" + strProcessName + ".json";
+                FilePath = Path.Combine(directoryPath, strProcessName);
+                fullPath = Path.Combine(FilePath, strProcessName + ".json");
                 if (!File.Exists(fullPath))
                 {
                     Debug.WriteLine("文件不存在创建空文件");
@@ -523,7 +523,7 @@ namespace DaldaRel.Alogrithms.Halcon
                 }
                 // Save takes the parent folder and adds a subfolder named after the step, matching
                 // what Load expects.
-                filePath += "\\" + strProcessName;
+                filePath = Path.Combine(filePath, strProcessName);
                 string jsonString = string.Empty;
                 var settings = new JsonSerializerSettings
                 {
@@ -545,7 +545,7 @@ namespace DaldaRel.Alogrithms.Halcon
                     {
                     }
                 }
-                File.WriteAllText(filePath + "\\" + strProcessName + ".json", jsonString, Encoding.UTF8);
+                File.WriteAllText(Path.Combine(filePath, strProcessName + ".json"), jsonString, Encoding.UTF8);
 
                 // The FilePath setter also updates HCaltabParam.FilePath, so later plate files and
                 // map saves go to this folder.
