@@ -75,19 +75,24 @@ namespace DaldaRel.Tests
             ((ComboBox)Find(editor, "cmbFixture")).SelectedItem = fixture.strName;
             Assert.Same(fixture, step.Params.Fixture);
 
-            // Saved settings and template, loaded into a new step, show in its editor and find the part.
+            // Settings and template saved from the editor as Yes saves them, reopened through edit
+            // on the saved file, show the template and find the part.
+            editor.UpdataInputs();
+            step.strProcessName = "Find1";
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Assert.True(step.Save(dir));
             dialog.Close();
-            IProcess loaded = Create(name);
-            Assert.True(loaded.Load(Path.Combine(dir, loaded.strProcessName + ".json")));
-            dialog = Open(new ProcessEditForm(loaded, ""));
-            Assert.Equal("0.7", Find(dialog.userControl, "dtxtInputParam7").Text);
+            dialog = Open(EditForm(new List<string> { name, Path.Combine(dir, "Find1", "Find1.json") }));
+            var model = ((FindModelToolEdit)dialog.userControl).modelImageHSmartWindowControl;
+            var shown = new System.Drawing.Bitmap(model.Width, model.Height);
+            model.DrawToBitmap(shown, new System.Drawing.Rectangle(0, 0, model.Width, model.Height));
+            Assert.Contains(Enumerable.Range(0, model.Width), x => shown.GetPixel(x, model.Height / 2).G > 150);
+            IProcess loaded = ((TAlgorithmEdit)dialog.userControl).Subject;
             ((TAlgorithmEdit)dialog.userControl).InputImage = input;
             Click(dialog.userControl, "btnRun_Click");
             Assert.True(loaded.Result, loaded.Msg);
             Assert.InRange(((List<double>)loaded.Params.Outputs["CenterX"])[0], 149, 151);
-            dialog.Close();
+            dialog.Hide();
         }
 
         [Fact]

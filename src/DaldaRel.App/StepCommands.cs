@@ -76,11 +76,17 @@ namespace DaldaRel.App
 
         public static int Edit(List<string> args)
         {
-            IProcess step = Create(args[0]);
-            string path = args.Count > 1 ? Path.GetFullPath(args[1]) : "";
-            if (File.Exists(path)) step.Load(path);
-            Application.Run(new ProcessEditForm(step, path));
+            Application.Run(EditForm(args));
             return 0;
+        }
+
+        /// <summary>The form edit opens: the step loaded from its settings file.</summary>
+        public static ProcessEditForm EditForm(List<string> args)
+        {
+            IProcess step = Create(args[0]);
+            string path = args.Count > 1 ? Alogrithms.TAlgorithmEdit.LoadPath(step, Path.GetFullPath(args[1])) : "";
+            if (path != "") step.Load(path);
+            return new ProcessEditForm(step, path);
         }
 
         public static int Globals(string path)

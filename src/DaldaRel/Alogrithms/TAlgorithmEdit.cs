@@ -102,10 +102,18 @@ namespace DaldaRel.Alogrithms
         {
             using (var dialog = new OpenFileDialog { Title = "加载文件", InitialDirectory = Application.StartupPath, Filter = "文本文件 (*.json)|*.json|所有文件 (*.*)|*.*" })
             {
-                if (dialog.ShowDialog() == DialogResult.OK && Subject.Load(dialog.FileName))
+                if (dialog.ShowDialog() == DialogResult.OK && Subject.Load(LoadPath(Subject, dialog.FileName)))
                     LoadParas();
             }
         }
+
+        /// <summary>
+        /// The path the step's Load takes for a settings file: the template tools keep theirs in a
+        /// folder of their own, dir\Name\Name.json, and load it from dir\Name.json.
+        /// </summary>
+        public static string LoadPath(IProcess step, string file) =>
+            (step is OpenCvSharp.FindModelTool || step is Halcon.HFindModelTool) && Path.GetFileName(Path.GetDirectoryName(file)) == Path.GetFileNameWithoutExtension(file)
+                ? Path.GetDirectoryName(file) + ".json" : file;
 
         /// <summary>
         /// Puts a default shape of the chosen kind in the middle of the input image (None clears it);
