@@ -39,9 +39,9 @@ namespace DaldaRel.Tests
         static Control Find(Control parent, string name) => parent.Controls.Find(name, true).Single();
 
         [Theory]
-        [InlineData("OpenCvSharp_模板匹配工具", typeof(FindModelToolEdit))]
-        [InlineData("Halcon2D_模板匹配工具", typeof(HFindModelToolEdit))]
-        public void TemplateEditorTeachesRunsAndTakesAFixture(string name, Type editorType)
+        [InlineData("OpenCvSharp_模板匹配工具", typeof(FindModelToolEdit), "10")]
+        [InlineData("Halcon2D_模板匹配工具", typeof(HFindModelToolEdit), "0.5")]
+        public void TemplateEditorTeachesRunsAndTakesAFixture(string name, Type editorType, string greediness)
         {
             var fixture = new Fixture { strName = "EditorTestsFixture" };
             IProcess.dicFixtures[fixture.strName] = fixture;
@@ -76,7 +76,8 @@ namespace DaldaRel.Tests
             Assert.Same(fixture, step.Params.Fixture);
 
             // Settings and template saved from the editor as Yes saves them, reopened through edit
-            // on the saved file, show the template and find the part.
+            // on the saved file, show the template and the greediness and find the part.
+            Find(editor, "dtxtInputParam12").Text = greediness;
             editor.UpdataInputs();
             step.strProcessName = "Find1";
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
@@ -87,6 +88,7 @@ namespace DaldaRel.Tests
             var shown = new System.Drawing.Bitmap(model.Width, model.Height);
             model.DrawToBitmap(shown, new System.Drawing.Rectangle(0, 0, model.Width, model.Height));
             Assert.Contains(Enumerable.Range(0, model.Width), x => shown.GetPixel(x, model.Height / 2).G > 150);
+            Assert.Equal(greediness, Find(dialog.userControl, "dtxtInputParam12").Text);
             IProcess loaded = ((TAlgorithmEdit)dialog.userControl).Subject;
             ((TAlgorithmEdit)dialog.userControl).InputImage = input;
             Click(dialog.userControl, "btnRun_Click");

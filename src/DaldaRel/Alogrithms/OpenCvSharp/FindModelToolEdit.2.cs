@@ -115,7 +115,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                         // input slot 10 and Optimization "auto" in model slot 9.
                         default:
                             lblInputParam1.Text = "起始角度";
-                            // Input slots 1–10 are filled from the stored Subject.Params.Inputs
+                            // Input slots 1–14 are filled from the stored Subject.Params.Inputs
                             // entries. Each key read here must be present in that collection. The
                             // key strings must match the stored names exactly, including case.
                             dtxtInputParam1.Text = Subject.Params.Inputs["AngleStart"].ToString();
@@ -167,26 +167,21 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                             lblInputParam10.Visible = dtxtInputParam10.Visible = !(dtxtInputParam10.Enabled = false);
                             lblInputParam10.MouseHover += (s, e) => ShowToolTip((Control)s, "计算精度的设置SubPixel['none'最大误差为半个像素]");
                             lblInputParam11.Text = "搜索时金字塔的层级";
-                            // Input slots 11–14 show fixed literals and do not read
-                            // Subject.Params.Inputs. Whatever value was saved before, reopening
-                            // the panel shows these defaults again.
-                            dtxtInputParam11.Text = "0";
+                            dtxtInputParam11.Text = Subject.Params.Inputs["NumLevels"].ToString();
                             lblInputParam11.Visible = dtxtInputParam11.Visible = !(dtxtInputParam11.Enabled = false);
                             lblInputParam11.MouseHover += (s, e) => ShowToolTip((Control)s, "搜索时金字塔的层级");
                             lblInputParam12.Text = "贪婪度";
                             // The tooltip says a lower greediness is faster but can miss matches,
                             // and that 2 is the usual choice.
-                            dtxtInputParam12.Text = "2";
+                            dtxtInputParam12.Text = Subject.Params.Inputs["Greediness"].ToString();
                             lblInputParam12.Visible = dtxtInputParam12.Visible = dtxtInputParam12.Enabled = true;
                             lblInputParam12.MouseHover += (s, e) => ShowToolTip((Control)s, "贪婪度,越小速度越快[一般都设为2,太小容易出现找不到的情况]");
                             lblInputParam13.Text = "最小数量";
-                            dtxtInputParam13.Text = "0";
+                            dtxtInputParam13.Text = Subject.Params.Inputs["MinCount"].ToString();
                             lblInputParam13.Visible = dtxtInputParam13.Visible = dtxtInputParam13.Enabled = true;
                             lblInputParam13.MouseHover += (s, e) => ShowToolTip((Control)s, "匹配结果要求的最小数量");
                             lblInputParam14.Text = "最大数量";
-                            // With minimum 0 and maximum 9999, the defaults place practically no
-                            // bound on the match count.
-                            dtxtInputParam14.Text = "9999";
+                            dtxtInputParam14.Text = Subject.Params.Inputs["MaxCount"].ToString();
                             lblInputParam14.Visible = dtxtInputParam14.Visible = dtxtInputParam14.Enabled = true;
                             lblInputParam14.MouseHover += (s, e) => ShowToolTip((Control)s, "匹配结果要求的最大数量");
                             lblModelParam1.Text = "金字塔的层级";
@@ -299,19 +294,19 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                             lblInputParam10.Visible = dtxtInputParam10.Visible = !(dtxtInputParam10.Enabled = false);
                             lblInputParam10.MouseHover += (s, e) => ShowToolTip((Control)s, "计算精度的设置ResultType['1'得到亚像素精度]");
                             lblInputParam11.Text = "搜索时金字塔的层级";
-                            dtxtInputParam11.Text = "0";
+                            dtxtInputParam11.Text = Subject.Params.Inputs["NumLevels"].ToString();
                             lblInputParam11.Visible = dtxtInputParam11.Visible = !(dtxtInputParam11.Enabled = false);
                             lblInputParam11.MouseHover += (s, e) => ShowToolTip((Control)s, "搜索时金字塔的层级");
                             lblInputParam12.Text = "贪婪度";
-                            dtxtInputParam12.Text = "2";
+                            dtxtInputParam12.Text = Subject.Params.Inputs["Greediness"].ToString();
                             lblInputParam12.Visible = dtxtInputParam12.Visible = dtxtInputParam12.Enabled = true;
                             lblInputParam12.MouseHover += (s, e) => ShowToolTip((Control)s, "贪婪度,越小速度越快[一般都设为2,太小容易出现找不到的情况]");
                             lblInputParam13.Text = "最小数量";
-                            dtxtInputParam13.Text = "0";
+                            dtxtInputParam13.Text = Subject.Params.Inputs["MinCount"].ToString();
                             lblInputParam13.Visible = dtxtInputParam13.Visible = dtxtInputParam13.Enabled = true;
                             lblInputParam13.MouseHover += (s, e) => ShowToolTip((Control)s, "匹配结果要求的最小数量");
                             lblInputParam14.Text = "最大数量";
-                            dtxtInputParam14.Text = "9999";
+                            dtxtInputParam14.Text = Subject.Params.Inputs["MaxCount"].ToString();
                             lblInputParam14.Visible = dtxtInputParam14.Visible = dtxtInputParam14.Enabled = true;
                             lblInputParam14.MouseHover += (s, e) => ShowToolTip((Control)s, "匹配结果要求的最大数量");
                             lblModelParam1.Text = "金字塔的层级";
