@@ -177,14 +177,12 @@ namespace DaldaRel.Tests
         [Fact]
         public void StepWithoutEditorShowsItsSettingsFile()
         {
-            IProcess step = Create("创建线段工具");
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-            Assert.True(step.Save(dir));
-            string file = Path.Combine(dir, "创建线段工具.json");
-            var dialog = Open(new ProcessEditForm(step, file));
+            // edit on a file that does not exist yet writes the step's defaults there and shows them.
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "new.json");
+            var dialog = Open(EditForm(new List<string> { "创建线段工具", file }));
             Assert.Same(dialog.textBox, dialog.panel.Controls.Cast<Control>().Single());
             Assert.Equal(File.ReadAllText(file), dialog.textBox.Text);
-            Assert.Equal("创建线段工具", dialog.Text);
+            Assert.Equal("new", dialog.Text);
             dialog.Hide();
         }
     }

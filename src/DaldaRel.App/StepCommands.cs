@@ -80,12 +80,16 @@ namespace DaldaRel.App
             return 0;
         }
 
-        /// <summary>The form edit opens: the step loaded from its settings file.</summary>
+        /// <summary>The form edit opens: the step loaded from its settings file; a file that does not exist yet gets the step's defaults first.</summary>
         public static ProcessEditForm EditForm(List<string> args)
         {
             IProcess step = Create(args[0]);
             string path = args.Count > 1 ? Alogrithms.TAlgorithmEdit.LoadPath(step, Path.GetFullPath(args[1])) : "";
-            if (path != "") step.Load(path);
+            if (path != "" && !step.Load(path) && !File.Exists(path))
+            {
+                step.strProcessName = Path.GetFileNameWithoutExtension(path);
+                step.Save(Path.GetDirectoryName(path));
+            }
             return new ProcessEditForm(step, path);
         }
 
