@@ -331,8 +331,8 @@ public class SiemensLBS7 : BaseCommunicator
     /// <returns>S7 地址字符串</returns>
     public string BuildAddress(SignalConfig signal)
     {
-        // Area is matched case-insensitively; non-Bool I, Q and M values map to a single byte (IB,
-        // QB, MB).
+        // Area is matched case-insensitively; at I, Q and M a Real maps to a double word (ID, QD, MD)
+        // and other non-Bool values to a single byte (IB, QB, MB).
         switch (signal.Area.ToUpper())
         {
             case "DB":
@@ -349,7 +349,7 @@ public class SiemensLBS7 : BaseCommunicator
                 }
                 else
                 {
-                    return $"IB{signal.ByteOffset}";
+                    return $"I{(signal.DataType.Equals("Real", StringComparison.OrdinalIgnoreCase) ? "D" : "B")}{signal.ByteOffset}";
                 }
             case "Q":
                 if (signal.DataType.Equals("Bool", StringComparison.OrdinalIgnoreCase))
@@ -358,7 +358,7 @@ public class SiemensLBS7 : BaseCommunicator
                 }
                 else
                 {
-                    return $"QB{signal.ByteOffset}";
+                    return $"Q{(signal.DataType.Equals("Real", StringComparison.OrdinalIgnoreCase) ? "D" : "B")}{signal.ByteOffset}";
                 }
             case "M":
                 if (signal.DataType.Equals("Bool", StringComparison.OrdinalIgnoreCase))
@@ -367,7 +367,7 @@ public class SiemensLBS7 : BaseCommunicator
                 }
                 else
                 {
-                    return $"MB{signal.ByteOffset}";
+                    return $"M{(signal.DataType.Equals("Real", StringComparison.OrdinalIgnoreCase) ? "D" : "B")}{signal.ByteOffset}";
                 }
             default:
                 AsyncLogHelper.Error("不支持的存储区: " + signal.Area);
