@@ -67,15 +67,17 @@ namespace DaldaRel.Tests
                 new SignalConfig { SignalName = "parts", Area = "M", DataType = "Int", ByteOffset = 7 },
                 new SignalConfig { SignalName = "lamp", Area = "Q", DataType = "Bool", ByteOffset = 0, BitOffset = 2 },
                 new SignalConfig { SignalName = "speed", Area = "DB", DataType = "Real", DbNumber = 5, ByteOffset = 8 },
-                new SignalConfig { SignalName = "heat", Area = "M", DataType = "Real", ByteOffset = 20 } });
+                new SignalConfig { SignalName = "heat", Area = "M", DataType = "Real", ByteOffset = 20 },
+                new SignalConfig { SignalName = "total", Area = "DB", DataType = "DInt", DbNumber = 5, ByteOffset = 12 } });
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".json");
             S7ConfigService.SaveConfig(config, file);
-            string output = Command(0, "plc", "--config", file, "count:-3", "parts:200", "lamp:true", "speed:2.5", "heat:1.5", "count", "parts", "lamp", "speed", "heat", "QB0");
+            string output = Command(0, "plc", "--config", file, "count:-3", "parts:200", "lamp:true", "speed:2.5", "heat:1.5", "count", "parts", "lamp", "speed", "heat", "total", "QB0");
             Assert.Contains("count = -3 (Int at DB5.DBD4)", output);
             Assert.Contains("parts = 200 (Int at MB7)", output);
             Assert.Contains("lamp = True (Bool at Q0.2)", output);
             Assert.Contains("speed = 2.5 (Real at DB5.DBD8)", output);
             Assert.Contains("heat = 1.5 (Real at MD20)", output);
+            Assert.Contains("total =  (DInt at DB5.DBD12)", output);
             Assert.Contains("QB0 = 4 (String)", output);
         }
 

@@ -301,9 +301,9 @@ public class SiemensLBS7 : BaseCommunicator
             strReceiveMsg = value.ToString();
         }
 
+        // Data types other than Real, Bool and Int are not read here, so nothing is returned.
+        else return null;
 
-        // For data types other than Real, Bool and Int, this returns whatever strReceiveMsg held
-        // from an earlier read.
         return strReceiveMsg;
     }
 
