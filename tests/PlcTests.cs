@@ -53,6 +53,14 @@ namespace DaldaRel.Tests
 
             Assert.True(plc.Disconnect());
             Assert.Null(plc.Read("IB1"));
+            var signal = new SignalConfig { Area = "I", ByteOffset = 1, BitOffset = 7 };
+            foreach (var unconnected in new[] { plc, new SiemensLBS7() })
+            {
+                unconnected.WriteSignal(signal, false);
+                unconnected.WriteRaw("IB1", (byte)0);
+                Assert.Null(unconnected.ReadSignal(signal));
+                Assert.Null(unconnected.ReadRaw("IB1"));
+            }
             Assert.False(plc.SendMessage("MB0:1"));
             Assert.Equal("连接未开启", plc.Msg);
             Assert.True(plc.heartbeatThread.Join(3000));

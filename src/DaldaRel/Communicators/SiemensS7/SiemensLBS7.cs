@@ -271,10 +271,9 @@ public class SiemensLBS7 : BaseCommunicator
         if (plc == null || !plc.IsConnected)
         {
             AsyncLogHelper.Error("PLC 未连接");
+            return null;
         }
 
-        // ReadSignal still proceeds after logging when not connected, so a null plc throws here
-        // rather than returning.
         string address = BuildAddress(signal);
 
         // 使用 S7.Net 读取数据
@@ -317,6 +316,7 @@ public class SiemensLBS7 : BaseCommunicator
         if(plc == null || !plc.IsConnected)
         {
             AsyncLogHelper.Error("PLC 未连接");
+            return;
         }
 
         string address = BuildAddress(signal);
@@ -387,6 +387,7 @@ public class SiemensLBS7 : BaseCommunicator
         if (plc == null || !plc.IsConnected)
         {
             AsyncLogHelper.Error("PLC 未连接");
+            return null;
         }
         return plc.Read(address);
     }
@@ -399,6 +400,7 @@ public class SiemensLBS7 : BaseCommunicator
         if (plc == null || !plc.IsConnected)
         {
             AsyncLogHelper.Error("PLC 未连接");
+            return;
         }
         plc.Write(address, value);
     }
@@ -545,7 +547,7 @@ public class SiemensLBS7 : BaseCommunicator
     /// </summary>
     public object Read(string address)
     {
-        // Returns null when not connected instead of throwing, unlike ReadRaw.
+        // Returns null when not connected instead of throwing, like ReadRaw.
         if (plc == null || !plc.IsConnected)
         {
             return null;
