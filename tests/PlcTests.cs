@@ -131,7 +131,7 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
-        public void BaseCommunicatorHandsEachMessageOnceAndParsesHex()
+        public void BaseCommunicatorHandsEachMessageOnceParsesHexAndComputesTheModbusCrc()
         {
             var echo = new Echo();
             echo.SendMessage("a");
@@ -142,6 +142,8 @@ namespace DaldaRel.Tests
             Assert.Equal("", echo.ReceiveMsg());
             Assert.Equal(new byte[] { 0x01, 0xA3, 0x0F }, BaseCommunicator.strToHexByte("01 A3 F"));
             Assert.Empty(BaseCommunicator.strToHexByte("0G"));
+            // Modbus RTU: read 3 holding registers from 0x6B of slave 0x11; the frame ends 76 87.
+            Assert.Equal(0x8776, BaseCommunicator.CRC16Calculate(BaseCommunicator.strToHexByte("11 03 00 6B 00 03"), 6));
         }
 
         [Fact]

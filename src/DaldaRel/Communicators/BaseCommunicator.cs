@@ -165,11 +165,12 @@ namespace DaldaRel.Communicators
         public void ClearMessage() => strReceiveMsg = string.Empty;
 
         /// <summary>
-        /// One entry per 4-bit nibble value, so the CRC handles each byte as two nibble lookups.
+        /// One entry per 4-bit nibble value of Modbus's reflected polynomial 0xA001, so the CRC handles
+        /// each byte as two nibble lookups.
         /// </summary>
         public static ushort[] CRC_TABLE = new ushort[]
         {
-                0x0000, 0x1021, 0x2042, 0x3063, 0x4084, 0x50a5, 0x60c6, 0x70e7, 0x8108, 0x9129, 0xa14a, 0xb16b, 0xc18c, 0xd1ad, 0xe1ce, 0xf1ef
+                0x0000, 0xcc01, 0xd801, 0x1400, 0xf001, 0x3c00, 0x2800, 0xe401, 0xa001, 0x6c00, 0x7800, 0xb401, 0x5000, 0x9c01, 0x8801, 0x4400
         };
 
         /// <summary>
@@ -186,14 +187,14 @@ namespace DaldaRel.Communicators
             // length must not exceed data.Length, or indexing data throws.
             for (int i = 0; i < length; i++)
             {
-                // The top four register bits XOR a nibble of the data, so the table index is
-                // always 0..15; the high nibble goes first, then the low one.
-                byte da = (byte)(reg_crc >> 12);
-                reg_crc <<= 4;
-                reg_crc ^= CRC_TABLE[da ^ (data[i] >> 4)];
-                da = (byte)(reg_crc >> 12);
-                reg_crc <<= 4;
+                // The low four register bits XOR a nibble of the data, so the table index is
+                // always 0..15; the low nibble goes first, then the high one, as Modbus is LSB-first.
+                byte da = (byte)(reg_crc & 15);
+                reg_crc >>= 4;
                 reg_crc ^= CRC_TABLE[da ^ (data[i] & 15)];
+                da = (byte)(reg_crc & 15);
+                reg_crc >>= 4;
+                reg_crc ^= CRC_TABLE[da ^ (data[i] >> 4)];
             }
             return reg_crc;
         }
