@@ -131,6 +131,11 @@ def sap(h, path, q, body):
         call = next(e for e in root.iter() if e.tag.split("}")[-1] in ("GetMaInfo", "GetBOMList"))
     except (ET.ParseError, StopIteration):
         return text(500, "<soap:Fault><faultstring>No GetMaInfo or GetBOMList call in the request</faultstring></soap:Fault>", "text/xml")
+    # SOAP 1.1 travels as text/xml, SOAP 1.2 as application/soap+xml; an envelope of the other version is refused
+    soap12 = root.tag.startswith("{http://www.w3.org/2003/05/soap-envelope}")
+    if soap12 != h.headers.get("Content-Type", "").lower().startswith("application/soap+xml"):
+        return text(500, '<?xml version="1.0" encoding="utf-8"?><soap:Envelope xmlns:soap="http://schemas.xmlsoap.org/soap/envelope/"><soap:Body><soap:Fault><faultcode>soap:VersionMismatch</faultcode><faultstring>Possible SOAP version mismatch: Envelope namespace %s was unexpected.</faultstring></soap:Fault></soap:Body></soap:Envelope>'
+                    % root.tag[1:].split("}")[0], "text/xml; charset=utf-8")
     name = call.tag.split("}")[-1]
     if name == "GetMaInfo":
         sn = soap_arg(call, "sn")
@@ -143,7 +148,7 @@ def sap(h, path, q, body):
         msg = json.dumps([{"MATNR": m, "E_TXT_E": DATA["materials"][m]["E_TXT_E"]} for m in wo["Materials"]]) if ma else "No work order %s for ODF %s" % (order, odf)
     result = json.dumps({"Guid": str(uuid.uuid4()), "IsSuccess": "true" if ma else "false", "Msg": msg, "UpdateUser": DATA["usercode"]})
     return text(200, '<?xml version="1.0" encoding="utf-8"?><soap:Envelope xmlns:soap="%s"><soap:Body><%sResponse xmlns="http://tempuri.org/"><%sResult>%s</%sResult></%sResponse></soap:Body></soap:Envelope>'
-                % (root.tag[1:].split("}")[0], name, name, escape(result), name, name), "text/xml; charset=utf-8")
+                % (root.tag[1:].split("}")[0], name, name, escape(result), name, name), ("application/soap+xml" if soap12 else "text/xml") + "; charset=utf-8")
 
 
 def smes(h, path, q, body):
