@@ -822,7 +822,7 @@ namespace ClassLibrary1
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.Method = "POST";
                 request.ContentLength = Encoding.UTF8.GetByteCount(strPost);
-                request.ContentType = "text/xml";//"text/xml;charset='UTF-8'" 
+                request.ContentType = "application/soap+xml; charset=utf-8";
                 request.KeepAlive = false;
                 request.Credentials = CredentialCache.DefaultCredentials;
                 request.Timeout = Timeout;
