@@ -214,6 +214,10 @@ namespace DaldaRel.Tests
             Assert.Equal("SN1添加成功", msg);
             Assert.Equal("1500012345", MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", "SN1", "bom"));
             Assert.Equal("DAA2506010", MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", "SN1", "odf"));
+            // An SN the MES does not know leaves the stored BOM and ODF as they are.
+            Assert.True(new DeviceOnline().AddDeviceBySN(out msg, "2025-06-02", "camera", "cam1", "SN1", "1.0", "L1", "li", "A1", "ok", "NO-SUCH-SN"));
+            Assert.Equal("1500012345", MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", "SN1", "bom"));
+            Assert.Equal("DAA2506010", MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", "SN1", "odf"));
         }
 
         [Fact]

@@ -139,9 +139,9 @@ namespace DeviceITisation
                 // 直接使用传入的参数，不进行任何格式化处理
                 string bom;
                 string odf;
-                // The success flag is ignored. On failure bom and odf are empty strings, and the
-                // row is still written with them.
-                GetBomAndOdf(sn, out bom, out odf);
+                // On failure bom and odf are empty strings: a new row is written with them, and an
+                // existing row keeps the bom and odf it has.
+                bool found = GetBomAndOdf(sn, out bom, out odf);
 
 
 
@@ -150,6 +150,11 @@ namespace DeviceITisation
                     string location_old = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "location", "");
                     string remark_old = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "remark", "");
                     string date = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "test_date", "");
+                    if (!found)
+                    {
+                        bom = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "bom", "");
+                        odf = MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", device_sn, "odf", "");
+                    }
                     if(location_old != location)
                     {
                         remark += $"[{date}位置为{location_old}]";
