@@ -2,7 +2,8 @@
 # System.Data.SqlClient: a TDS 7.4 server on 127.0.0.1:1433 without encryption. It logs in,
 # runs SQL batches, sp_executesql calls and transaction manager requests, and answers with
 # result sets, row counts and errors. Each database is an SQLite file data/<name>.db; the
-# T-SQL that MySqlCommand sends is translated to SQLite.
+# T-SQL that MySqlCommand sends is translated to SQLite. An identity column (INT IDENTITY) is kept
+# as the table's INTEGER PRIMARY KEY AUTOINCREMENT.
 import os, re, socketserver, sqlite3, struct
 
 DATA = os.path.join(os.path.dirname(os.path.abspath(__file__)), 'data')
@@ -10,6 +11,7 @@ COLLATION = b'\x09\x04\xd0\x00\x34'  # SQL_Latin1_General_CP1_CI_AS
 ID = r'`(?:[^`]|``)*`|\w+'
 DEFAULT = object()
 NAME = r'\[((?:[^\]]|\]\])*)\]|(\w+)'
+TABLE = r'(?:(%s)\s*\.\s*)?(%s)' % (ID, ID)  # a translated [schema.]table
 
 
 class SqlError(Exception):
@@ -71,19 +73,29 @@ def sqlite_error(e):
     return SqlError(2627 if isinstance(e, sqlite3.IntegrityError) else 102, str(e))
 
 
-def result_set(columns, rows):
+def quote(name):
+    return '`%s`' % name.replace('`', '``')
+
+
+def table(schema, name):
+    """(schema, table) of a translated [schema.]table: main or `db`, and the table's name."""
+    return schema or 'main', name[1:-1].replace('``', '`') if name.startswith('`') else name
+
+
+def result_set(columns, rows, identity=None):
     meta, kinds = b'', []
     for i, col in enumerate(columns):
+        flags = 0x11 if col == identity else 0x01  # nullable, identity
         values = [r[i] for r in rows if r[i] is not None]
         if values and all(isinstance(v, int) for v in values):
             kinds.append(4 if all(-2 ** 31 <= v < 2 ** 31 for v in values) else 8)
-            meta += struct.pack('<IHBB', 0, 1, 0x26, kinds[-1])
+            meta += struct.pack('<IHBB', 0, flags, 0x26, kinds[-1])
         elif values and all(isinstance(v, (int, float)) for v in values):
             kinds.append('f')
-            meta += struct.pack('<IHBB', 0, 1, 0x6D, 8)
+            meta += struct.pack('<IHBB', 0, flags, 0x6D, 8)
         else:
             kinds.append('s')
-            meta += struct.pack('<IHBH', 0, 1, 0xE7, 8000) + COLLATION
+            meta += struct.pack('<IHBH', 0, flags, 0xE7, 8000) + COLLATION
         meta += bv(col)
     out = b'\x81' + struct.pack('<H', len(columns)) + meta
     for r in rows:
@@ -114,6 +126,7 @@ class Session(socketserver.BaseRequestHandler):
                 break
             if status & 0x08 and self.conn:  # reset connection: roll back, back to the login database
                 self.open(self.login_db)
+                self.identity_insert = set()
             try:
                 if kind == 0x12:
                     self.send(self.prelogin())
@@ -177,7 +190,7 @@ class Session(socketserver.BaseRequestHandler):
         db = field(68) or 'master'
         if not os.path.exists(path(db)):
             raise SqlError(4060, 'Cannot open database "%s" requested by the login. The login failed.' % db)
-        self.login_db, self.packet, self.tx = db, struct.unpack_from('<I', d, 8)[0], 0
+        self.login_db, self.packet, self.tx, self.identity_insert = db, struct.unpack_from('<I', d, 8)[0], 0, set()
         self.open(db)
         return (envchange(1, bv(db), bv('master')) + envchange(7, b'\x05' + COLLATION, b'\x00')
                 + token(0xAD, b'\x01' + struct.pack('>I', 0x74000004) + bv('Microsoft SQL Server') + bytes([15, 0, 7, 208]))
@@ -281,11 +294,46 @@ class Session(socketserver.BaseRequestHandler):
             s = 'ALTER TABLE [%s] RENAME TO [%s]' % (old.replace(']', ']]'), new.replace(']', ']]'))
         for key in (k for k, v in params.items() if v is DEFAULT and re.search(r'(?i)@%s\b' % k, s)):
             raise SqlError(8178, "The parameterized query expects the parameter '@%s', which was not supplied." % key)
-        cur = self.conn.execute(self.translate(s), params)
+        s, identity = self.translate(s), None
+        m = re.match(r'(?is)\s*SET\s+IDENTITY_INSERT\s+%s\s+(ON|OFF)\s*$' % TABLE, s)
+        if m:
+            t = table(*m.group(1, 2))
+            if self.identity(*t) is None:
+                raise SqlError(8106, "Table '%s' does not have the identity property. Cannot perform SET operation." % t[1])
+            (self.identity_insert.add if m.group(3).upper() == 'ON' else self.identity_insert.discard)(t)
+            return done(kind, 0x01)
+        m = re.match(r'(?is)(\s*INSERT\s+INTO\s+%s\s*)(?:\((.*?)\))?(\s*(?:SELECT|VALUES)\b.*)$' % TABLE, s)
+        if m:
+            t = table(*m.group(2, 3))
+            identity = self.identity(*t)
+        if identity and m.group(4) is None:  # without a column list the values are for the other columns
+            s = '%s(%s)%s' % (m.group(1), ', '.join(quote(c[1]) for c in self.columns(*t) if c[1] != identity), m.group(5))
+        elif identity and identity.lower() in [table(None, c.strip())[1].lower() for c in m.group(4).split(',')] and t not in self.identity_insert:
+            raise SqlError(544, "Cannot insert explicit value for identity column in table '%s' when IDENTITY_INSERT is set to OFF." % t[1])
+        m = re.match(r'(?is)\s*CREATE\s+TABLE\s+((?:(?:%s)\s*\.\s*)?(?:%s))\s+AS\s+SELECT\s+\*\s+FROM\s+%s(\s+WHERE\s.*)?$' % (ID, ID, TABLE), s)
+        if m and self.identity(*table(*m.group(2, 3))):  # SELECT * INTO from one table keeps its identity column
+            source = table(*m.group(2, 3))
+            self.conn.execute('CREATE TABLE %s (%s)' % (m.group(1), ', '.join('%s %s' % (quote(c[1]), 'INTEGER PRIMARY KEY AUTOINCREMENT' if c[1] == self.identity(*source) else c[2]) for c in self.columns(*source))))
+            s = 'INSERT INTO %s SELECT * FROM %s.%s%s' % (m.group(1), source[0], quote(source[1]), m.group(4) or '')
+        try:
+            cur = self.conn.execute(s, params)
+        except sqlite3.OperationalError as e:
+            if identity and re.search(r'values for \d+ columns', str(e)):
+                raise SqlError(8101, "An explicit value for the identity column in table '%s' can only be specified when a column list is used and IDENTITY_INSERT is ON." % t[1])
+            raise
         rows = cur.fetchall()
-        if cur.description:
-            return result_set([c[0] for c in cur.description], rows) + done(kind, 0x11, 0xC1, len(rows))
+        if cur.description:  # a SELECT from one table marks that table's identity column
+            m = re.match(r'(?is)\s*SELECT\s.*?\sFROM\s+%s(\s+WHERE\s.*)?$' % TABLE, s)
+            return result_set([c[0] for c in cur.description], rows, m and self.identity(*table(*m.group(1, 2)))) + done(kind, 0x11, 0xC1, len(rows))
         return done(kind, 0x01) if cur.rowcount < 0 else done(kind, 0x11, 0xC5, cur.rowcount)
+
+    def columns(self, schema, name):
+        return self.conn.execute('PRAGMA %s.table_info(%s)' % (schema, quote(name))).fetchall()
+
+    def identity(self, schema, name):
+        """The name of the table's identity column, or None."""
+        row = self.conn.execute('SELECT sql FROM %s.sqlite_master WHERE type = ? AND name = ? COLLATE NOCASE' % schema, ('table', name)).fetchone()
+        return next((c[1] for c in self.columns(schema, name) if c[5]), None) if row and 'AUTOINCREMENT' in row[0].upper() else None
 
     def database(self, verb, db, if_exists):
         exists = os.path.exists(path(db))
@@ -313,8 +361,9 @@ class Session(socketserver.BaseRequestHandler):
         dbs = ['master', 'tempdb', 'model', 'msdb'] + sorted(f[:-3] for f in os.listdir(DATA) if f.endswith('.db') and f != 'master.db')
         s = re.sub(r'(?i)\bsys\s*\.\s*databases\b', '(%s)' % ' UNION ALL '.join(
             "SELECT %d AS database_id, '%s' AS name, NULL AS source_database_id" % (i + 1, d.replace("'", "''")) for i, d in enumerate(dbs)), s)
-        s = re.sub(r'(?i)\bsys\s*\.\s*tables\b', "(SELECT name FROM sqlite_master WHERE type = 'table')", s)
-        s = re.sub(r'(?i)\bINFORMATION_SCHEMA\s*\.\s*TABLES\b', "(SELECT name AS TABLE_NAME FROM sqlite_master WHERE type IN ('table', 'view'))", s)
+        s = re.sub(r'(?i)\bsys\s*\.\s*tables\b', "(SELECT name FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite!_%' ESCAPE '!')", s)
+        s = re.sub(r'(?i)\bINFORMATION_SCHEMA\s*\.\s*TABLES\b', "(SELECT name AS TABLE_NAME FROM sqlite_master WHERE type IN ('table', 'view') AND name NOT LIKE 'sqlite!_%' ESCAPE '!')", s)
+        s = re.sub(r'(?i)\bINT(?:EGER)?\s+IDENTITY\s*(?:\(\s*\d+\s*,\s*\d+\s*\))?(?:\s+NOT\s+NULL)?(?:\s+PRIMARY\s+KEY)?', 'INTEGER PRIMARY KEY AUTOINCREMENT', s)
         s = re.sub(r'(?i)(%s)\s*\.\s*dbo\s*\.\s*(%s)' % (ID, ID), lambda m: self.attach(m.group(1).strip('`').replace('``', '`')) + '.' + m.group(2), s)
         s = re.sub(r'(?i)\bdbo\s*\.\s*', '', s)
         # UPDATE t SET ... FROM t s JOIN o ON c  ->  UPDATE t AS s SET ... FROM o WHERE c
