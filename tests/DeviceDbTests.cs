@@ -168,9 +168,12 @@ namespace DaldaRel.Tests
             MySqlCommand.DeleteDatabase("DeviceDbCopy", Master);
             MySqlCommand.CreateDatabase(Master, "DeviceDbCopy");
             MySqlCommand.AddRow("device_ol_log", Columns, null, "SN1", "L1", "");
+            Exec("CREATE TABLE steps (step INT IDENTITY(1,1) PRIMARY KEY, name NVARCHAR(50))");
+            MySqlCommand.AddRow("steps", new[] { "name" }, null, "a");
             Assert.True(MySqlCommand.CopyDatabaseData(Master, "EngDB", "DeviceDbCopy"));
             var copy = "Data Source=127.0.0.1;Initial Catalog=DeviceDbCopy;User ID=sa;Password=stand-in;";
             Assert.Equal("L1", MySqlCommand.FindValueFromIndexName("device_ol_log", "device_sn", "SN1", "location", copy));
+            Assert.Equal("a", MySqlCommand.FindValueFromIndexName("steps", "step", "1", "name", copy)); // the identity column keeps its values
             Assert.False(MySqlCommand.CopyDatabaseData(Master, "EngDB", "DeviceDbCopy"));
         }
 

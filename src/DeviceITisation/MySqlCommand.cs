@@ -643,7 +643,19 @@ namespace DeviceITisation
 
 
                         // 复制数据从源表到目标表
-                        string copyDataSql = $"INSERT INTO [{target}].dbo.[{table}] SELECT * FROM [{source}].dbo.[{table}];";
+                        // The columns are named, so that a table with an identity column takes the
+                        // source's values while IDENTITY_INSERT is ON.
+                        string columns;
+                        bool identity;
+                        using (var columnsCommand = new SqlCommand($"SELECT * FROM [{source}].dbo.[{table}] WHERE 1 = 0;", connection))
+                        using (var columnsReader = columnsCommand.ExecuteReader())
+                        {
+                            columns = string.Join(", ", Enumerable.Range(0, columnsReader.FieldCount).Select(i => "[" + EscapeName(columnsReader.GetName(i)) + "]"));
+                            identity = columnsReader.GetSchemaTable().Rows.Cast<System.Data.DataRow>().Any(column => (bool)column["IsIdentity"]);
+                        }
+                        string copyDataSql = $"INSERT INTO [{target}].dbo.[{table}] ({columns}) SELECT {columns} FROM [{source}].dbo.[{table}];";
+                        if (identity)
+                            copyDataSql = $"SET IDENTITY_INSERT [{target}].dbo.[{table}] ON; {copyDataSql} SET IDENTITY_INSERT [{target}].dbo.[{table}] OFF;";
 
                         using (var copyCommand = new SqlCommand(copyDataSql, connection))
                         {
