@@ -417,19 +417,12 @@ namespace DeviceITisation
                 try
                 {
                     // 构造 SQL 语句
+                    // One UPDATE swaps both values, so no temporary value has to fit the column.
                     string sql = string.Format(@"
                         BEGIN TRANSACTION;
                         UPDATE [{0}]
-                        SET {1} = @SwapTempValue
-                        WHERE {1} = @SwapValue1;
-
-                        UPDATE [{0}]
-                        SET {1} = @SwapValue1
-                        WHERE {1} = @SwapValue2;
-
-                        UPDATE [{0}]
-                        SET {1} = @SwapValue2
-                        WHERE {1} = @SwapTempValue;
+                        SET {1} = CASE WHEN {1} = @SwapValue1 THEN @SwapValue2 ELSE @SwapValue1 END
+                        WHERE {1} IN (@SwapValue1, @SwapValue2);
                         COMMIT;", EscapeName(tableName), "[" + EscapeName(swapName) + "]");
 
                     // 执行 SQL 语句
@@ -438,9 +431,6 @@ namespace DeviceITisation
                         // 交换指令序号
                         command.Parameters.AddWithValue("@SwapValue1", swapValue1);
                         command.Parameters.AddWithValue("@SwapValue2", swapValue2);
-                        // A fresh GUID makes it practically certain that no existing row already
-                        // holds the temporary value.
-                        command.Parameters.AddWithValue("@SwapTempValue", Guid.NewGuid().ToString());
 
                         // If no row holds swapValue1, rows with swapValue2 end up with swapValue1
                         // and nothing gets swapValue2.
