@@ -127,7 +127,7 @@ using System.Collections.Generic;
             // 优先返回非127.0.0.1和非169.254.x.x的地址
             foreach (string ip in ipAddresses)
             {
-                if (ip != "127.0.0.1" && !ip.StartsWith("169.254.") && !ip.StartsWith("192.168."))
+                if (ip != "127.0.0.1" && !ip.StartsWith("169.254."))
                 {
                     return ip;
                 }
