@@ -27,8 +27,12 @@ namespace MVAPI
         /// </summary>
         [FieldOffset(16)]
         public IntPtr pImageBuffer;     // 图像数据
+        /// <summary>
+        /// The native ULONG is 4 bytes, so this covers 24 to 27 and the lost-packet byte follows
+        /// at 28.
+        /// </summary>
         [FieldOffset(24)]
-        public ulong nImageSizeAcq;     // 采集到的图像大小
+        public uint nImageSizeAcq;      // 采集到的图像大小
         [FieldOffset(28)]
         public byte nMissingPackets;    // 丢包数
         [FieldOffset(32)]
