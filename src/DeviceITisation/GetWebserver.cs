@@ -54,9 +54,8 @@ namespace DeviceITisation
         {
             try
             {
-                // Only TVSN is escaped. The other values are added to the query as they are, so
-                // any '&', '=' or space in them changes the request.
-                HttpWebRequest Request = (HttpWebRequest)System.Net.WebRequest.Create(URL + "/" + MethodName + "?TVSN=" + Uri.EscapeDataString(TVSN) + "&LineCode=" + LineCode + "&PcProcessCode=" + PcProcessCode + "&Host=" + Host + "&IP=" + IP + "&User=" + User + "&UserName=" + UserName+"&PartStrs=");
+                // Every value is escaped, so an '&', '=' or space in it stays part of that value.
+                HttpWebRequest Request = (HttpWebRequest)System.Net.WebRequest.Create(URL + "/" + MethodName + "?TVSN=" + Uri.EscapeDataString(TVSN) + "&LineCode=" + Uri.EscapeDataString(LineCode) + "&PcProcessCode=" + Uri.EscapeDataString(PcProcessCode) + "&Host=" + Uri.EscapeDataString(Host) + "&IP=" + Uri.EscapeDataString(IP) + "&User=" + Uri.EscapeDataString(User) + "&UserName=" + Uri.EscapeDataString(UserName)+"&PartStrs=");
                 Request.Method = "GET";
                 Request.ContentType = "application/x-www-form-urlencoded";
                 SetWebRequest(Request);
