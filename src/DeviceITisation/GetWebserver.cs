@@ -61,12 +61,12 @@ namespace DeviceITisation
                 SetWebRequest(Request);
                 return (ReadXmlResponse(Request.GetResponse()));
             }
-            catch (Exception)
+            catch (Exception ex)
             {
 
-                // Any network or HTTP failure is turned into an empty string, so callers cannot
-                // tell a failure apart from an empty reply.
-                return "";
+                // Any network or HTTP failure comes back as the exception's text, as Class1.Scan
+                // gives it, so callers can tell a failure apart from an empty reply.
+                return ex.ToString();
             }
         }
 
