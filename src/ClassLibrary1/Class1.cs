@@ -781,7 +781,7 @@ namespace ClassLibrary1
 
         private static string ReadXmlResponse(WebResponse response)
         {
-            StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
+            using StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
             string retXml = reader.ReadToEnd();
             reader.Close();
             XmlDocument xdoc = new XmlDocument();

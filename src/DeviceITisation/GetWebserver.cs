@@ -84,8 +84,9 @@ namespace DeviceITisation
 
         private static string ReadXmlResponse(WebResponse response)
         {
-            // The body is always decoded as UTF-8, whatever charset the response declares.
-            StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
+            // The body is always decoded as UTF-8, whatever charset the response declares. The
+            // reader closes the response even when reading fails.
+            using StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
             string retXml = sr.ReadToEnd();
             sr.Close();
             XmlDocument doc = new XmlDocument();
