@@ -276,6 +276,17 @@ namespace DaldaRel.Tests
                 Assert.Equal(1, s.Record.RecordObject_OK.CountObj());
             }
 
+            // Without thresholds every region counts; a class score threshold drops the dim one.
+            IProcess plain = Create("语义分割工具");
+            plain.Params.Inputs.Add("ModelPath", model);
+            img[new Rect(120, 40, 6, 6)].SetTo(Scalar.All(150));
+            plain.InputImage = img;
+            Assert.False(plain.Run());
+            Assert.Equal(2, plain.Params.Outputs["Count"]);
+            plain.Params.Inputs.Add("ClassesScoreThresholds", new Dictionary<string, double> { ["1"] = 0.8 });
+            Assert.False(plain.Run());
+            Assert.Equal(new List<double> { 800 }, plain.Params.Outputs["Area"]);
+
             File.Delete(model);
             IProcess noModel = Create("语义分割工具");
             noModel.Params.Inputs.Add("ModelPath", model);

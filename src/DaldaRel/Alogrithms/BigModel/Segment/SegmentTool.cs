@@ -137,12 +137,14 @@ namespace DaldaRel.Alogrithms.BigModel.Segment
                 // Contour coordinates are cast to int, so fractional parts are truncated. These
                 // integer points are both published in OuterContours and drawn as the XLD outline.
                 List<Point> list = ri.OuterContour.Select(x => new Point((int)x.X, (int)x.Y)).ToList();
-                // Every region label must be a key in all three threshold dictionaries. Otherwise
-                // the indexer throws KeyNotFoundException, and the catch in TAlgorithmMain turns
-                // that into a failed run. A region is kept only if its area, long side and short
-                // side all reach their class thresholds. For example, an area threshold of 50
-                // keeps a region of area 50 and drops one of area 49.
-                if (area >= AreaThresholds[label] && longSide >= LongSideThresholds[label] && shortSide >= ShortSideThresholds[label])
+                // A region is kept only if its area, long side, short side and mean score all
+                // reach their class thresholds; a class missing from a dictionary has no threshold
+                // there. For example, an area threshold of 50 keeps a region of area 50 and drops
+                // one of area 49.
+                if ((!AreaThresholds.TryGetValue(label, out double minArea) || area >= minArea)
+                    && (!LongSideThresholds.TryGetValue(label, out double minLongSide) || longSide >= minLongSide)
+                    && (!ShortSideThresholds.TryGetValue(label, out double minShortSide) || shortSide >= minShortSide)
+                    && (!ClassesScoreThresholds.TryGetValue(label, out double minScore) || meanScore >= minScore))
                 {
                     areas.Add(area);
                     classIDs.Add(id);
@@ -284,11 +286,13 @@ namespace DaldaRel.Alogrithms.BigModel.Segment
                 // Contour coordinates are cast to int, so fractional parts are truncated. These
                 // integer points are both published and drawn.
                 List<Point> list = ri.OuterContour.Select(x => new Point((int)x.X, (int)x.Y)).ToList();
-                // Every region label must be a key in all three threshold dictionaries. Otherwise
-                // the indexer throws KeyNotFoundException, and the caller's catch turns that into
-                // a failed run. A region is kept only if its area, long side and short side all
-                // reach their class thresholds.
-                if (area >= AreaThresholds[label] && longSide >= LongSideThresholds[label] && shortSide >= ShortSideThresholds[label])
+                // A region is kept only if its area, long side, short side and mean score all
+                // reach their class thresholds; a class missing from a dictionary has no threshold
+                // there.
+                if ((!AreaThresholds.TryGetValue(label, out double minArea) || area >= minArea)
+                    && (!LongSideThresholds.TryGetValue(label, out double minLongSide) || longSide >= minLongSide)
+                    && (!ShortSideThresholds.TryGetValue(label, out double minShortSide) || shortSide >= minShortSide)
+                    && (!ClassesScoreThresholds.TryGetValue(label, out double minScore) || meanScore >= minScore))
                 {
                     areas.Add(area);
                     classIDs.Add(id);
@@ -427,9 +431,9 @@ namespace DaldaRel.Alogrithms.BigModel.Segment
 
                 // This input may hold a JObject when parameters were read from JSON, a typed
                 // dictionary, or a Dictionary<string, object>. Entries whose value cannot be
-                // converted are skipped with a debug line, so a later lookup for that label
-                // throws. Any other type makes the "as" cast null, and the foreach then throws
-                // into the outer catch.
+                // converted are skipped with a debug line, so that label has no area threshold.
+                // Any other type makes the "as" cast null, and the foreach then throws into the
+                // outer catch.
                 var segParamAreaThreshold = Params.Inputs["AreaThresholds"];
                 if (segParamAreaThreshold is JObject segAreaThresholdsJObject)
                 {
