@@ -222,6 +222,13 @@ namespace DaldaRel.Tests
             loaded.InputImage = bgr;
             Assert.True(loaded.Run(), loaded.Msg);
             Assert.Equal(110, AsMat(loaded.OutputImage).At<byte>(1, 1));
+
+            // A Mat that is not three-channel passes a channel post-process unchanged, as HObject does.
+            loaded.Params.Inputs.Add("输出格式", "Mat");
+            loaded.InputImage = new Mat(4, 4, MatType.CV_8UC4, new Scalar(50, 100, 200, 255));
+            Assert.True(loaded.Run(), loaded.Msg);
+            Assert.Equal(4, ((Mat)loaded.OutputImage).Channels());
+            Assert.Equal(new Vec4b(50, 100, 200, 255), ((Mat)loaded.OutputImage).At<Vec4b>(1, 1));
         }
 
         [Fact]

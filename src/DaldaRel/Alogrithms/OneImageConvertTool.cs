@@ -538,7 +538,10 @@ namespace DaldaRel.Alogrithms
                                     AsyncLogHelper.Error(Msg);
                                     return;
                             }
-                            image = matTemp;
+                            // A channel case leaves matTemp empty when the Mat is not three-channel;
+                            // the cropped image is then kept unchanged, as on the HObject path.
+                            if (!matTemp.Empty())
+                                image = matTemp;
                             break;
                         // The Bitmap path goes through an HObject and back, and slope and
                         // intercept are not applied on it.
