@@ -96,6 +96,16 @@ namespace DaldaRel.Tests
             tool.Params.ROI = new HSegment(60, 50, 60, 250);
             Assert.False(tool.Run());
             Assert.Equal("找线失败", tool.Msg);
+
+            // A linear ramp from x = 145 to 155: the first edge pixel of each profile has no
+            // gradient peak to fit, so it is kept as it is.
+            image.SetTo(Scalar.All(200));
+            for (int x = 0; x < 156; x++) image.ColRange(x, x + 1).SetTo(Scalar.All(30 + 17 * Math.Max(0, x - 145)));
+            tool.Params.ROI = new HSegment(150, 50, 150, 250);
+            tool.Params.Inputs.Add("边缘位置", "First");
+            Assert.True(tool.Run(), tool.Msg);
+            Assert.Equal(66, tool.Params.Outputs["Count"]);
+            Assert.All(Out(tool, "X"), x => Assert.Equal(155, x));
         }
 
         static void Code(Mat image, BarcodeFormat format, string text, Rect where)

@@ -322,8 +322,8 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         /// </summary>
         private List<Point2f> FilterValidPoints(List<Point2f> points)
         {
-            // Removes points that a degenerate sub-pixel step turned into NaN or Infinity, along
-            // with negative coordinates that lie outside the image.
+            // Removes points with NaN or Infinity coordinates, along with negative coordinates
+            // that lie outside the image.
             if (points == null) return new List<Point2f>();
 
             return points.Where(p =>
@@ -646,6 +646,9 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
 
             // 简化的亚像素估计
             double offset = (y1 - y3) / (2 * (y1 - 2 * y2 + y3));
+            // Without a gradient peak at the pixel (a flat or rising run, as on a ramp) the fit has
+            // no vertex within half a sample of it, and the pixel itself is kept.
+            if (!(y1 - 2 * y2 + y3 < 0 && Math.Abs(offset) <= 0.5)) offset = 0;
             Point currentPoint = profilePoints[edgeIndex - 1];
             Point previousPoint = profilePoints[edgeIndex];
             Point nextPoint = profilePoints[edgeIndex + 1];
