@@ -113,6 +113,28 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
+        public void FixtureEditorKeepsItsRoiWhenParametersLoadAgain()
+        {
+            IProcess tool = Create("创建固定跟随");
+            tool.Params.Inputs.Add("X", 100.0);
+            tool.Params.Inputs.Add("Y", 50.0);
+            tool.Params.Inputs.Add("Name", "EditorTestsRoi");
+            tool.Params.ROI = new HRectangle2(20, 30, 0, 40, 10);
+            IProcess loaded = StepFiles.Reload(tool);
+            var editor = Open(new CreateFixtureToolEdit((CreateFixtureTool)loaded));
+            // The ROI, kept relative to the fixture, is shown where it lies on the image; loading
+            // the parameters again (as 加载 does) and taking them back (as Yes does) keeps it.
+            ROI shown = editor.inputImageHSmartWindowControl.oRoi;
+            Assert.Equal((120.0, 80.0), (shown.X, shown.Y));
+            editor.LoadParas();
+            Application.DoEvents();
+            editor.UpdataInputs();
+            var roi = Assert.IsType<HRectangle2>(loaded.Params.ROI);
+            Assert.Equal((20.0, 30.0), (roi.X, roi.Y));
+            editor.FindForm().Close();
+        }
+
+        [Fact]
         public void RecordEditorAddsRemovesAndDrawsRecords()
         {
             var editor = Open(new RecordToolEdit(new RecordTool()));

@@ -199,16 +199,38 @@ namespace DaldaRel.Alogrithms
                     }
                     // Checked is set to false and then true so that CheckedChanged fires even if
                     // the box was already checked. Setting it to its current value raises no
-                    // event. The sleep blocks the UI thread for 50 ms.
+                    // event. The sleep blocks the UI thread for 50 ms. Unchecking discards the
+                    // stored ROI, so the loaded ROI is put back afterwards.
                     if (cmbTypeRoi.Text.ToString() != RoiType.None.ToString())
                     {
+                        ROI roi = Subject.Params.ROI;
                         ckbDrawRoi.Checked = false;
                         System.Threading.Thread.Sleep(50);
                         ckbDrawRoi.Checked = true;
+                        Subject.Params.ROI = roi;
                     }
                 }
                 // 输入图像：ROI
-                inputImageHSmartWindowControl.oRoi = Subject.Params.ROI;
+                // Inverse of the subtraction in UpdataInputs: the stored ROI is relative to the
+                // fixture, so it is drawn with the fixture's X, Y (and a rectangle's Phi) added.
+                switch (Subject.Params.ROI?.GetType())
+                {
+                    case Type t when t == typeof(HRectangle2):
+                        HRectangle2 hRectangle2 = (HRectangle2)Subject.Params.ROI;
+                        inputImageHSmartWindowControl.oRoi = new HRectangle2(hRectangle2.X + Subject.Params.Fixture.X, hRectangle2.Y + Subject.Params.Fixture.Y, hRectangle2.Phi + Subject.Params.Fixture.Phi, hRectangle2.Width, hRectangle2.Height);
+                        break;
+                    case Type t when t == typeof(HCircle):
+                        HCircle hCircle = (HCircle)Subject.Params.ROI;
+                        inputImageHSmartWindowControl.oRoi = new HCircle(hCircle.X + Subject.Params.Fixture.X, hCircle.Y + Subject.Params.Fixture.Y, hCircle.Radius);
+                        break;
+                    case Type t when t == typeof(HSegment):
+                        HSegment hSegment = (HSegment)Subject.Params.ROI;
+                        inputImageHSmartWindowControl.oRoi = new HSegment(hSegment.StartX + Subject.Params.Fixture.X, hSegment.StartY + Subject.Params.Fixture.Y, hSegment.EndX + Subject.Params.Fixture.X, hSegment.EndY + Subject.Params.Fixture.Y);
+                        break;
+                    default:
+                        inputImageHSmartWindowControl.oRoi = Subject.Params.ROI;
+                        break;
+                }
             });
         }
 
