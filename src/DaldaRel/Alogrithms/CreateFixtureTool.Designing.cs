@@ -246,6 +246,7 @@ namespace DaldaRel.Alogrithms
             }
             var StartTime = System.DateTime.Now;
             Run();
+            double runTime = (System.DateTime.Now - StartTime).TotalMilliseconds;
 
             // UI显示相关
             BeginInvoke(() =>
@@ -265,9 +266,8 @@ namespace DaldaRel.Alogrithms
 
                 lblMsg.Text = Msg.Length > 50 ? Msg.Substring(0, 50) : Msg;
                 lblMsgToolTip.SetToolTip(BtmStatusStrip, Msg);
-                // The elapsed time is read inside the deferred callback. It therefore includes the
-                // time the callback waited in the message queue, not only Run().
-                lblRunTime.Text = $"{(System.DateTime.Now - StartTime).TotalMilliseconds}ms";
+                // The elapsed time of Run() alone, read before the callback waited in the queue.
+                lblRunTime.Text = $"{runTime}ms";
 
                 UpdataOutputs();
                 imgTabControl.SelectedTab = tabPageRecordImage;
