@@ -320,9 +320,13 @@ namespace DaldaRel.Alogrithms
                             if (Channel.TupleInt() == 4)
                             {
                                 HOperatorSet.Decompose4(ho_Image, out HObject img1, out HObject img2, out HObject img3, out HObject img4);
+                                ho_Image.Dispose();
                                 HOperatorSet.Compose3(img1, img2, img3, out ho_Image);
+                                img1.Dispose(); img2.Dispose(); img3.Dispose(); img4.Dispose();
                             }
-                            HOperatorSet.Rgb1ToGray(ho_Image, out ho_Image);
+                            HObject ho_Color = ho_Image;
+                            HOperatorSet.Rgb1ToGray(ho_Color, out ho_Image);
+                            ho_Color.Dispose();
                             BeginInvoke(() =>
                             {
                                 lblMsg.Text = "导入图片非灰度图,自动转换为灰度图";
