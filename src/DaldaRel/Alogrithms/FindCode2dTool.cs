@@ -89,16 +89,17 @@ namespace DaldaRel.Alogrithms
 
                     Mat gray = new Mat();
                     // Three-channel images are treated as BGR and converted to gray; any other
-                    // channel count is cloned unchanged.
+                    // channel count is copied unchanged. The bitmap holds its own copy of the pixels.
                     if (((Mat)image).Channels() == 3)
                     {
                         Cv2.CvtColor((Mat)image, gray, ColorConversionCodes.BGR2GRAY);
                     }
                     else
                     {
-                        gray = ((Mat)image).Clone();
+                        ((Mat)image).CopyTo(gray);
                     }
                     TAlgorithm.Mat2Bitmap(gray, out bitmap_Ori);
+                    gray.Dispose();
                     string codeHead = ProcessParams.ConvertToString(Params.Inputs["CodeHead"]).TrimEnd();
                     int codeLength = ProcessParams.ConvertToInt32(Params.Inputs["CodeLength"]);
                     Code2dType type;
