@@ -229,6 +229,10 @@ namespace DaldaRel.Tests
             Assert.True(loaded.Run(), loaded.Msg);
             Assert.Equal(4, ((Mat)loaded.OutputImage).Channels());
             Assert.Equal(new Vec4b(50, 100, 200, 255), ((Mat)loaded.OutputImage).At<Vec4b>(1, 1));
+            loaded.Params.Inputs.Add("后处理格式", "Gray");
+            loaded.InputImage = new Mat(4, 4, MatType.CV_8UC1, Scalar.All(70));
+            Assert.True(loaded.Run(), loaded.Msg);
+            Assert.Equal(70, ((Mat)loaded.OutputImage).At<byte>(1, 1));
         }
 
         [Fact]

@@ -423,7 +423,9 @@ namespace DaldaRel.Alogrithms
                             {
                                 case PixelType.Gray:
                                     Mat mat1 = image as Mat;
-                                    if (mat1 != null)
+                                    // A single-channel Mat is already gray and is kept as it is,
+                                    // as Rgb1ToGray keeps a single-channel HObject.
+                                    if (mat1 != null && mat1.Channels() != 1)
                                     {
                                         // Gray on the Mat path applies neither slope nor
                                         // intercept.
@@ -538,8 +540,9 @@ namespace DaldaRel.Alogrithms
                                     AsyncLogHelper.Error(Msg);
                                     return;
                             }
-                            // A channel case leaves matTemp empty when the Mat is not three-channel;
-                            // the cropped image is then kept unchanged, as on the HObject path.
+                            // A case leaves matTemp empty when it does not convert the Mat (a channel
+                            // of a Mat that is not three-channel, or Gray of a single-channel one); the
+                            // cropped image is then kept unchanged, as on the HObject path.
                             if (!matTemp.Empty())
                                 image = matTemp;
                             break;
