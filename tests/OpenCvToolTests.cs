@@ -76,6 +76,24 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
+        public void TemplateFindsEveryCopyAtOnePose()
+        {
+            var template = new Mat(36, 48, MatType.CV_8UC1, Scalar.Black);
+            Part(template, new Point2f(24, 18), 0);
+            var scene = new Mat(300, 640, MatType.CV_8UC1, Scalar.Black);
+            foreach (int x in new[] { 100, 300, 500 }) Part(scene, new Point2f(x, 150), 0);
+            var tool = (FindModelTool)Create("OpenCvSharp_模板匹配工具");
+            Assert.True(tool.CreateModel(template));
+            tool.InputImage = scene;
+            Assert.True(tool.Run(), tool.Msg);
+            Assert.Equal(new[] { 100.0, 300, 500 }, Out(tool, "CenterX").Select(x => Math.Round(x)).OrderBy(x => x));
+            Assert.All(Out(tool, "Phi"), phi => Assert.Equal(0, phi));
+            tool.InputImage = new Mat(300, 640, MatType.CV_8UC1, Scalar.All(90));
+            Assert.True(tool.Run(), tool.Msg);
+            Assert.Equal(0, tool.Params.Outputs["Count"]);
+        }
+
+        [Fact]
         public void LineAlongEdgeGivesSubPixelPoints()
         {
             // A vertical edge at x = 149.8 (30 to 200): pixel 150 is 70 % bright.

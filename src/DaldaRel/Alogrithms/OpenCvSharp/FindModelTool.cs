@@ -384,25 +384,36 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                             Cv2.MatchTemplate(source, rotatedTemplate, result,
                                 TemplateMatchModes.CCoeffNormed);
 
-                            // 寻找最佳匹配位置
-                            Cv2.MinMaxLoc(result, out _, out double maxVal, out _, out Point maxLoc);
-
-                            // 如果匹配度超过阈值
-                            if (maxVal >= threshold)
+                            // 寻找匹配位置: every local peak of the score (the maximum of its 3x3
+                            // neighbourhood) is a location, so each copy of the template at this
+                            // pose is found; the NMS below keeps one hit per object.
+                            using (Mat peaks = new Mat())
+                            using (Mat high = new Mat())
+                            using (Mat<Point> locations = new Mat<Point>())
                             {
-                                // 创建RotatedRect
-                                RotatedRect rotatedRect = new RotatedRect(
-                                    new Point2f(maxLoc.X + rotatedTemplate.Width / 2f,
-                                        maxLoc.Y + rotatedTemplate.Height / 2f),
-                                    new Size2f(rotatedTemplate.Width, rotatedTemplate.Height),
-                                    (float)angle);
-
-                                allMatches.Add(new MatchResult
+                                Cv2.Dilate(result, peaks, null);
+                                Cv2.Compare(result, peaks, peaks, CmpTypes.EQ);
+                                // 如果匹配度超过阈值
+                                Cv2.Compare(result, InputArray.Create(threshold), high, CmpTypes.GE);
+                                Cv2.BitwiseAnd(peaks, high, peaks);
+                                Cv2.FindNonZero(peaks, locations);
+                                foreach (Point maxLoc in locations.ToArray())
                                 {
-                                    RotatedRect = rotatedRect,
-                                    Score = maxVal,
-                                    Scale = scale
-                                });
+                                    double maxVal = result.At<float>(maxLoc.Y, maxLoc.X);
+                                    // 创建RotatedRect
+                                    RotatedRect rotatedRect = new RotatedRect(
+                                        new Point2f(maxLoc.X + rotatedTemplate.Width / 2f,
+                                            maxLoc.Y + rotatedTemplate.Height / 2f),
+                                        new Size2f(rotatedTemplate.Width, rotatedTemplate.Height),
+                                        (float)angle);
+
+                                    allMatches.Add(new MatchResult
+                                    {
+                                        RotatedRect = rotatedRect,
+                                        Score = maxVal,
+                                        Scale = scale
+                                    });
+                                }
                             }
                         }
                     }
