@@ -73,6 +73,14 @@ namespace DaldaRel.Tests
             loaded.InputImage = scene;
             Assert.True(loaded.Run(), loaded.Msg);
             Assert.Equal(atZero, Out(loaded, "CenterX"));
+
+            // Settings whose template file is gone load no template, not the one loaded before.
+            tool.strProcessName = "Find2";
+            Assert.True(tool.Save(dir));
+            File.Delete(Path.Combine(dir, "Find2", "Find2.bmp"));
+            Assert.False(loaded.Load(Path.Combine(dir, "Find2.json")));
+            Assert.False(loaded.Run());
+            Assert.Equal("未创建模板", loaded.Msg);
         }
 
         [Fact]

@@ -83,8 +83,11 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 string _filename = Path.Combine(_dirPath, fileName + ".bmp");
                 if (System.IO.File.Exists(_filename))
                     hoImage = Cv2.ImRead(_filename, ImreadModes.Color);
+                else
+                    hoImage = null;
 
-                // Without an existing file, an earlier template stays loaded and true is returned.
+                // Without an existing file no template is loaded (an earlier one is dropped) and
+                // false is returned.
                 if (hoImage == null || hoImage.Empty()) return false;
                 if (hoImage.Channels() != 1)
                 {
