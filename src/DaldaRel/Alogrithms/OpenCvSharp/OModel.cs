@@ -113,7 +113,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 {
                     try
                     {
-                        // Creation errors are ignored; ImWrite then fails and returns false.
+                        // Creation errors are ignored; ImWrite then fails and Save returns false.
                         System.IO.Directory.CreateDirectory(_dirPath);
                     }
                     catch (Exception ex)
@@ -124,8 +124,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
 
                 string fileName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
                 string _filename = Path.Combine(_dirPath, fileName + ".bmp");
-                Cv2.ImWrite(_filename, hoImage);
-                return true;
+                return Cv2.ImWrite(_filename, hoImage);
             }
             catch
             {
@@ -156,8 +155,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
 
                 string fileName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
                 string _filename = Path.Combine(_dirPath, fileName + ".bmp");
-                Cv2.ImWrite(_filename, hoImage);
-                return true;
+                return Cv2.ImWrite(_filename, hoImage);
             }
             catch
             {
