@@ -98,6 +98,23 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
+        public void TemplateEditorSaysWhyNoTemplateWasMade()
+        {
+            var editor = Open(new FindModelToolEdit((FindModelTool)Create("OpenCvSharp_模板匹配工具")));
+            editor.InputImage = new Mat(240, 320, MatType.CV_8UC1, Scalar.All(40));
+            string Status() => ((StatusStrip)Find(editor, "BtmStatusStrip")).Items["lblMsg"].Text;
+            // No rectangle drawn yet, then a creation parameter that is not a number.
+            Click(editor, "btnSaveModel_Click");
+            Assert.StartsWith("创建模板失败", Status());
+            Click(editor, "btnCreateModel_Click");
+            Find(editor, "dtxtModelParam3").Text = "-5°";
+            Click(editor, "btnSaveModel_Click");
+            Assert.StartsWith("创建模板失败", Status());
+            Assert.Null(((FindModelTool)editor.Subject).ModelID.hoImage);
+            editor.FindForm().Close();
+        }
+
+        [Fact]
         public void FixtureEditorMakesTheFixtureOtherToolsList()
         {
             var editor = Open(new CreateFixtureToolEdit(new CreateFixtureTool()));

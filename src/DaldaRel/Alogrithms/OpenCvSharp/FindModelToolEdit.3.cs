@@ -26,8 +26,8 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
 
         protected virtual void btnSaveModel_Click(object sender, EventArgs e)
         {
-            // Every failure in this handler is swallowed. "创建模板成功" is the only feedback the user
-            // sees.
+            // A failure ends in the catch below, which tells the user in the status bar;
+            // "创建模板成功" on the template image tells of success.
             try
             {
                 //从连接算法中获取图像
@@ -57,7 +57,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                         LB_VisionControls.HRectangle2 hRectangle2 = (LB_VisionControls.HRectangle2)createModelImageHSmartWindowControl.oRoi;
                         HObject ho_TestImage = new HObject();
                         // If oRoi is null or not an HRectangle2, reading it throws. The outer
-                        // catch then ends the save with no message, which happens when no ROI was
+                        // catch then ends the save with its message, which happens when no ROI was
                         // set up first.
                         HOperatorSet.GenRectangle2(out ho_TestImage, hRectangle2.Row, hRectangle2.Column, hRectangle2.Phi, hRectangle2.SemiLength1, hRectangle2.SemiLength2);
 
@@ -120,8 +120,11 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                string msg = "创建模板失败,原因是:" + ex.Message;
+                lblMsg.Text = msg.Length > 50 ? msg.Substring(0, 50) : msg;
+                lblMsgToolTip.SetToolTip(BtmStatusStrip, msg);
             }
         }
 
