@@ -132,7 +132,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                         // The conversion is in place on mat, and the second channel check still
                         // rejects images it cannot reduce to one channel.
                         if (mat.Channels() != 1)
-                            Cv2.CvtColor(mat, mat, ColorConversionCodes.RGB2GRAY);
+                            Cv2.CvtColor(mat, mat, ColorConversionCodes.BGR2GRAY);
                         if (mat.Channels() != 1)
                         {
                             Msg = "输入图片不为灰度图";

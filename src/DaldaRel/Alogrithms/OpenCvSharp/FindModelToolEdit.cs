@@ -537,7 +537,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 Mat mat = Cv2.ImRead(dirs[0], ImreadModes.Color);
                 if (mat.Channels() != 1)
                 {
-                    Cv2.CvtColor(mat, mat, ColorConversionCodes.RGB2GRAY);
+                    Cv2.CvtColor(mat, mat, ColorConversionCodes.BGR2GRAY);
                     BeginInvoke(new Action(() => { lblMsg.Text = "导入图片非灰度图,自动转换为灰度图"; }));
                 }
                 InputImage = ToolImage(mat);

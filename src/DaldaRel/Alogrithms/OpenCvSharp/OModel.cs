@@ -91,7 +91,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 if (hoImage == null || hoImage.Empty()) return false;
                 if (hoImage.Channels() != 1)
                 {
-                    Cv2.CvtColor(hoImage, hoImage, ColorConversionCodes.RGB2GRAY);
+                    Cv2.CvtColor(hoImage, hoImage, ColorConversionCodes.BGR2GRAY);
                 }
                 return true;
             }
