@@ -79,9 +79,15 @@ namespace DaldaRel.Tests
             // on the saved file, show the template and the greediness and find the part.
             Find(editor, "dtxtInputParam12").Text = greediness;
             editor.UpdataInputs();
+            step.Params.Inputs.Add("SubPixel", "least_squares");
             step.strProcessName = "Find1";
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
             Assert.True(step.Save(dir));
+            // 加载 of those settings shows their SubPixel.
+            Assert.True(step.Load(TAlgorithmEdit.LoadPath(step, Path.Combine(dir, "Find1", "Find1.json"))));
+            editor.LoadParas();
+            Application.DoEvents();
+            Assert.Equal("least_squares", Find(editor, "dtxtInputParam10").Text);
             dialog.Close();
             dialog = Open(EditForm(new List<string> { name, Path.Combine(dir, "Find1", "Find1.json") }));
             var model = ((FindModelToolEdit)dialog.userControl).modelImageHSmartWindowControl;
