@@ -102,6 +102,14 @@ namespace DaldaRel.Tests
                 Assert.Equal(140, x[1 - ring], 1.0);
                 Assert.Contains(".L-", names[1 - ring]);
             }
+
+            // A MinScore below 0.5 also finds a weaker match: a thin bar like the L's foot.
+            Mat bar = Draw(200, 100, 40, (50, 50, 0));
+            bar[new Rect(135, 70, 31, 3)].SetTo(Scalar.All(230));
+            step.Params.Inputs.Add("MinScore", 0.4);
+            step.InputImage = H(bar);
+            Assert.True(step.Run(), step.Msg);
+            Assert.Contains((List<double>)step.Params.Outputs["CenterX"], x => Math.Abs(x - 150) < 2);
         }
 
         static Mat Codes(params (BarcodeFormat format, string text, int x, int y, int w, int h)[] codes)

@@ -198,16 +198,15 @@ namespace DaldaRel.Alogrithms.Halcon
                         // -5 and 10 give a search from about -0.0873 to +0.0873 rad.
                         HOperatorSet.FindAnisoShapeModels(hvExpDefaultCtrl_Image, anisoID,
                         new HTuple(angleStart / 180 * Math.PI), new HTuple(angleExtent / 180 * Math.PI), new HTuple(scaleRMin),
-                        new HTuple(scaleRMax), new HTuple(scaleCMin), new HTuple(scaleCMax), 0.5, new HTuple(numMatches), new HTuple(maxOverlap), new HTuple(subPixel),
+                        new HTuple(scaleRMax), new HTuple(scaleCMin), new HTuple(scaleCMax), new HTuple(minScore), new HTuple(numMatches), new HTuple(maxOverlap), new HTuple(subPixel),
                         numLevels == "auto" ? new HTuple(numLevels) : new HTuple(Convert.ToInt32(numLevels)), new HTuple(greediness), out HTuple findRows,
                         out HTuple findColumns, out HTuple angles, out HTuple outRow1, out HTuple outColum1, out HTuple scores, out HTuple findId);
 
 
                         for (int i = 0; i < findId.Length; i++)
                         {
-                            // The search is called with a fixed minimum score of 0.5, so the
-                            // configured MinScore only filters here, after the search; a MinScore
-                            // below 0.5 cannot bring back weaker hits.
+                            // The search already takes MinScore as its minimum score; hits
+                            // below it are skipped here as well.
                             if (scores[i].D < minScore) continue;
                             // findId is the position of the model within the concatenated anisoID
                             // tuple, which is why ModelNames, Widths and Heights are appended in
