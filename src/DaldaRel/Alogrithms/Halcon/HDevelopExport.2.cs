@@ -332,7 +332,7 @@ namespace DaldaRel.Alogrithms.Halcon
                     }
                 }
                 if ((int)(new HTuple(new HTuple(hv_ObjectModel3DSelect.TupleLength()).TupleGreater(
-                    1))) != 0)
+                    0))) != 0)
                 {
                     using (HDevDisposeHelper dh = new HDevDisposeHelper())
                     {
