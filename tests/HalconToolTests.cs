@@ -84,6 +84,25 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
+        public void ModelLoadsAPathRelativeToTheProgramFolder()
+        {
+            string dir = Guid.NewGuid().ToString("N"), full = Path.Combine(System.Windows.Forms.Application.StartupPath, dir);
+            Assert.True(Model(0, HFindModelTool.ModelType.各向异形模板, "L").Save(full));
+            try
+            {
+                IProcess step = Create("Halcon2D_模板匹配工具");
+                Assert.True(step.Load($".\\{dir}\\L.json"));
+                step.InputImage = H(Draw(100, 80, 40, (50, 40, 0)));
+                Assert.True(step.Run(), step.Msg);
+                Assert.Equal(1, step.Params.Outputs["Count"]);
+            }
+            finally
+            {
+                Directory.Delete(full, true);
+            }
+        }
+
+        [Fact]
         public void MultiModelNamesTheModelOfEachMatchAndKeepsItsModels()
         {
             var step = (HFindMultiModelTool)Create("Halcon2D_多模板匹配工具");

@@ -403,7 +403,7 @@ namespace DaldaRel.Alogrithms.Halcon
         /// <summary>
         /// Treats the file name as the tool name and reads
         /// &lt;dir&gt;\&lt;name&gt;\&lt;name&gt;.json. For ".\x\T.json" this becomes
-        /// &lt;StartupPath&gt;x\T\T.json. A missing file writes a default anisotropic setup and
+        /// &lt;StartupPath&gt;\x\T\T.json. A missing file writes a default anisotropic setup and
         /// counts as success.
         /// </summary>
         public override bool Load(string fullPath)
@@ -416,14 +416,13 @@ namespace DaldaRel.Alogrithms.Halcon
                     System.Diagnostics.Debug.WriteLine("文件路径不完整");
                     return false;
                 }
-                // Relative paths are resolved against the program folder; StartupPath is used
-                // without an added separator.
+                // Relative paths are resolved against the program folder.
                 if (fullPath.StartsWith(".\\"))//替换为绝对路径
                 {
                     if (fullPath.Length >= 2)
                     {
                         // 去掉前缀 ".\"
-                        fullPath = System.Windows.Forms.Application.StartupPath + fullPath.Substring(2);
+                        fullPath = Path.Combine(System.Windows.Forms.Application.StartupPath, fullPath.Substring(2));
                         System.Diagnostics.Debug.WriteLine("修改后的字符串: " + fullPath);
                     }
                 }
