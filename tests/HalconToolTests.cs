@@ -84,17 +84,22 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
-        public void ModelLoadsAPathRelativeToTheProgramFolder()
+        public void ModelsLoadAPathRelativeToTheProgramFolder()
         {
             string dir = Guid.NewGuid().ToString("N"), full = Path.Combine(System.Windows.Forms.Application.StartupPath, dir);
-            Assert.True(Model(0, HFindModelTool.ModelType.各向异形模板, "L").Save(full));
+            var multi = (HFindMultiModelTool)Create("Halcon2D_多模板匹配工具");
+            multi.HFindModelTools.Add(Model(0, HFindModelTool.ModelType.各向异形模板, "L"));
+            Assert.True(Model(0, HFindModelTool.ModelType.各向异形模板, "L").Save(full) && multi.Save(full));
             try
             {
-                IProcess step = Create("Halcon2D_模板匹配工具");
-                Assert.True(step.Load($".\\{dir}\\L.json"));
-                step.InputImage = H(Draw(100, 80, 40, (50, 40, 0)));
-                Assert.True(step.Run(), step.Msg);
-                Assert.Equal(1, step.Params.Outputs["Count"]);
+                foreach (var (name, file) in new[] { ("Halcon2D_模板匹配工具", "L"), ("Halcon2D_多模板匹配工具", "Halcon2D_多模板匹配工具") })
+                {
+                    IProcess step = Create(name);
+                    Assert.True(step.Load($".\\{dir}\\{file}.json"));
+                    step.InputImage = H(Draw(100, 80, 40, (50, 40, 0)));
+                    Assert.True(step.Run(), step.Msg);
+                    Assert.Equal(1, step.Params.Outputs["Count"]);
+                }
             }
             finally
             {

@@ -320,7 +320,7 @@ namespace DaldaRel.Alogrithms.Halcon
                 {
                     if (fullPath.Length >= 2)
                     {
-                        fullPath = System.Windows.Forms.Application.StartupPath + fullPath.Substring(2);
+                        fullPath = Path.Combine(System.Windows.Forms.Application.StartupPath, fullPath.Substring(2));
                         Debug.WriteLine("修改后的字符串: " + fullPath);
                     }
                 }
