@@ -185,6 +185,11 @@ namespace DaldaRel.Tests
             Assert.True(IProcess.dicHCaltabMaps["Halcon2D_畸变矫正工具"].IsCaltab);
             Assert.True(Cv2.FindCirclesGrid(Cv2.ImRead(corrected, ImreadModes.Grayscale), new Size(7, 7), out Point2f[] dots));
             Assert.All(dots, p => Assert.True(Math.Abs(Math.IEEERemainder(p.X - 155, 55)) < 1 && Math.Abs(Math.IEEERemainder(p.Y - 75, 55)) < 1, $"{p}"));
+
+            // Calibrated again after loading: other steps get the new map, not the one it released.
+            Assert.Contains("calibrated=True", Command(0, "run", "畸变矫正工具", "--load", Path.Combine(saved, "Halcon2D_畸变矫正工具.json"), "--calibrate", plates,
+                "XNum=7", "YNum=7", "MarkDist=10", "Focus=4", "Width=640", "Height=480"));
+            Assert.NotEmpty(IProcess.dicHCaltabMaps["Halcon2D_畸变矫正工具"].GetCaltbImages());
         }
     }
 }

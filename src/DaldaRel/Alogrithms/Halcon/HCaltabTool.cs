@@ -425,6 +425,9 @@ namespace DaldaRel.Alogrithms.Halcon
                 // own images.
                 HCaltabMap.Dispose();
                 HCaltabMap = new HCaltabMap(CamParam, Errors, Pose);
+                // Steps that take the map by this step's name from the shared dictionary get the new one.
+                if (IProcess.dicHCaltabMaps.ContainsKey(strProcessName))
+                    IProcess.dicHCaltabMaps[strProcessName] = HCaltabMap;
 
                 // The new map keeps the very HObjects passed in, so the caller must not dispose
                 // them afterwards.
@@ -496,7 +499,8 @@ namespace DaldaRel.Alogrithms.Halcon
                 if (flag)
                 {
                     // Other steps get the map by step name from this shared dictionary. The entry
-                    // is added or replaced only when the map loads or saves successfully.
+                    // is added or replaced when the map loads or saves successfully, and replaced
+                    // when the step is calibrated again.
                     if (!IProcess.dicHCaltabMaps.ContainsKey(strProcessName))
                         IProcess.dicHCaltabMaps.TryAdd(strProcessName, HCaltabMap);
                     else if (IProcess.dicHCaltabMaps.ContainsKey(strProcessName))
