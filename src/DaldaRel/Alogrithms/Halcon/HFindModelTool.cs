@@ -473,8 +473,8 @@ namespace DaldaRel.Alogrithms.Halcon
             try
             {
                 filePath += @"\" + strProcessName;
-                // Dictionary Add throws when the key already exists, which the constructor
-                // guarantees; the catch then returns false before anything is written.
+                // Add replaces the value of the existing key, so the saved ModelType is the model's
+                // kind.
                 Params.Inputs.Add("ModelType", ModelID.Type.ToString());
                 if (!base.Save(filePath)) return false;
                 if (!ModelID.Save(filePath + @"\" + strProcessName + ".json", ModelID.Type)) return false;
