@@ -334,7 +334,7 @@ namespace DaldaRel.Alogrithms.Halcon
             ModelType modelType = ModelType.各向异形模板, string NumLevels = "auto",
             double AngleStart = -5, double AngleExtent = 10, string AngleStep = "auto",
             double ScaleRMin = 0.9, double ScaleRMax = 1.1, string ScaleRStep = "auto",
-            double ScaleCMin = 1.1, double ScaleCMax = 0.9, string ScaleCStep = "auto",
+            double ScaleCMin = 0.9, double ScaleCMax = 1.1, string ScaleCStep = "auto",
             string Optimization = "none", string Metric = "ignore_local_polarity",
             string Contrast = "auto", int MinContrast = 10, int ModelMask = 0)
         {
