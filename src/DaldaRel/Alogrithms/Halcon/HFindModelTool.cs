@@ -350,8 +350,8 @@ namespace DaldaRel.Alogrithms.Halcon
                         HOperatorSet.CreateLocalDeformableModel(
                              Template,
                              NumLevels == "auto" ? NumLevels : Convert.ToInt32(Convert.ToInt16(NumLevels)),
-                             AngleStart,
-                             AngleExtent,
+                             AngleStart / 180 * Math.PI,
+                             AngleExtent / 180 * Math.PI,
                              AngleStep == "auto" ? AngleStep : Convert.ToDouble(AngleStep),
                              ScaleRMin,
                              ScaleRMax,
@@ -375,8 +375,8 @@ namespace DaldaRel.Alogrithms.Halcon
                     default:
                         HOperatorSet.CreateAnisoShapeModel(Template,
                             NumLevels == "auto" ? NumLevels : Convert.ToInt32(Convert.ToInt16(NumLevels)),
-                            AngleStart,
-                            AngleExtent,
+                            AngleStart / 180 * Math.PI,
+                            AngleExtent / 180 * Math.PI,
                             AngleStep == "auto" ? AngleStep : Convert.ToDouble(AngleStep),
                             ScaleRMin,
                             ScaleRMax,
