@@ -104,6 +104,7 @@ namespace DaldaRel.Alogrithms.Halcon
                     if (hv_nChannels.TupleInt() != 1)
                     {
                         HOperatorSet.Rgb1ToGray(hoVisImage, out hoVisImage);
+                        InputImage_Enhanced.Dispose();
                     }
 
                     // Checked again because the conversion may still leave more than one channel;
@@ -225,6 +226,8 @@ namespace DaldaRel.Alogrithms.Halcon
                     {
                         Msg = "找弧失败";
                         Result = false;
+                        hoVisImage.Dispose();
+                        RakeContour.Dispose();
                         return;
                     }
                 }
@@ -232,6 +235,8 @@ namespace DaldaRel.Alogrithms.Halcon
                 {
                     Msg = "找弧失败";
                     Result = false;
+                    hoVisImage.Dispose();
+                    RakeContour.Dispose();
                     return;
                 }
 
