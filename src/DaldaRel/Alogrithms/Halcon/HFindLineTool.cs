@@ -92,7 +92,10 @@ namespace DaldaRel.Alogrithms.Halcon
                         // Rake is given a single-channel image, so a multi-channel input is
                         // converted to gray first.
                         if (ch.TupleInt() != 1)
+                        {
                             HOperatorSet.Rgb1ToGray(destimage, out destimage);
+                            copyImage.Dispose();
+                        }
                         HOperatorSet.CountChannels(destimage, out ch);
                         if (ch.TupleInt() != 1)
                         {
@@ -180,6 +183,7 @@ namespace DaldaRel.Alogrithms.Halcon
                     {
                         Msg = $"找线失败";
                         Result = false;
+                        destimage.Dispose();
                         return;
                     }
                     // ignorenum is passed to the fit and does not change the point lists reported
@@ -200,6 +204,7 @@ namespace DaldaRel.Alogrithms.Halcon
                 {
                     Msg = $"找线失败";
                     Result = false;
+                    destimage.Dispose();
                     return;
                 }
                 Params.Outputs["X"] = X;
