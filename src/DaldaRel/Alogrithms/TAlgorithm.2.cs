@@ -86,7 +86,10 @@ namespace DaldaRel.Alogrithms
                     }
                     using (new HDevDisposeHelper())
                     {
-                        HOperatorSet.ConcatObj(ho_Circle, ho_Circle1, out ho_Circle);
+                        HObject ExpTmpOutVar_0;
+                        HOperatorSet.ConcatObj(ho_Circle, ho_Circle1, out ExpTmpOutVar_0);
+                        ho_Circle.Dispose();
+                        ho_Circle = ExpTmpOutVar_0;
                     }
                 }
                 {
@@ -496,7 +499,10 @@ namespace DaldaRel.Alogrithms
                     {
                         // The second arc is concatenated after the first, so ho_Circle holds the
                         // Radius1 arc followed by the Radius2 arc.
-                        HOperatorSet.ConcatObj(ho_Circle, ho_Circle1, out ho_Circle);
+                        HObject ExpTmpOutVar_0;
+                        HOperatorSet.ConcatObj(ho_Circle, ho_Circle1, out ExpTmpOutVar_0);
+                        ho_Circle.Dispose();
+                        ho_Circle = ExpTmpOutVar_0;
                     }
                 }
                 {
