@@ -14,7 +14,7 @@ namespace DaldaRel.Tests
 {
     /// <summary>
     /// The editors and dialogs, opened as the host opens them and driven through the handlers
-    /// their buttons call (file dialogs and the closing question are modal, so those are left out).
+    /// their buttons call (file dialogs are modal, so those are left out; message boxes are answered).
     /// </summary>
     public class EditorTests
     {
@@ -37,6 +37,23 @@ namespace DaldaRel.Tests
         }
 
         static Control Find(Control parent, string name) => parent.Controls.Find(name, true).Single();
+
+        /// <summary>Does the action, answering the message boxes it shows in turn; gives how many it showed.</summary>
+        static int Answer(Action action, params DialogResult[] answers)
+        {
+            int shown = 0;
+            using (var timer = new System.Windows.Forms.Timer { Interval = 100 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
+                        box.DialogResult = answers[shown++];
+                };
+                timer.Start();
+                action();
+            }
+            return shown;
+        }
 
         [Theory]
         [InlineData("OpenCvSharp_模板匹配工具", typeof(FindModelToolEdit), "10")]
@@ -228,6 +245,13 @@ namespace DaldaRel.Tests
             Assert.Same(dialog.textBox, dialog.panel.Controls.Cast<Control>().Single());
             Assert.Equal(File.ReadAllText(file), dialog.textBox.Text);
             Assert.Equal("new", dialog.Text);
+
+            // Text that is not JSON is not saved: the error shows and the dialog stays open.
+            string saved = dialog.textBox.Text;
+            dialog.textBox.Text = "x" + saved;
+            Assert.Equal(2, Answer(dialog.Close, DialogResult.Yes, DialogResult.OK));
+            Assert.True(dialog.Visible);
+            Assert.Equal(saved, File.ReadAllText(file));
             dialog.Hide();
         }
     }

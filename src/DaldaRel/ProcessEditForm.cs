@@ -145,10 +145,11 @@ namespace DaldaRel
                     e.Cancel = false;
                     return;
                 }
-                catch
+                catch (Exception ex)
                 {
-
-
+                    // A failed save is shown and the form stays open with the edits and the step.
+                    MessageBox.Show($"保存失败:{ex.Message}", "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    e.Cancel = true;
                 }
 
             }
