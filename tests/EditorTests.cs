@@ -222,7 +222,8 @@ namespace DaldaRel.Tests
             IProcess.dicGlobalVars["var10"] = "ten";
             IProcess.dicGlobalVars["var2"] = 2;
             IProcess.dicGlobalVars["var1"] = "one";
-            var form = Open(new GlobalVarForm());
+            string notAFolder = Path.GetTempFileName();
+            var form = Open(new GlobalVarForm(Path.Combine(notAFolder, "globals.json")));
             var panel = Find(form, "controlsPanel");
             List<GlobalVarControl> Rows() => panel.Controls.OfType<GlobalVarControl>().OrderBy(r => r.Top).ToList();
             Assert.Equal(new[] { "var1", "var2", "var10" }, Rows().Select(r => r.Key));
@@ -233,7 +234,12 @@ namespace DaldaRel.Tests
             Click(form, "btnAdd_Click");
             Assert.Equal(new[] { "var1", "var10", "全局变量" }, Rows().Select(r => r.Key));
             Assert.Equal(new[] { 0, 40, 80 }, Rows().Select(r => r.Top));
-            form.Close();
+
+            // A save that fails shows the error and keeps the form and its rows.
+            Assert.Equal(2, Answer(form.Close, DialogResult.Yes, DialogResult.OK));
+            Assert.True(form.Visible);
+            Assert.Equal(3, Rows().Count);
+            form.Hide();
         }
 
         [Fact]

@@ -182,6 +182,9 @@ namespace DaldaRel.Forms
             }
             catch (Exception ex)
             {
+                // A failed save is shown and the form stays open with the rows as edited.
+                MessageBox.Show($"保存失败:{ex.Message}", "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                e.Cancel = true;
             }
             finally
             {
