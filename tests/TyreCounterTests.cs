@@ -52,6 +52,17 @@ namespace DaldaRel.Tests
         }
 
         [Fact]
+        public void CloneCountsApartFromTheOriginal()
+        {
+            var step = new TyreCounterProcess { ImagesPerTyre = 2 };
+            var clone = (TyreCounterProcess)step.Clone();
+            Assert.Equal("1", Feed(step, "11"));
+            Assert.Equal("", Feed(clone, "0"));
+            Assert.Equal((1, 2, 2), (step.TyreTotal, step.CurrentImageIndex, step.ImagesPerTyre));
+            Assert.Equal((0, 1, 2), (clone.TyreTotal, clone.CurrentImageIndex, clone.ImagesPerTyre));
+        }
+
+        [Fact]
         public void SettingsAreSavedUnderTheStepNameAndLoadedBack()
         {
             string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

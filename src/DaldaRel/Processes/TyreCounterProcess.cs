@@ -397,10 +397,12 @@ namespace DaldaRel.Processes
 
         public override object Clone()
         {
-            // MemberwiseClone copies the reference to Params, so the clone may share its inputs
-            // and outputs with this instance. The clone gets its own statistics object, so its
-            // counts start at zero.
+            // The clone gets its own Params with copies of the inputs and outputs, so the two run
+            // apart, and its own statistics object, so its counts start at zero.
             TyreCounterProcess p = (TyreCounterProcess)this.MemberwiseClone();
+            p.Params = new ProcessParams { ROI = Params.ROI, Fixture = Params.Fixture };
+            foreach (var item in Params.Inputs) p.Params.Inputs.Add(item.Name, item.Value);
+            foreach (var item in Params.Outputs) p.Params.Outputs.Add(item.Name, item.Value);
             p._tyreStatistics = new TyreStatistics(ImagesPerTyre, JudgeRule);
             return p;
         }
