@@ -178,11 +178,13 @@ namespace DaldaRel.Tests
         public void RecordEditorAddsRemovesAndDrawsRecords()
         {
             var editor = Open(new RecordToolEdit(new RecordTool()));
-            editor.Subject.Params.Inputs.Add("Part", "A-17");
+            editor.Subject.Params.Inputs.Add("Part", "draft");
             Click(editor, "btnAdd_Click");
             Click(editor, "btnAdd_Click");
             Click(editor, "btnAdd_Click");
             Click(editor, "btnDel_Click");
+            // The key typed again in a later row gives its value.
+            ((DataGridView)Find(editor, "DataGridInputs")).Rows.Add("Part", "A-17");
             var rows = editor.Controls.Find("pnlOutput", true).Single().Controls.OfType<RecordControl>().ToList();
             Assert.Equal(2, rows.Count);
             void Set(RecordControl row, params string[] texts)

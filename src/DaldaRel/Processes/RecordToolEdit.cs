@@ -138,7 +138,7 @@ namespace DaldaRel.Processes
         {
             Dictionary<string, object> Inputs = new Dictionary<string, object>();
             // Rows with no key, including the grid's blank new row, are skipped. A key typed twice
-            // makes Dictionary.Add throw before SetInputs runs.
+            // keeps the later row's value.
             foreach (DataGridViewRow row in DataGridInputs.Rows)
             {
                 // 判断是否是新的输入， 如果为用户自定义输入 则赋值
@@ -150,7 +150,7 @@ namespace DaldaRel.Processes
                 object value = row.Cells["Value"].Value;
 
                 if(!string.IsNullOrEmpty(key))
-                    Inputs.Add(key,value);  
+                    Inputs[key] = value;
             }
             ((RecordTool)Subject).SetInputs(Inputs);
 
