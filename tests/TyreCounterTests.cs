@@ -71,6 +71,13 @@ namespace DaldaRel.Tests
             Assert.True(loaded.Load(Path.Combine(dir, "轮胎计数.json")));
             Assert.Equal((3, TyreJudgeRule.MajorityVote), (loaded.ImagesPerTyre, loaded.JudgeRule));
             Assert.Equal("1", Feed(loaded, "101"));
+
+            // A name written in another case is the same setting: setting it takes effect.
+            string file = Path.Combine(dir, "轮胎计数.json");
+            File.WriteAllText(file, File.ReadAllText(file).Replace("\"ImagesPerTyre\"", "\"imagesPerTyre\""));
+            Assert.True(loaded.Load(file));
+            loaded.ImagesPerTyre = 2;
+            Assert.Equal("1", Feed(loaded, "11"));
         }
     }
 }

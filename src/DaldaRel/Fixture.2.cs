@@ -179,7 +179,7 @@ namespace DaldaRel
                 lock (_lock)
                 {
                     // An unknown name is ignored; this setter never adds an item.
-                    var item = _items.FirstOrDefault(i => i.Name == name);
+                    var item = Get(name);
                     if (item != null)
                     {
                         item.Value = value;
@@ -207,14 +207,14 @@ namespace DaldaRel
         // 检查是否包含指定的名称
         public bool Contains(string name)
         {
-            var item = _items.FirstOrDefault(i => i.Name == name);
+            var item = Get(name);
             if (item != null) return true;
             return false;
         }
 
         public bool ContainsKey(string name)
         {
-            var item = _items.FirstOrDefault(i => i.Name == name);
+            var item = Get(name);
             if (item != null) return true;
             return false;
         }
