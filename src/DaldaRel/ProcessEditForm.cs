@@ -141,6 +141,8 @@ namespace DaldaRel
                                 ((System.ComponentModel.Component)arrayEdit).Dispose();
                         }
                         this.OriProcess.Dispose();
+                        // Released here, so the finally block does not release it a second time.
+                        this.OriProcess = null;
                     }
                     e.Cancel = false;
                     return;
