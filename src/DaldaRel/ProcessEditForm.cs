@@ -69,10 +69,9 @@ namespace DaldaRel
                         this.textBox.ScrollBars = ScrollBars.Both;
                         this.textBox.Text = text;
                     }
-                    catch
+                    catch (Exception ex)
                     {
-
-
+                        MessageBox.Show($"读取失败:{ex.Message}", "提示", MessageBoxButtons.OK, MessageBoxIcon.Error);
                     }
                     // Returning here keeps the text box in the panel and the file name as the
                     // title.
