@@ -61,9 +61,10 @@ namespace DaldaRel.Forms
             try
             {
                 var newKey = "全局变量";
-                // The suffix is appended until the name is unused. For example, if "全局变量" exists,
-                // the new name is "全局变量(副本)", then "全局变量(副本)(副本)".
-                while (dicGlobalVars.ContainsKey(newKey))
+                // The suffix is appended until no variable or row has the name. For example, if
+                // "全局变量" exists, the new name is "全局变量(副本)", then "全局变量(副本)(副本)".
+                // The variable itself is added only when Yes saves the rows.
+                while (dicGlobalVars.ContainsKey(newKey) || controlsPanel.Controls.OfType<GlobalVarControl>().Any(c => c.Key == newKey))
                 {
                     newKey += "(副本)";
                 }
@@ -72,7 +73,6 @@ namespace DaldaRel.Forms
                 // With 3 rows on the panel, the new row goes at index 3, below them.
                 globalVarControl.Location = new Point(0, globalVarControl.Size.Height * controlsPanel.Controls.OfType<GlobalVarControl>().Count());
                 controlsPanel.Controls.Add(globalVarControl);
-                dicGlobalVars.TryAdd(newKey, string.Empty);
             }
             catch (Exception ex)
             {
