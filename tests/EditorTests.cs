@@ -205,8 +205,10 @@ namespace DaldaRel.Tests
         [Fact]
         public void TyreCounterEditorShowsItsOutputs()
         {
-            var step = new TyreCounterProcess();
-            var editor = Open(new TyreCounterProcessEdit(step));
+            // Opened on a settings file whose folder cannot be made.
+            var dialog = Open(EditForm(new List<string> { "轮胎计数", Path.Combine(Path.GetTempFileName(), "轮胎计数.json") }));
+            var editor = Assert.IsType<TyreCounterProcessEdit>(dialog.userControl);
+            var step = editor.Subject;
             var grid = (DataGridView)Find(editor, "dataGridOutputs");
             Assert.True(grid.Visible && grid.Width > 100 && grid.Height > 100);
             step.InputImage = false;
@@ -214,7 +216,11 @@ namespace DaldaRel.Tests
             var shown = ((System.Data.DataTable)grid.DataSource).Rows.Cast<System.Data.DataRow>().ToDictionary(r => (string)r[0], r => r[1].ToString());
             Assert.Equal(8, shown.Count);
             Assert.Equal("1", shown["CurrentImageIndex"]);
-            editor.FindForm().Close();
+
+            // A save that fails shows the error and keeps the dialog open.
+            Assert.Equal(2, Answer(dialog.Close, DialogResult.Yes, DialogResult.OK));
+            Assert.True(dialog.Visible);
+            dialog.Hide();
         }
 
         [Fact]

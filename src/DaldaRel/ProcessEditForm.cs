@@ -112,7 +112,9 @@ namespace DaldaRel
                             this.userControl is TAlgorithmEdit)
                         {
                             ((TAlgorithmEdit)this.userControl).UpdataInputs();
-                            ((TAlgorithmEdit)this.userControl).Subject.Save(Path.GetDirectoryName(this.fullPath));
+                            // Save returns false when it fails; the catch below shows that as an error.
+                            if (!((TAlgorithmEdit)this.userControl).Subject.Save(Path.GetDirectoryName(this.fullPath)))
+                                throw new IOException(Path.GetDirectoryName(this.fullPath));
                             // The editor's Subject becomes the step released in the finally block.
                             this.OriProcess = ((TAlgorithmEdit)this.userControl).Subject;
                         }
