@@ -120,20 +120,28 @@ namespace DaldaRel.Tests
             dialog.Hide();
         }
 
-        [Fact]
-        public void TemplateEditorSaysWhyNoTemplateWasMade()
+        [Theory]
+        [InlineData("OpenCvSharp_模板匹配工具")]
+        [InlineData("Halcon2D_模板匹配工具")]
+        public void TemplateEditorSaysWhyNoTemplateWasMade(string name)
         {
-            var editor = Open(new FindModelToolEdit((FindModelTool)Create("OpenCvSharp_模板匹配工具")));
-            editor.InputImage = new Mat(240, 320, MatType.CV_8UC1, Scalar.All(40));
+            IProcess step = Create(name);
+            FindModelToolEdit editor = Open(step is HFindModelTool tool ? new HFindModelToolEdit(tool) : new FindModelToolEdit((FindModelTool)step));
+            var image = new Mat(240, 320, MatType.CV_8UC1, Scalar.All(40));
+            TAlgorithm.Mat2HObject(image, out HObject hImage);
+            editor.InputImage = step is HFindModelTool ? hImage : image;
             string Status() => ((StatusStrip)Find(editor, "BtmStatusStrip")).Items["lblMsg"].Text;
             // No rectangle drawn yet, then a creation parameter that is not a number.
             Click(editor, "btnSaveModel_Click");
             Assert.StartsWith("创建模板失败", Status());
-            Click(editor, "btnCreateModel_Click");
-            Find(editor, "dtxtModelParam3").Text = "-5°";
-            Click(editor, "btnSaveModel_Click");
-            Assert.StartsWith("创建模板失败", Status());
-            Assert.Null(((FindModelTool)editor.Subject).ModelID.hoImage);
+            if (step is FindModelTool findModelTool)
+            {
+                Click(editor, "btnCreateModel_Click");
+                Find(editor, "dtxtModelParam3").Text = "-5°";
+                Click(editor, "btnSaveModel_Click");
+                Assert.StartsWith("创建模板失败", Status());
+                Assert.Null(findModelTool.ModelID.hoImage);
+            }
             editor.FindForm().Close();
         }
 

@@ -60,7 +60,7 @@ namespace DaldaRel.Alogrithms.Halcon
             {
                 if (!(InputImage is HObject image) || !(createModelImageHSmartWindowControl.oRoi is HRectangle2 rect)
                     || !Enum.TryParse(cmbModelType.Text, out HFindModelTool.ModelType type))
-                    return;
+                    throw new InvalidOperationException("没有图像、模板区域或模板类型");
                 HOperatorSet.GenRectangle2(out HObject region, rect.Row, rect.Column, rect.Phi, rect.SemiLength1, rect.SemiLength2);
                 HOperatorSet.ReduceDomain(image, region, out HObject reduced);
                 HOperatorSet.CropDomain(reduced, out HObject template);
@@ -73,8 +73,11 @@ namespace DaldaRel.Alogrithms.Halcon
                     ShowModel();
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                string msg = "创建模板失败,原因是:" + ex.Message;
+                lblMsg.Text = msg.Length > 50 ? msg.Substring(0, 50) : msg;
+                lblMsgToolTip.SetToolTip(BtmStatusStrip, msg);
             }
         }
 

@@ -25,9 +25,9 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         private System.Windows.Forms.ToolStrip TopToolStrip;
 
         private System.Windows.Forms.ToolStripButton btnRun;
-        private System.Windows.Forms.StatusStrip BtmStatusStrip;
+        protected System.Windows.Forms.StatusStrip BtmStatusStrip;
         private System.Windows.Forms.ToolStripStatusLabel lblResult;
-        private System.Windows.Forms.ToolStripStatusLabel lblMsg;
+        protected System.Windows.Forms.ToolStripStatusLabel lblMsg;
         private System.Windows.Forms.TableLayoutPanel MainTableLayoutPanel;
         private ToolStripButton btnLoadImage;
         protected TabControl parasTabControl;
