@@ -67,8 +67,10 @@ namespace DaldaRel.Alogrithms.Halcon
                 HOperatorSet.GenEmptyObj(out ho_SymbolXLDs);
                 HOperatorSet.GenEmptyObj(out ho_SortedContours);
                 HTuple hv_CodeType = new HTuple(), hv_DecodedDataStrings = new HTuple();
-                // Both code models are created fresh on every run. Settings put on the old handles
-                // do not carry over.
+                // Both code models are created fresh on every run, and the previous handles are
+                // released first. Settings put on the old handles do not carry over.
+                hv_BarCodeHandle.Dispose();
+                hv_QRCodeHandle.Dispose();
                 hv_BarCodeHandle = CreateCodeMode();
                 hv_QRCodeHandle = CreateQRCodeMode();
                 try
