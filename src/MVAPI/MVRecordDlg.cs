@@ -17,12 +17,12 @@ namespace MVAPI
         public static extern void MVRecordDlgCamRun(IntPtr hRecDlg, Boolean bRun);
 
         [DllImport("MVTickDlg")]
-        public static extern Boolean MVRecordDlgShow(IntPtr hSeqDlg, MVShowWindowEnums nCmdShow);
+        public static extern Boolean MVRecordDlgShow(IntPtr hRecDlg, MVShowWindowEnums nCmdShow);
 
         /// <summary>
         /// nBlockId is 16-bit, so it is limited to 0 to 65535.
         /// </summary>
         [DllImport("MVTickDlg")]
-        public static extern int MVRecordDlgRecord(IntPtr hRecDlg, IntPtr hIamge, ushort nBlockId);
+        public static extern int MVRecordDlgRecord(IntPtr hRecDlg, IntPtr hImage, ushort nBlockId);
     }
 }
