@@ -105,7 +105,6 @@ namespace ClassLibrary1
             try
             {
                 GetWebserver getWebserver = new GetWebserver();
-                Hashtable ht = new Hashtable();
                 string info = getWebserver.GetTVInfo("http://mes-server.example:9006/api/PE", "GetTVInfo", SN);
                 return info;
             }
@@ -275,8 +274,6 @@ namespace ClassLibrary1
 
                 using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
-                StreamReader myStreamReader = null;
-                myStreamReader = new StreamReader(myResponseStream, Encoding.UTF8);
                 string retString = new StreamReader(myResponseStream, Encoding.UTF8).ReadToEnd();
                 RootObject1 root = JsonConvert.DeserializeObject<RootObject1>(retString);
                 // success is bound as a string, and the comparison is case-sensitive. On failure,
@@ -390,8 +387,6 @@ namespace ClassLibrary1
                 SetWebRequest(request);
                 using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
-                StreamReader myStreamReader = null;
-                myStreamReader = new StreamReader(myResponseStream, Encoding.UTF8);
                 string retString = new StreamReader(myResponseStream, Encoding.UTF8).ReadToEnd();
                 RootObject3 root = JsonConvert.DeserializeObject<RootObject3>(retString);
                 if (root.success == "true")
@@ -430,8 +425,6 @@ namespace ClassLibrary1
                 SetWebRequest(request);
                 using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
-                StreamReader myStreamReader = null;
-                myStreamReader = new StreamReader(myResponseStream, Encoding.UTF8);
                 string retString = new StreamReader(myResponseStream, Encoding.UTF8).ReadToEnd();
                 RootObject1 root = JsonConvert.DeserializeObject<RootObject1>(retString);
                 if (root.success == "true")
@@ -464,8 +457,6 @@ namespace ClassLibrary1
                 SetWebRequest(request);
                 using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
-                StreamReader myStreamReader = null;
-                myStreamReader = new StreamReader(myResponseStream, Encoding.UTF8);
                 // Every square bracket in the body is stripped, including brackets inside string
                 // values. This turns a one-element array into a single object, so RootObject can
                 // bind to it. An array with several elements leaves comma-separated objects that
@@ -578,7 +569,6 @@ namespace ClassLibrary1
         {
 
             string param = "{\"USERCODE\":\"SAPEDI\",\"TOKEN\":\"YOUR_API_TOKEN\",\"METHOD\":\"UploadResult\",\"PARAS\":{\"SN\":" + JsonString(sn) + ",\"Station\":" + JsonString(station) + ",\"FunctionName\":" + JsonString(function) + ",\"TestResult\":" + JsonString(result) + ",\"CostTime\":" + JsonString(costtime) + ",\"Remark\":" + JsonString(remark) + "}}";
-            MemoryStream stm = new MemoryStream();
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(@"http://mes-server.example/SMESCommAPI/API/SAPEDI/SMESDataExchage");
             request.Timeout = 8000;
             request.Method = "POST";
@@ -784,8 +774,6 @@ namespace ClassLibrary1
             using StreamReader reader = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
             string retXml = reader.ReadToEnd();
             reader.Close();
-            XmlDocument xdoc = new XmlDocument();
-            // The raw text is returned, and xdoc is never loaded.
             return retXml;
         }
         private static string JsonString(string value)

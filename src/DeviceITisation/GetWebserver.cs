@@ -89,7 +89,6 @@ namespace DeviceITisation
             using StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
             string retXml = sr.ReadToEnd();
             sr.Close();
-            XmlDocument doc = new XmlDocument();
             return (retXml);
         }
 
