@@ -32,8 +32,7 @@ namespace ClassLibrary1
                 request.Headers.Add("Authorization", Header);
                 using HttpWebResponse response = (HttpWebResponse)request.GetResponse();
                 Stream myResponseStream = response.GetResponseStream();
-                string retString = new StreamReader(myResponseStream, Encoding.UTF8).ReadToEnd();
-                return retString;
+                return new StreamReader(myResponseStream, Encoding.UTF8).ReadToEnd();
             }
             catch (Exception ex)
             {
@@ -105,8 +104,7 @@ namespace ClassLibrary1
             try
             {
                 GetWebserver getWebserver = new GetWebserver();
-                string info = getWebserver.GetTVInfo("http://mes-server.example:9006/api/PE", "GetTVInfo", SN);
-                return info;
+                return getWebserver.GetTVInfo("http://mes-server.example:9006/api/PE", "GetTVInfo", SN);
             }
             catch
             {
@@ -160,8 +158,7 @@ namespace ClassLibrary1
             {
                 // The URL literal starts with a space. Exceptions from PostXml are turned into
                 // "Erro".
-                string recvStr = PostXml(@" http://mes-server.example:9002/SAPService.asmx?op=GetMaInfo", SN);
-                return recvStr;
+                return PostXml(@" http://mes-server.example:9002/SAPService.asmx?op=GetMaInfo", SN);
             }
             catch
             {
@@ -339,8 +336,7 @@ namespace ClassLibrary1
                 Writer.WriteValue(Mac);
                 Writer.WriteEndObject();
                 Writer.Flush();
-                string request1 = MessageJson.GetStringBuilder().ToString();
-                string param = request1;
+                string param = MessageJson.GetStringBuilder().ToString();
 
                 using (StreamWriter requestWriter = new StreamWriter(request.GetRequestStream()))
                 {
