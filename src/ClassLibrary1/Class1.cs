@@ -128,10 +128,10 @@ namespace ClassLibrary1
                 {
                     // The body is wrapped in brackets so that a single object deserializes as a
                     // one-element list. Only the first element is used.
-                    List<GetTVInfo> temp = JsonConvert.DeserializeObject<List<GetTVInfo>>("[" + JsonInfo + "]");
-                    if (temp.Count > 0)
+                    List<GetTVInfo> parsed = JsonConvert.DeserializeObject<List<GetTVInfo>>("[" + JsonInfo + "]");
+                    if (parsed.Count > 0)
                     {
-                        TVInfo = temp[0];
+                        TVInfo = parsed[0];
                         return true;
                     }
                     else
@@ -179,11 +179,11 @@ namespace ClassLibrary1
                 // deserializer and fails there, which the catch turns into false.
                 if ("Erro" != JsonInfo && "null" != JsonInfo)
                 {
-                    RootObject5 temp = JsonConvert.DeserializeObject<RootObject5>(JsonInfo);
+                    RootObject5 parsed = JsonConvert.DeserializeObject<RootObject5>(JsonInfo);
 
-                    if (temp != null)
+                    if (parsed != null)
                     {
-                        MaInfo = temp;
+                        MaInfo = parsed;
                         return true;
                     }
                     else
@@ -217,11 +217,11 @@ namespace ClassLibrary1
             }
             else
             {
-                DeviceITisation.RootObject5 Mo;
-                if (GetMaInfo(SN, out Mo))
+                DeviceITisation.RootObject5 maInfo;
+                if (GetMaInfo(SN, out maInfo))
                 {
-                    BOM = Mo.BOM;
-                    ODF = Mo.ODF;
+                    BOM = maInfo.BOM;
+                    ODF = maInfo.ODF;
                     return true;
                 }
                 else
@@ -495,7 +495,7 @@ namespace ClassLibrary1
             request.Timeout = 7000;
             Encoding encoding = Encoding.GetEncoding("UTF-8");
             byte[] bytes = encoding.GetBytes(strPost);
-            HttpWebResponse myHttpWebResponse1;
+            HttpWebResponse response;
             try
             {
                 stream = request.GetRequestStream();
@@ -507,8 +507,8 @@ namespace ClassLibrary1
             stream.Write(bytes, 0, bytes.Length);
 
 
-            myHttpWebResponse1 = (HttpWebResponse)request.GetResponse();
-            using (System.IO.StreamReader sr = new StreamReader(myHttpWebResponse1.GetResponseStream()))
+            response = (HttpWebResponse)request.GetResponse();
+            using (System.IO.StreamReader sr = new StreamReader(response.GetResponseStream()))
             {
                 recvStr = sr.ReadToEnd();
                 sr.Close();
@@ -521,14 +521,14 @@ namespace ClassLibrary1
             // tag is missing, -1 + 17 = 16, and the first 16 characters are cut off instead of the
             // call failing.
             recvStr = recvStr.Substring(recvStr.LastIndexOf("<GetMaInfoResult>{") + 17);
-            RootObject4 Urlstrenddata = JsonConvert.DeserializeObject<RootObject4>(recvStr);
-            if (Urlstrenddata.IsSuccess == "true")
+            RootObject4 root = JsonConvert.DeserializeObject<RootObject4>(recvStr);
+            if (root.IsSuccess == "true")
             {
-                return (Urlstrenddata.Msg);
+                return (root.Msg);
             }
             else
             {
-                return "error" + Urlstrenddata.Msg;
+                return "error" + root.Msg;
             }
         }
 
@@ -812,7 +812,7 @@ namespace ClassLibrary1
                 request.Timeout = Timeout;
                 Encoding encoding = Encoding.GetEncoding("UTF-8");
                 byte[] bytes = encoding.GetBytes(strPost);
-                HttpWebResponse myHttpWebResponse1;
+                HttpWebResponse response;
                 try
                 {
                     stream = request.GetRequestStream();
@@ -822,8 +822,8 @@ namespace ClassLibrary1
                     return "INT ERR";
                 }
                 stream.Write(bytes, 0, bytes.Length);
-                myHttpWebResponse1 = (HttpWebResponse)request.GetResponse();
-                using (StreamReader sr = new StreamReader(myHttpWebResponse1.GetResponseStream()))
+                response = (HttpWebResponse)request.GetResponse();
+                using (StreamReader sr = new StreamReader(response.GetResponseStream()))
                 {
                     recvStr = sr.ReadToEnd();
                     sr.Close();
