@@ -230,10 +230,10 @@ namespace DeviceITisation
                     // The result is wrapped in brackets so that a single JSON object parses as a
                     // one-element list. When there are several objects, the last one wins.
                     List<GetTVInfo> tvInfoList = JsonConvert.DeserializeObject<List<GetTVInfo>>("[" + resultInfo + "]");
-                        foreach (var tvInfos in tvInfoList)
+                        foreach (var tvInfo in tvInfoList)
                         {
-                            bom = tvInfos.ProductCode;
-                            odf = tvInfos.ODF;
+                            bom = tvInfo.ProductCode;
+                            odf = tvInfo.ODF;
                         }
                     // true is returned even if the fields were absent, in which case bom and odf
                     // may be null.
@@ -253,11 +253,11 @@ namespace DeviceITisation
                 {
                     // Fallback to the second service when the first one returned "null".
                     string jsonContent = ClassLibrary1.Class1.PostXml(" http://mes-server.example:9002/SAPService.asmx?op=GetMaInfo", sn);
-                    // If the response is the JSON literal null, tvInfos is null and the field read
+                    // If the response is the JSON literal null, maInfo is null and the field read
                     // throws, which leads to the empty-and-false path.
-                    RootObject5 tvInfos = JsonConvert.DeserializeObject<RootObject5>(jsonContent);
-                    bom = tvInfos.BOM;
-                    odf = tvInfos.ODF;
+                    RootObject5 maInfo = JsonConvert.DeserializeObject<RootObject5>(jsonContent);
+                    bom = maInfo.BOM;
+                    odf = maInfo.ODF;
                     return true; 
                 }
                 catch 
