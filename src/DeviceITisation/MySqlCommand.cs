@@ -442,7 +442,7 @@ namespace DeviceITisation
                 }
                 catch (Exception ex)
                 {
-                    System.Diagnostics.Debug.WriteLine("交换失败,原因是:" + ex.Message.ToString());
+                    System.Diagnostics.Debug.WriteLine("交换失败,原因是:" + ex.Message);
                     // 回滚事务
                     transaction.Rollback();
                     return false;
