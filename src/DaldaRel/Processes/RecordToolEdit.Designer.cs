@@ -360,7 +360,7 @@ namespace DaldaRel.Processes
             Controls.Add(ToolsStrip);
             Name = "RecordToolEdit";
             Size = new System.Drawing.Size(800, 450);
-            Load += ScriptToolEdit_Load;
+            Load += RecordToolEdit_Load;
             splitContainer1.Panel1.ResumeLayout(false);
             splitContainer1.Panel2.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)splitContainer1).EndInit();

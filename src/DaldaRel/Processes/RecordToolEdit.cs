@@ -32,7 +32,7 @@ namespace DaldaRel.Processes
                 if (IsHandleCreated) this.LoadParas();
             };
         }
-        private void ScriptToolEdit_Load(object sender, EventArgs e)
+        private void RecordToolEdit_Load(object sender, EventArgs e)
         {
             pnlRecord.Controls.Add(this.inputImageHSmartWindowControl);
             this.inputImageHSmartWindowControl.Dock = DockStyle.Fill;
