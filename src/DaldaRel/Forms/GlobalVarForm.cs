@@ -86,19 +86,19 @@ namespace DaldaRel.Forms
             {
                 // Selected rows are collected first and removed afterwards, because removing while
                 // enumerating Controls would change the collection being iterated.
-                var SingleTextTabDisplays = new List<GlobalVarControl>();
+                var selectedRows = new List<GlobalVarControl>();
                 foreach (var item in controlsPanel.Controls)
                 {
                     if (item is GlobalVarControl globalVarControl)
                     {
                         if (globalVarControl.isSelected)
-                            SingleTextTabDisplays.Add(globalVarControl);
+                            selectedRows.Add(globalVarControl);
                     }
                 }
 
                 // Only the rows are removed here; dicGlobalVars keeps the entries until a save
                 // rebuilds it.
-                foreach (var item in SingleTextTabDisplays)
+                foreach (var item in selectedRows)
                 {
                     controlsPanel.Controls.Remove(item);
                 }
@@ -144,7 +144,6 @@ namespace DaldaRel.Forms
                                 dicGlobalVars.AddOrUpdate(globalVarControl.Key, globalVarControl.Value, (key, oldValue) => globalVarControl.Value);
                         }
 
-                        var jsonText = string.Empty;
                         var settings = new JsonSerializerSettings
                         {
                             Formatting = Formatting.Indented,
@@ -153,7 +152,7 @@ namespace DaldaRel.Forms
                                 NamingStrategy = new Newtonsoft.Json.Serialization.CamelCaseNamingStrategy()
                             }
                         };
-                        jsonText = JsonConvert.SerializeObject(dicGlobalVars, settings);
+                        var jsonText = JsonConvert.SerializeObject(dicGlobalVars, settings);
                         // The folder is created first so that WriteAllText has a directory to
                         // write into.
                         var dir = Path.GetDirectoryName(fullPath);
