@@ -41,9 +41,9 @@ namespace DaldaRel
             {
                 // The editor is found by convention: the step's full type name with "Edit"
                 // appended. It must have a constructor that takes the step.
-                string ClassName = process.GetType().FullName + "Edit";
+                string className = process.GetType().FullName + "Edit";
                 // 具体类型的查找逻辑
-                var type = Type.GetType(ClassName) ?? Assembly.GetExecutingAssembly().GetTypes().FirstOrDefault(t => t.Name == ClassName);
+                var type = Type.GetType(className) ?? Assembly.GetExecutingAssembly().GetTypes().FirstOrDefault(t => t.Name == className);
                 if (type != null)
                 {
                     //类型创建逻辑
@@ -105,9 +105,9 @@ namespace DaldaRel
                     }
                     if (dialogResult == DialogResult.Yes && this.OriProcess != null)
                     {
-                        string ClassName = this.OriProcess.GetType().FullName + "Edit";
+                        string className = this.OriProcess.GetType().FullName + "Edit";
                         // 具体类型的查找逻辑
-                        var type = Type.GetType(ClassName) ?? Assembly.GetExecutingAssembly().GetTypes().FirstOrDefault(t => t.Name == ClassName);
+                        var type = Type.GetType(className) ?? Assembly.GetExecutingAssembly().GetTypes().FirstOrDefault(t => t.Name == className);
                         if (type != null &&
                             this.userControl is TAlgorithmEdit)
                         {
@@ -125,7 +125,7 @@ namespace DaldaRel
                             {
                                 // The parse only checks the text. Invalid JSON throws before the
                                 // write, so the file is left unchanged.
-                                object obj = JsonConvert.DeserializeObject(text);
+                                JsonConvert.DeserializeObject(text);
                                 File.WriteAllText(this.fullPath, text);
                             }
                         }
@@ -137,9 +137,9 @@ namespace DaldaRel
                     if (this.OriProcess != null)
                     {
                         {
-                            var arrayEdit = this.userControl as TAlgorithmEdit;
-                            if (arrayEdit != null)
-                                ((System.ComponentModel.Component)arrayEdit).Dispose();
+                            var editor = this.userControl as TAlgorithmEdit;
+                            if (editor != null)
+                                editor.Dispose();
                         }
                         this.OriProcess.Dispose();
                         // Released here, so the finally block does not release it a second time.
