@@ -54,8 +54,7 @@ namespace DaldaRel
 
         public object Clone()
         {
-            Fixture localFix = (Fixture)this.MemberwiseClone();
-            return localFix;
+            return MemberwiseClone();
         }
     }
 }

@@ -15,7 +15,7 @@ namespace DaldaRel
         /// Returns the assembly that contains IProcess, because GetExecutingAssembly reports the
         /// assembly of the code running it, not the caller's.
         /// </summary>
-        public static System.Reflection.Assembly GetExecutingAssembly() { return System.Reflection.Assembly.GetExecutingAssembly(); ; }
+        public static System.Reflection.Assembly GetExecutingAssembly() { return System.Reflection.Assembly.GetExecutingAssembly(); }
         /// <summary>
         /// With these defaults, a process that has not run yet reads as successful.
         /// </summary>
