@@ -22,8 +22,7 @@ namespace DaldaRel
             lock (_lock)
             {
                 // The match ignores case, so "Step" and "step" name the same item.
-                var item = _items.FirstOrDefault(item => item.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
-                return item == null ? null : item;
+                return _items.FirstOrDefault(item => item.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
             }
         }
 
@@ -33,12 +32,7 @@ namespace DaldaRel
             {
                 // Matches the Index property, not the list position. With Index values 0 and 5,
                 // Get(5) finds the second item while this[5] returns default.
-                var item = _items.FirstOrDefault(item => item.Index == index);
-                if(item == null)
-                {
-                    return null;
-                }
-                return item;
+                return _items.FirstOrDefault(item => item.Index == index);
             }
         }
 
