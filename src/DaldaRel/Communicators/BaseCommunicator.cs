@@ -245,8 +245,7 @@ namespace DaldaRel.Communicators
         {
             // Names match case-insensitively here, so "Cam1" and "cam1" are the same entry for
             // Get, Add and Remove(string).
-            var item = _items.FirstOrDefault(item => item.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
-            return item ?? null;
+            return _items.FirstOrDefault(item => item.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>
@@ -257,8 +256,7 @@ namespace DaldaRel.Communicators
         public CommunicatorCollectionItem<T> Get(int index)
         {
             // Matches the item's Index property, not its position in the list.
-            var item = _items.FirstOrDefault(item => item.Index == index);
-            return item ?? null;
+            return _items.FirstOrDefault(item => item.Index == index);
         }
 
         public int Count => _items.Count;
@@ -393,10 +391,10 @@ namespace DaldaRel.Communicators
         /// </summary>
         public bool Remove(string name)
         {
-            var index = Get(name);
-            if (index != null)
+            var item = Get(name);
+            if (item != null)
             {
-                return Remove(index);
+                return Remove(item);
             }
             return false;
         }
