@@ -187,14 +187,14 @@ public class SiemensLBS7 : BaseCommunicator
             }
 
             object typedValue = valueStr;
-            string getDataType = CommunicatorConnections.Contains("数据类型") ? CommunicatorConnections["数据类型"].ToString() : "String";
+            string configuredType = CommunicatorConnections.Contains("数据类型") ? CommunicatorConnections["数据类型"].ToString() : "String";
 
             // 中文注释：依据配置的数据类型进行值类型转换
             try
             {
                 // The type comes from the configured "数据类型" value, not from the address, so the
                 // two must agree; an unlisted name writes the raw text.
-                switch (getDataType)
+                switch (configuredType)
                 {
                     // Only exact "1" and "0" are mapped; any other text goes to bool.Parse, which
                     // accepts "true"/"false" in any case.
@@ -235,22 +235,22 @@ public class SiemensLBS7 : BaseCommunicator
             {
                 // FormatException covers badly formed text; overflow such as 300 for Byte falls to
                 // the general handler below.
-                Msg = $"无效的{getDataType}值，请输入正确格式。";
-                if (getDataType == "Bool") Msg += " (true/false 或 1/0)";
+                Msg = $"无效的{configuredType}值，请输入正确格式。";
+                if (configuredType == "Bool") Msg += " (true/false 或 1/0)";
                 AsyncLogHelper.Error($"Device:[{CommunicatorName}] {Msg}");
                 return false;
             }
             catch (Exception convErr)
             {
-                Msg = $"数据转换错误({getDataType}): {convErr.Message}";
+                Msg = $"数据转换错误({configuredType}): {convErr.Message}";
                 AsyncLogHelper.Error($"Device:[{CommunicatorName}] {Msg}");
                 return false;
             }
 
             // S7.Net 的 Plc.Write 方法接收地址字符串和对象值; a String at a DB address gets the S7 String header ReceiveMsg reads
-            if (!(getDataType == "String" && WriteS7StringWithPadding(targetVariable, valueStr))) plc.Write(targetVariable, typedValue);
+            if (!(configuredType == "String" && WriteS7StringWithPadding(targetVariable, valueStr))) plc.Write(targetVariable, typedValue);
 
-            AsyncLogHelper.Info($"Device:[{CommunicatorName}] 写入({getDataType}) {targetVariable} = {typedValue}");
+            AsyncLogHelper.Info($"Device:[{CommunicatorName}] 写入({configuredType}) {targetVariable} = {typedValue}");
             return true;
         }
         catch (Exception ex)
@@ -418,10 +418,10 @@ public class SiemensLBS7 : BaseCommunicator
         try
         {
             // 1. 获取数据类型
-            string getDataType = CommunicatorConnections.Contains("数据类型") ? CommunicatorConnections["数据类型"].ToString() : "String";
+            string configuredType = CommunicatorConnections.Contains("数据类型") ? CommunicatorConnections["数据类型"].ToString() : "String";
 
             // 2. 特殊处理 S7 String
-            if (getDataType == "String")
+            if (configuredType == "String")
             {
                 // 尝试解析 DB 地址: DB100.DBB10 或 DB100.DBW10
                 Match match = Regex.Match(variable, @"DB(\d+)\.DB[B|W|D|X]?(\d+)", RegexOptions.IgnoreCase);
@@ -470,15 +470,15 @@ public class SiemensLBS7 : BaseCommunicator
             if (value != null)
             {
                 // 格式化输出
-                if (getDataType == "Real" && (value is uint || value is int))
+                if (configuredType == "Real" && (value is uint || value is int))
                 {
                     // 通常 Real 被读取为整数，需要转换
                     byte[] bytes = BitConverter.GetBytes(Convert.ToUInt32(value));
                     float floatValue = BitConverter.ToSingle(bytes, 0);
                     strReceiveMsg = floatValue.ToString();
                 }
-                else if (getDataType == "Int" && value is ushort word) strReceiveMsg = ((short)word).ToString();
-                else if (getDataType == "DInt" && value is uint dword) strReceiveMsg = ((int)dword).ToString();
+                else if (configuredType == "Int" && value is ushort word) strReceiveMsg = ((short)word).ToString();
+                else if (configuredType == "DInt" && value is uint dword) strReceiveMsg = ((int)dword).ToString();
                 else
                 {
                     strReceiveMsg = value.ToString();
