@@ -166,10 +166,10 @@ public class SiemensLBS7 : BaseCommunicator
 
         try
         {
-            // 中文注释：每次写参数前从通讯协议配置中更新变量地址与数据类型
+            // 每次写参数前从通讯协议配置中更新变量地址与数据类型
             variable = CommunicatorConnections.Contains("变量地址") ? CommunicatorConnections["变量地址"].ToString() : "DB100.DBX0.1";
 
-            // 中文注释：消息格式支持 “变量地址:值” —— 拆分地址和值
+            // 消息格式支持 “变量地址:值” —— 拆分地址和值
             string targetVariable = variable;
             string valueStr = message;
             if (message.Contains(":"))
@@ -189,7 +189,7 @@ public class SiemensLBS7 : BaseCommunicator
             object typedValue = valueStr;
             string configuredType = CommunicatorConnections.Contains("数据类型") ? CommunicatorConnections["数据类型"].ToString() : "String";
 
-            // 中文注释：依据配置的数据类型进行值类型转换
+            // 依据配置的数据类型进行值类型转换
             try
             {
                 // The type comes from the configured "数据类型" value, not from the address, so the
@@ -325,7 +325,7 @@ public class SiemensLBS7 : BaseCommunicator
     }
 
     /// <summary>
-    /// 中文注释：按信号配置拼装地址字符串
+    /// 按信号配置拼装地址字符串
     /// </summary>
     /// <param name="signal">信号配置</param>
     /// <returns>S7 地址字符串</returns>
@@ -495,7 +495,7 @@ public class SiemensLBS7 : BaseCommunicator
     }
 
     /// <summary>
-    /// 中文注释：向 S7 String 结构写入数据，包含 MaxLen 和 CurrentLen 头部信息
+    /// 向 S7 String 结构写入数据，包含 MaxLen 和 CurrentLen 头部信息
     /// </summary>
     private bool WriteS7StringWithPadding(string address, string value)
     {
