@@ -54,7 +54,7 @@ namespace DaldaRel.Processes
 
                 foreach (var item in inputs)
                 {
-                    var rowIndex = DataGridInputs.Rows.Add(item.Key,item.Value);
+                    DataGridInputs.Rows.Add(item.Key,item.Value);
                 }
 
                 pnlOutput.Controls.Clear();
@@ -86,13 +86,13 @@ namespace DaldaRel.Processes
             if (Subject.InputImage != null)
                 InputImage = Subject.InputImage;
 
-            DateTime StartTime = DateTime.Now;
+            DateTime startTime = DateTime.Now;
             Run();
             // Elapsed time is read when the queued callback starts, so it covers Run plus any wait
             // in the message queue but not the redraw below.
             this.BeginInvoke(new Action(() =>
             {
-                lblRunTime.Text = $"{(DateTime.Now - StartTime).TotalMilliseconds}ms";
+                lblRunTime.Text = $"{(DateTime.Now - startTime).TotalMilliseconds}ms";
                 UpdataOutputs();
 
                 if (Subject.InputImage != null)
@@ -136,7 +136,7 @@ namespace DaldaRel.Processes
         /// </summary>
         public override void UpdataInputs()
         {
-            Dictionary<string, object> Inputs = new Dictionary<string, object>();
+            Dictionary<string, object> inputs = new Dictionary<string, object>();
             // Rows with no key, including the grid's blank new row, are skipped. A key typed twice
             // keeps the later row's value.
             foreach (DataGridViewRow row in DataGridInputs.Rows)
@@ -150,9 +150,9 @@ namespace DaldaRel.Processes
                 object value = row.Cells["Value"].Value;
 
                 if(!string.IsNullOrEmpty(key))
-                    Inputs[key] = value;
+                    inputs[key] = value;
             }
-            ((RecordTool)Subject).SetInputs(Inputs);
+            ((RecordTool)Subject).SetInputs(inputs);
 
 
             ((RecordTool)Subject).ClearRecord();
@@ -177,7 +177,7 @@ namespace DaldaRel.Processes
 
                 foreach (var item in inputs)
                 {
-                    var rowIndex = DataGridInputs.Rows.Add(item.Key, item.Value);
+                    DataGridInputs.Rows.Add(item.Key, item.Value);
                 }
             }));
         }
