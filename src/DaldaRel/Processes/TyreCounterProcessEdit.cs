@@ -69,7 +69,7 @@ namespace DaldaRel.Processes
             {
                 // Value must lie within the control's range of 1 to 64, or the NumericUpDown
                 // throws an ArgumentOutOfRangeException.
-                numericUpDownImagesPerTyre.Value = (decimal)tyreCounter.ImagesPerTyre;
+                numericUpDownImagesPerTyre.Value = tyreCounter.ImagesPerTyre;
                 // Selection is matched by string, so the combo box items must spell the enum names
                 // exactly.
                 comboBoxJudgeRule.SelectedItem = tyreCounter.JudgeRule.ToString();
