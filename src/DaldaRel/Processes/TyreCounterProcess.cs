@@ -399,12 +399,12 @@ namespace DaldaRel.Processes
         {
             // The clone gets its own Params with copies of the inputs and outputs, so the two run
             // apart, and its own statistics object, so its counts start at zero.
-            TyreCounterProcess p = (TyreCounterProcess)this.MemberwiseClone();
-            p.Params = new ProcessParams { ROI = Params.ROI, Fixture = Params.Fixture };
-            foreach (var item in Params.Inputs) p.Params.Inputs.Add(item.Name, item.Value);
-            foreach (var item in Params.Outputs) p.Params.Outputs.Add(item.Name, item.Value);
-            p._tyreStatistics = new TyreStatistics(ImagesPerTyre, JudgeRule);
-            return p;
+            TyreCounterProcess clone = (TyreCounterProcess)this.MemberwiseClone();
+            clone.Params = new ProcessParams { ROI = Params.ROI, Fixture = Params.Fixture };
+            foreach (var item in Params.Inputs) clone.Params.Inputs.Add(item.Name, item.Value);
+            foreach (var item in Params.Outputs) clone.Params.Outputs.Add(item.Name, item.Value);
+            clone._tyreStatistics = new TyreStatistics(ImagesPerTyre, JudgeRule);
+            return clone;
         }
 
         public override void Dispose()
