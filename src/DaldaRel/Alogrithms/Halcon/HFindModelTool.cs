@@ -114,19 +114,19 @@ namespace DaldaRel.Alogrithms.Halcon
                     }
                     HObject inputImage_Roi = inputImage_Roi_obj as HObject;
                     //检查图片是否为灰度图
-                    HTuple hedahteh = new HTuple();
+                    HTuple channels = new HTuple();
                     using (HDevDisposeHelper dh = new HDevDisposeHelper())
                     {
                         try
                         {
-                            HOperatorSet.CountChannels(inputImage_Roi, out hedahteh);
+                            HOperatorSet.CountChannels(inputImage_Roi, out channels);
                             // Colour input is reduced to one channel; the second count catches
                             // images that still are not single-channel after conversion.
-                            if (hedahteh.TupleInt().I != 1)
+                            if (channels.TupleInt().I != 1)
                                 HOperatorSet.Rgb1ToGray(inputImage_Roi, out inputImage_Roi);
 
-                            HOperatorSet.CountChannels(inputImage_Roi, out hedahteh);
-                            if (hedahteh.TupleInt().I != 1)
+                            HOperatorSet.CountChannels(inputImage_Roi, out channels);
+                            if (channels.TupleInt().I != 1)
                             {
                                 HOperatorSet.Rgb1ToGray(inputImage_Roi, out inputImage_Roi);
                                 Msg = "输入图片不为灰度图";
@@ -251,12 +251,12 @@ namespace DaldaRel.Alogrithms.Halcon
                         score.Add(Math.Round(hv_Score[i].D, 3));
 
 
-                        HObject hv_Rect;
+                        HObject ho_Rect;
                         int k = row.Count - 1;
-                        HOperatorSet.GenRectangle2(out hv_Rect, row[k], col[k], angle[k], width / 2, height / 2);
+                        HOperatorSet.GenRectangle2(out ho_Rect, row[k], col[k], angle[k], width / 2, height / 2);
                         // The record origin is the match centre minus half the template size, i.e.
                         // its top-left corner.
-                        Record.AddRecord("", row[k] - height / 2, col[k] - width / 2, hv_Rect, hv_Score[i].D < MinScore ? false : true);
+                        Record.AddRecord("", row[k] - height / 2, col[k] - width / 2, ho_Rect, hv_Score[i].D < MinScore ? false : true);
                     }
                     // X is the column and Y the row, following HALCON's row/column order.
                     Params.Outputs["CenterX"] = col;
@@ -426,27 +426,27 @@ namespace DaldaRel.Alogrithms.Halcon
                         System.Diagnostics.Debug.WriteLine("修改后的字符串: " + fullPath);
                     }
                 }
-                string strDirSting = Path.GetDirectoryName(fullPath);
+                string directory = Path.GetDirectoryName(fullPath);
                 strProcessName = Path.GetFileNameWithoutExtension(fullPath);
-                fullPath = $@"{strDirSting}\{strProcessName}\{strProcessName}.json";
+                fullPath = $@"{directory}\{strProcessName}\{strProcessName}.json";
                 if (!File.Exists(fullPath))
                 {
                     System.Diagnostics.Debug.WriteLine("文件不存在创建空文件");
                     ModelID = new HModel(fullPath, ModelType.各向异形模板, strProcessName);
-                    Save(strDirSting);
+                    Save(directory);
                     ModelID.Save(fullPath, ModelID.Type);
                     return true;
                 }
 
-                string t = string.Empty;
+                string jsonString = string.Empty;
                 using (StreamReader reader = new StreamReader(fullPath, System.Text.Encoding.UTF8))
                 {
-                    t = reader.ReadToEnd();
+                    jsonString = reader.ReadToEnd();
                     reader.Close();
                 }
 
                 // A successful load replaces every input and output with the file's contents.
-                Params = JsonConvert.DeserializeObject<ProcessParams>(t);
+                Params = JsonConvert.DeserializeObject<ProcessParams>(jsonString);
                 if (Params == null) return false;
                 Params.FixDeserializedData();
                 strProcessName = Path.GetFileNameWithoutExtension(fullPath);
