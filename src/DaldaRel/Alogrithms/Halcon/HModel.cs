@@ -56,9 +56,9 @@ namespace DaldaRel.Alogrithms.Halcon
             set
             {
 
-                string houzhui = System.IO.Path.GetExtension(ModelFullPath);
+                string extension = System.IO.Path.GetExtension(ModelFullPath);
                 string dir = System.IO.Path.GetDirectoryName(ModelFullPath);
-                ModelFullPath = dir + "\\" + value + houzhui;
+                ModelFullPath = dir + "\\" + value + extension;
             }
         }
 
@@ -119,9 +119,9 @@ namespace DaldaRel.Alogrithms.Halcon
                         break;
                 }
                 string bmpName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
-                string bmpDir = dir + "\\" + bmpName + ".bmp";
-                if (System.IO.File.Exists(bmpDir))
-                    HOperatorSet.ReadImage(out hoImage, bmpDir);
+                string bmpPath = dir + "\\" + bmpName + ".bmp";
+                if (System.IO.File.Exists(bmpPath))
+                    HOperatorSet.ReadImage(out hoImage, bmpPath);
 
                 return true;
             }
@@ -170,8 +170,8 @@ namespace DaldaRel.Alogrithms.Halcon
                         break;
                 }
                 string bmpName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
-                string bmpDir = dir + "\\" + bmpName + ".bmp";
-                HOperatorSet.WriteImage(hoImage, "bmp", 0, bmpDir);
+                string bmpPath = dir + "\\" + bmpName + ".bmp";
+                HOperatorSet.WriteImage(hoImage, "bmp", 0, bmpPath);
                 return true;
             }
             catch
@@ -217,8 +217,8 @@ namespace DaldaRel.Alogrithms.Halcon
                         break;
                 }
                 string bmpName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
-                string bmpDir = dir + "\\" + bmpName + ".bmp";
-                HOperatorSet.WriteImage(hoImage, "bmp", 0, bmpDir);
+                string bmpPath = dir + "\\" + bmpName + ".bmp";
+                HOperatorSet.WriteImage(hoImage, "bmp", 0, bmpPath);
                 return true;
             }
             catch
