@@ -82,24 +82,24 @@ namespace DaldaRel.Alogrithms.Halcon
                         Result = false;
                         return;
                     }
-                    HObject hvExpDefaultCtrl_Image = Image as HObject;
+                    HObject grayImage = Image as HObject;
 
                     HTuple hv_Channels = new HTuple();
                     using (HDevDisposeHelper dh = new HDevDisposeHelper())
                     {
                         try
                         {
-                            HOperatorSet.CountChannels(hvExpDefaultCtrl_Image, out hv_Channels);
+                            HOperatorSet.CountChannels(grayImage, out hv_Channels);
                             // A multi-channel image is converted once; the second count catches
                             // images that are still not single-channel after conversion.
                             if ((int)(hv_Channels.TupleInt()) != 1)
                             {
-                                HOperatorSet.Rgb1ToGray(hvExpDefaultCtrl_Image, out hvExpDefaultCtrl_Image);
+                                HOperatorSet.Rgb1ToGray(grayImage, out grayImage);
                             }
-                            HOperatorSet.CountChannels(hvExpDefaultCtrl_Image, out hv_Channels);
+                            HOperatorSet.CountChannels(grayImage, out hv_Channels);
                             if ((int)(hv_Channels.TupleInt()) != 1)
                             {
-                                HOperatorSet.Rgb1ToGray(hvExpDefaultCtrl_Image, out hvExpDefaultCtrl_Image);
+                                HOperatorSet.Rgb1ToGray(grayImage, out grayImage);
                                 Msg = "输入图片不为灰度图";
                                 Result = false;
                                 return;
@@ -133,7 +133,7 @@ namespace DaldaRel.Alogrithms.Halcon
 
 
                     HTuple anisoID = null;
-                    HTuple shapeModelID = null;
+                    HTuple deformableIDs = null;
                     List<string> ModelNames = new List<string>();
                     List<double> Widths = new List<double>();
                     List<double> Heights = new List<double>();
@@ -159,13 +159,13 @@ namespace DaldaRel.Alogrithms.Halcon
                         }
                         else if (model.ModelID.Type == HFindModelTool.ModelType.局部变形模板)
                         {
-                            if (shapeModelID == null) shapeModelID = new HTuple();
-                            shapeModelID = shapeModelID.TupleConcat(model.ModelID.hvModel);
+                            if (deformableIDs == null) deformableIDs = new HTuple();
+                            deformableIDs = deformableIDs.TupleConcat(model.ModelID.hvModel);
 
                             // Deformable models are not searched together; each sub-tool runs
                             // alone on the already grey image, and its outputs are copied in, so
                             // their hits come before all anisotropic hits in the result lists.
-                            model.InputImage = hvExpDefaultCtrl_Image;
+                            model.InputImage = grayImage;
                             if (model.Run())
                             {
                                 HOperatorSet.GetImageSize(model.ModelID.hoImage, out HTuple _width, out HTuple _height);
@@ -196,11 +196,11 @@ namespace DaldaRel.Alogrithms.Halcon
                     {
                         // Angles are stored in degrees and converted to radians here; the defaults
                         // -5 and 10 give a search from about -0.0873 to +0.0873 rad.
-                        HOperatorSet.FindAnisoShapeModels(hvExpDefaultCtrl_Image, anisoID,
+                        HOperatorSet.FindAnisoShapeModels(grayImage, anisoID,
                         new HTuple(angleStart / 180 * Math.PI), new HTuple(angleExtent / 180 * Math.PI), new HTuple(scaleRMin),
                         new HTuple(scaleRMax), new HTuple(scaleCMin), new HTuple(scaleCMax), new HTuple(minScore), new HTuple(numMatches), new HTuple(maxOverlap), new HTuple(subPixel),
                         numLevels == "auto" ? new HTuple(numLevels) : new HTuple(Convert.ToInt32(numLevels)), new HTuple(greediness), out HTuple findRows,
-                        out HTuple findColumns, out HTuple angles, out HTuple outRow1, out HTuple outColum1, out HTuple scores, out HTuple findId);
+                        out HTuple findColumns, out HTuple angles, out HTuple scaleR, out HTuple scaleC, out HTuple scores, out HTuple findId);
 
 
                         for (int i = 0; i < findId.Length; i++)
@@ -239,7 +239,7 @@ namespace DaldaRel.Alogrithms.Halcon
 
                     try
                     {
-                        OutputImage = hvExpDefaultCtrl_Image;
+                        OutputImage = grayImage;
                     }
                     catch (Exception E)
                     {
@@ -355,10 +355,10 @@ namespace DaldaRel.Alogrithms.Halcon
                 // ModelsFullPath may deserialize as a JSON array rather than a list of strings, so
                 // it is rebuilt through JArray.
                 var ModelsFullPaths = Newtonsoft.Json.Linq.JArray.FromObject(Params.Inputs["ModelsFullPath"]).ToObject<List<string>>();
-                foreach (string _path in ModelsFullPaths)
+                foreach (string modelPath in ModelsFullPaths)
                 {
                     HFindModelTool tool = new HFindModelTool();
-                    tool.Load(_path);
+                    tool.Load(modelPath);
                     // After loading, each sub-tool is named after its model, which keeps record
                     // labels and saved file names in step.
                     tool.strProcessName = tool.ModelID.ModelName;
@@ -383,13 +383,13 @@ namespace DaldaRel.Alogrithms.Halcon
                 if (Directory.Exists(path)) Directory.Delete(path, true);
 
 
-                List<string> strs = new List<string>();
+                List<string> modelPaths = new List<string>();
                 foreach (var tool in HFindModelTools)
                 {
                     tool.Save(path);
                     // The stored path assumes each sub-tool saves itself as its model name plus
                     // ".json" inside this folder; Load reads these paths back.
-                    strs.Add(path + "\\" + tool.ModelID.ModelName + ".json");
+                    modelPaths.Add(path + "\\" + tool.ModelID.ModelName + ".json");
                     if (tool.InputImage != null && tool.InputImage is HalconDotNet.HObject)
                     {
                         ((HalconDotNet.HObject)tool.InputImage).Dispose();//将inputImage释放掉
@@ -397,7 +397,7 @@ namespace DaldaRel.Alogrithms.Halcon
                     }
                 }
 
-                Params.Inputs["ModelsFullPath"] = strs;
+                Params.Inputs["ModelsFullPath"] = modelPaths;
                 filePath = filePath + "\\" + strProcessName;
                 //Save父类
                 base.Save(filePath);
