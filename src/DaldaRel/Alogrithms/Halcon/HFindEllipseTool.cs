@@ -89,9 +89,9 @@ namespace DaldaRel.Alogrithms.Halcon
                 #region 主算法
                 // Works on a copy so that gray conversion and later use as the output image leave
                 // the caller's image untouched.
-                HObject InputImage_Enhanced = ((HObject)this.InputImage)?.CopyObj(1, -1);
+                HObject inputCopy = ((HObject)this.InputImage)?.CopyObj(1, -1);
                 Record = new ObjectRecord(null); // 结果初始化
-                HObject hoVisImage = InputImage_Enhanced;
+                HObject hoVisImage = inputCopy;
 
                 #region 1、检查图片通道数量
                 HTuple hv_nChannels = new HTuple();
@@ -104,7 +104,7 @@ namespace DaldaRel.Alogrithms.Halcon
                     if (hv_nChannels.TupleInt() != 1)
                     {
                         HOperatorSet.Rgb1ToGray(hoVisImage, out hoVisImage);
-                        InputImage_Enhanced.Dispose();
+                        inputCopy.Dispose();
                     }
 
                     // Checked again because the conversion may still leave more than one channel;
