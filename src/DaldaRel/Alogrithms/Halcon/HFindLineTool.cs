@@ -46,10 +46,10 @@ namespace DaldaRel.Alogrithms.Halcon
         /// </summary>
         public override void TAlgorithmMain()
         {
-            HObject region; ;
+            HObject region;
             HOperatorSet.GenEmptyObj(out region);
-            HObject viewImage; ;
-            HOperatorSet.GenEmptyObj(out viewImage);
+            HObject lineContour;
+            HOperatorSet.GenEmptyObj(out lineContour);
             try
             {
                 if (InputImage == null)
@@ -83,21 +83,21 @@ namespace DaldaRel.Alogrithms.Halcon
                 HObject copyImage = (InputImage as HObject)?.CopyObj(1, -1);
                 Record = new ObjectRecord(null);
                 HObject destimage = copyImage;
-                HTuple ch = new HTuple();
+                HTuple channels = new HTuple();
                 using (new HDevDisposeHelper())
                 {
                     try
                     {
-                        HOperatorSet.CountChannels(destimage, out ch);
+                        HOperatorSet.CountChannels(destimage, out channels);
                         // Rake is given a single-channel image, so a multi-channel input is
                         // converted to gray first.
-                        if (ch.TupleInt() != 1)
+                        if (channels.TupleInt() != 1)
                         {
                             HOperatorSet.Rgb1ToGray(destimage, out destimage);
                             copyImage.Dispose();
                         }
-                        HOperatorSet.CountChannels(destimage, out ch);
-                        if (ch.TupleInt() != 1)
+                        HOperatorSet.CountChannels(destimage, out channels);
+                        if (channels.TupleInt() != 1)
                         {
 
                             HOperatorSet.Rgb1ToGray(destimage, out destimage);
@@ -162,7 +162,7 @@ namespace DaldaRel.Alogrithms.Halcon
                 double beginCol = Convert.ToDouble(((HSegment)Params.ROI).BeginColumn + Params.Fixture.Column);
                 double endRow = Convert.ToDouble(((HSegment)Params.ROI).EndRow + Params.Fixture.Row);
                 double endCol = Convert.ToDouble(((HSegment)Params.ROI).EndColumn + Params.Fixture.Column);
-                TAlgorithm.Rake(destimage, out region, count, length, width, half, threshold, strTransition, strSelector, beginRow, beginCol, endRow, endCol, out HTuple tupleRow2, out HTuple tupleCol2);
+                TAlgorithm.Rake(destimage, out region, count, length, width, half, threshold, strTransition, strSelector, beginRow, beginCol, endRow, endCol, out HTuple edgeRows, out HTuple edgeCols);
                 List<double> X = new List<double>();
                 List<double> Y = new List<double>();
                 double CenterX = 0d;
@@ -170,12 +170,12 @@ namespace DaldaRel.Alogrithms.Halcon
                 double Phi = 0d;
                 HSegment hSegment = new HSegment();
                 // An empty tuple means no caliper found an edge.
-                if (tupleRow2.Type != HTupleType.EMPTY && tupleRow2.Length > 0)
+                if (edgeRows.Type != HTupleType.EMPTY && edgeRows.Length > 0)
                 {
-                    for (int i = 0; i < tupleRow2.Length; i++)
+                    for (int i = 0; i < edgeRows.Length; i++)
                     {
-                        Y.Add(tupleRow2[i].D);
-                        X.Add(tupleCol2[i].D);
+                        Y.Add(edgeRows[i].D);
+                        X.Add(edgeCols[i].D);
                     }
                     // Fewer than three edge points is treated as a failed search, even though two
                     // points would define a line.
@@ -188,8 +188,8 @@ namespace DaldaRel.Alogrithms.Halcon
                     }
                     // ignorenum is passed to the fit and does not change the point lists reported
                     // in X and Y.
-                    TAlgorithm.pts_to_best_line(out viewImage, tupleRow2, tupleCol2, ignorenum, out HTuple row1, out HTuple col1, out HTuple row2, out HTuple col2);
-                    Record.AddXld(viewImage, true);
+                    TAlgorithm.pts_to_best_line(out lineContour, edgeRows, edgeCols, ignorenum, out HTuple row1, out HTuple col1, out HTuple row2, out HTuple col2);
+                    Record.AddXld(lineContour, true);
                     // The center is the midpoint of the fitted segment. For example, columns 10
                     // and 30 give a CenterX of 20.
                     CenterX = (col2.D + col1.D) / 2;
