@@ -78,10 +78,10 @@ namespace DaldaRel.Alogrithms.Halcon
                 }
 
                 //裁剪图片
-                object hObject = null;
-                // hObject receives the image cropped to Params.ROI and is null until this call
+                object reducedImage = null;
+                // reducedImage receives the image cropped to Params.ROI and is null until this call
                 // succeeds.
-                if (!ReduceDomainImage(InputImage, ref hObject))
+                if (!ReduceDomainImage(InputImage, ref reducedImage))
                 {
                     Msg = "裁剪区域失败";
                     Result = false;
@@ -92,25 +92,25 @@ namespace DaldaRel.Alogrithms.Halcon
                 Record = new ObjectRecord(null);
 
                 //默认值
-                HObject HImage = hObject as HObject;
-                HTuple hTuple = new();
+                HObject grayImage = reducedImage as HObject;
+                HTuple channels = new();
                 using (HDevDisposeHelper dh = new HDevDisposeHelper())
                 {
                     try
                     {
                         //先访问属性
-                        HOperatorSet.CountChannels(HImage, out hTuple);
+                        HOperatorSet.CountChannels(grayImage, out channels);
                         //其次
-                        if (hTuple.TupleInt() != 1)
-                            HOperatorSet.Rgb1ToGray(HImage, out HImage);
+                        if (channels.TupleInt() != 1)
+                            HOperatorSet.Rgb1ToGray(grayImage, out grayImage);
                         //再次
-                        HOperatorSet.CountChannels(HImage, out hTuple);
+                        HOperatorSet.CountChannels(grayImage, out channels);
                         // A second channel check catches images that still have more than one
                         // channel after conversion, so only single-channel images reach the
                         // filters.
-                        if (hTuple.TupleInt() != 1)
+                        if (channels.TupleInt() != 1)
                         {
-                            HOperatorSet.Rgb1ToGray(HImage, out HImage);
+                            HOperatorSet.Rgb1ToGray(grayImage, out grayImage);
                             Msg = "输入图片不为灰度图";
                             Result = false;
                             return;
@@ -146,19 +146,19 @@ namespace DaldaRel.Alogrithms.Halcon
                             MaskWidth = Convert.ToInt16(item.MaskWidth);
                             MaskHight = Convert.ToInt16(item.MaskHight);
                             Factor = Convert.ToDouble(item.Factor);
-                            ImageEnhancement(HImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
+                            ImageEnhancement(grayImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
                             break;
                         case LB_SmartVisionCommon.ImageEnhancementDataType.AutoContrast:
                             FilterName = "equhisto";
-                            ImageEnhancement(HImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
+                            ImageEnhancement(grayImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
                             break;
                         case LB_SmartVisionCommon.ImageEnhancementDataType.ScaleImageMax:
                             FilterName = "scaleimageMax";
-                            ImageEnhancement(HImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
+                            ImageEnhancement(grayImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
                             break;
                         default:
                             FilterName = "scaleImageMax";
-                            ImageEnhancement(HImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
+                            ImageEnhancement(grayImage, out ImageEmphasize, FilterName, MaskWidth, MaskHight, Factor);
                             break;
                     }
                 }
@@ -167,7 +167,7 @@ namespace DaldaRel.Alogrithms.Halcon
                 try
                 {
                     // The last filter's result; without filters, the cropped grayscale image.
-                    OutputImage = recordImageEnhancementDatas.Count > 0 ? ImageEmphasize.CopyObj(1, -1) : HImage;
+                    OutputImage = recordImageEnhancementDatas.Count > 0 ? ImageEmphasize.CopyObj(1, -1) : grayImage;
                 }
                 catch (Exception ex)
                 {
