@@ -343,7 +343,7 @@ namespace DaldaRel.Alogrithms.Halcon
             {
                 // Any failure while creating the plate file is reported through the same message
                 // box.
-                BaseCalib.CreateCaltab(out string _, FilePath, (double)XNum, (double)YNum, MarkDist, DiameterRatio);
+                BaseCalib.CreateCaltab(out string _, FilePath, XNum, YNum, MarkDist, DiameterRatio);
                 return true;
             }
             catch
@@ -395,12 +395,12 @@ namespace DaldaRel.Alogrithms.Halcon
                 if (!CheckCaltbImage(lst_Images, Width, Height))
                     return false;
 
-                BaseCalib.CreateCaltab(out string CaltabFile, FilePath, (double)XNum, (double)YNum, MarkDist, DiameterRatio);
+                BaseCalib.CreateCaltab(out string CaltabFile, FilePath, XNum, YNum, MarkDist, DiameterRatio);
 
                 // Focus is entered in millimetres and Sx/Sy in micrometres, and the camera model
                 // needs metres. With the defaults, 12 becomes 0.012 and 2.4 becomes 0.0000024. The
                 // principal point is put at the image centre, so 5472×3648 gives (2736, 1824).
-                BaseCalib.gen_cam_par_area_scan_division((HTuple)(Focus / 1000.0), (HTuple)Kappa, (HTuple)(Sx / 1000000.0), (HTuple)(Sy / 1000000.0), (HTuple)(Width / 2.0), (HTuple)(Height / 2.0), (HTuple)Width, (HTuple)Height, out HTuple StartCamPar);
+                BaseCalib.gen_cam_par_area_scan_division(Focus / 1000.0, Kappa, Sx / 1000000.0, Sy / 1000000.0, Width / 2.0, Height / 2.0, Width, Height, out HTuple StartCamPar);
 
                 BaseCalib.CaltabCalib(
                     StartCamPar, lst_Images,
