@@ -495,8 +495,8 @@ namespace DaldaRel.Alogrithms.Halcon
                 HCaltabParam = new HCaltabParam(FilePath, XNum, YNum, MarkDist, DiameterRatio,
                     Focus, Kappa, Sx, Sy, Width, Height);
 
-                bool flag = HCaltabMap.Load(FilePath);
-                if (flag)
+                bool loaded = HCaltabMap.Load(FilePath);
+                if (loaded)
                 {
                     // Other steps get the map by step name from this shared dictionary. The entry
                     // is added or replaced when the map loads or saves successfully, and replaced
@@ -506,7 +506,7 @@ namespace DaldaRel.Alogrithms.Halcon
                     else if (IProcess.dicHCaltabMaps.ContainsKey(strProcessName))
                         IProcess.dicHCaltabMaps[strProcessName] = HCaltabMap;
                 }
-                return flag;
+                return loaded;
             }
             catch
             {
@@ -554,15 +554,15 @@ namespace DaldaRel.Alogrithms.Halcon
                 // The FilePath setter also updates HCaltabParam.FilePath, so later plate files and
                 // map saves go to this folder.
                 FilePath = filePath;
-                bool flag = HCaltabMap.Save(FilePath);
-                if (flag)
+                bool saved = HCaltabMap.Save(FilePath);
+                if (saved)
                 {
                     if (!IProcess.dicHCaltabMaps.ContainsKey(strProcessName))
                         IProcess.dicHCaltabMaps.TryAdd(strProcessName, HCaltabMap);
                     else if (IProcess.dicHCaltabMaps.ContainsKey(strProcessName))
                         IProcess.dicHCaltabMaps[strProcessName] = HCaltabMap;
                 }
-                return flag;
+                return saved;
             }
             catch
             {
