@@ -29,7 +29,7 @@ namespace DaldaRel.Alogrithms.Halcon
             strProcessName = "Halcon2D_读码工具";
             hv_BarCodeHandle = CreateCodeMode();
             hv_QRCodeHandle = CreateQRCodeMode();
-            this.Params.Inputs.Add("Code2dType", DaldaRel.Alogrithms.Halcon.HFindCode2dTool.Code2dType.BarCode.ToString());
+            this.Params.Inputs.Add("Code2dType", Code2dType.BarCode.ToString());
             this.Params.Inputs.Add("CodeHead", "");
             this.Params.Inputs.Add("CodeLength", 0);
             this.Params.Inputs.Add("MinThreshold", 80);
@@ -44,11 +44,11 @@ namespace DaldaRel.Alogrithms.Halcon
         {
             DateTime startdt = DateTime.Now;
             InitRunParams();
-            HObject HObj;
-            HOperatorSet.GenEmptyObj(out HObj);
+            HObject emptyImage;
+            HOperatorSet.GenEmptyObj(out emptyImage);
             // OutputImage starts as an empty object, so a run that fails early does not keep
             // showing the previous image.
-            OutputImage = HObj;
+            OutputImage = emptyImage;
             TAlgorithmMain();
             // RunTime is wall-clock milliseconds measured with DateTime.Now, so it includes the
             // time spent waiting for the lock.
@@ -89,9 +89,9 @@ namespace DaldaRel.Alogrithms.Halcon
                         Result = false;
                         return;
                     }
-                    object tmp_image = null;
+                    object reducedImage = null;
                     //裁剪输入图像
-                    if (ReduceDomainImage(InputImage, ref tmp_image) == false)
+                    if (ReduceDomainImage(InputImage, ref reducedImage) == false)
                     {
                         Msg = "裁剪区域失败";
                         Result = false;
@@ -99,7 +99,7 @@ namespace DaldaRel.Alogrithms.Halcon
                     }
                     //定义记录信息
                     Record = new MsgRecord();
-                    HObject ho_GrayImage = tmp_image as HObject;
+                    HObject ho_GrayImage = reducedImage as HObject;
                     //检查图像的通道数是否大于1
                     HTuple hv_Channels = new HTuple();
                     using (HDevDisposeHelper dh = new HDevDisposeHelper())
@@ -228,9 +228,9 @@ namespace DaldaRel.Alogrithms.Halcon
                                                     //获取中心点
                                                     HOperatorSet.SmallestRectangle2Xld(ho_FoundSymbol, out hv_Row1, out hv_Column1, out hv_Phi1, out hv_Length1, out hv_Length2);
                                                     //生成中心点对应的矩形区域
-                                                    HOperatorSet.GenRectangle2(out HObject hobj, hv_Row1, hv_Column1, hv_Phi1, hv_Length1, hv_Length2);
+                                                    HOperatorSet.GenRectangle2(out HObject rectangle, hv_Row1, hv_Column1, hv_Phi1, hv_Length1, hv_Length2);
                                                     //添加记录
-                                                    ((MsgRecord)this.Record).AddRecord(s, hv_Row1, hv_Column1, hobj, true);
+                                                    ((MsgRecord)this.Record).AddRecord(s, hv_Row1, hv_Column1, rectangle, true);
                                                     break;
                                                 case Code2dType.BarCode:
                                                     //指定输出哪一个码
@@ -279,13 +279,13 @@ namespace DaldaRel.Alogrithms.Halcon
                     }
                     //输出记录
                     this.Record = new ObjectRecord();
-                    List<string> msglist = new List<string>();
+                    List<string> codeStrings = new List<string>();
                     //存在码
                     if ((int)(new HTuple(hv_DecodedDataStrings.TupleStrlen().TupleGreater(0))) != 0)
                     {
                         for (int i = 0; i < hv_DecodedDataStrings.Length; i++)
                         {
-                            msglist.Add((string)hv_DecodedDataStrings[i]);
+                            codeStrings.Add((string)hv_DecodedDataStrings[i]);
                         }
                         switch (code2DType)
                         {
@@ -300,20 +300,20 @@ namespace DaldaRel.Alogrithms.Halcon
                                 // The outlines of all found symbols are measured at once, so one
                                 // rectangle is drawn for each symbol.
                                 HOperatorSet.SmallestRectangle2Xld(ho_SymbolXLDs, out hv_Row1, out hv_Column1, out hv_Phi1, out hv_Length1, out hv_Length2);
-                                HOperatorSet.GenRectangle2(out HObject hobj, hv_Row1, hv_Column1, hv_Phi1, hv_Length1, hv_Length2);
-                                Record.AddRecord( hobj, true);
+                                HOperatorSet.GenRectangle2(out HObject rectangle, hv_Row1, hv_Column1, hv_Phi1, hv_Length1, hv_Length2);
+                                Record.AddRecord( rectangle, true);
                                 break;
                             case Code2dType.BarCode:
-                                HObject hobj2;
+                                HObject dilatedRegion;
                                 // Bar code regions are widened by 9 × 9 pixels, so the marked area
                                 // covers a little more than the decoded bars.
-                                HOperatorSet.DilationRectangle1(ho_SortedContours, out hobj2, 9, 9);
-                                Record.AddRecord(hobj2, true);
+                                HOperatorSet.DilationRectangle1(ho_SortedContours, out dilatedRegion, 9, 9);
+                                Record.AddRecord(dilatedRegion, true);
                                 break;
                         }
                     }
-                    Params.Outputs["CodeStrings"] = msglist;
-                    Params.Outputs["Count"] = msglist.Count;
+                    Params.Outputs["CodeStrings"] = codeStrings;
+                    Params.Outputs["Count"] = codeStrings.Count;
                     try
                     {
                         OutputImage = ho_GrayImage;
@@ -335,7 +335,7 @@ namespace DaldaRel.Alogrithms.Halcon
                     int MaxCount = ProcessParams.ConvertToInt32(this.Params.Inputs["MaxCount"]);
                     // Both ends of the range are inclusive. The defaults of 0 and 9999 accept any
                     // count up to 9999.
-                    if (msglist.Count < MinCount || msglist.Count > MaxCount)
+                    if (codeStrings.Count < MinCount || codeStrings.Count > MaxCount)
                     {
                         Msg =string.Format("结果个数超出范围({0},{1})",MinCount,MaxCount);
                         Result = false;
@@ -367,19 +367,19 @@ namespace DaldaRel.Alogrithms.Halcon
 
         public HTuple CreateCodeMode()
         {
-            HTuple hvModle = null;
-            HOperatorSet.CreateBarCodeModel(new HTuple(), new HTuple(), out hvModle);
+            HTuple hvModel = null;
+            HOperatorSet.CreateBarCodeModel(new HTuple(), new HTuple(), out hvModel);
             // An orientation of 0 with a tolerance of 90 degrees covers a full half-turn, so bar
             // codes are searched at any angle.
-            HOperatorSet.SetBarCodeParam(hvModle, "orientation", 0);
-            HOperatorSet.SetBarCodeParam(hvModle, "orientation_tol", 90);
-            return hvModle;
+            HOperatorSet.SetBarCodeParam(hvModel, "orientation", 0);
+            HOperatorSet.SetBarCodeParam(hvModel, "orientation_tol", 90);
+            return hvModel;
         }
         public HTuple CreateQRCodeMode()
         {
-            HTuple hvModle = null;
-            HOperatorSet.CreateDataCode2dModel("QR Code", new HTuple(), new HTuple(), out hvModle);
-            return hvModle;
+            HTuple hvModel = null;
+            HOperatorSet.CreateDataCode2dModel("QR Code", new HTuple(), new HTuple(), out hvModel);
+            return hvModel;
         }
     }
 }
