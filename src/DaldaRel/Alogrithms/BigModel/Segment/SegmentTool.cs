@@ -400,17 +400,17 @@ namespace DaldaRel.Alogrithms.BigModel.Segment
                 }
 
                 // 裁剪检测区域
-                object huImage = null;
-                // The cropped image comes back through huImage. If it is not a Mat, orgImage
+                object reducedImage = null;
+                // The cropped image comes back through reducedImage. If it is not a Mat, orgImage
                 // becomes null.
-                var reduceDomainImageRun = ReduceDomainImage(InputImage, ref huImage);
+                var reduceDomainImageRun = ReduceDomainImage(InputImage, ref reducedImage);
                 if (reduceDomainImageRun == false)
                 {
                     Msg = "裁剪区域失败";
                     Result = false;
                     return;
                 }
-                var orgImage = huImage as Mat;
+                var orgImage = reducedImage as Mat;
 
                 // 检查Sol加载的模型是否符合预期
                 if (this.module == null)
@@ -565,7 +565,7 @@ namespace DaldaRel.Alogrithms.BigModel.Segment
                     VisualizeSegmentationResult(rsp, AreaThresholds, LongSideThresholds, ShortSideThresholds, ClassesScoreThresholds);
                     // The output image is set only after inference and filtering both succeed. On
                     // failure it stays the empty object set in Run.
-                    OutputImage = huImage;
+                    OutputImage = reducedImage;
 
                 }
                 catch (Exception ex)
