@@ -48,7 +48,7 @@ namespace DaldaRel.Alogrithms
             HTuple hv_RowL1 = new HTuple(), hv_RowL2 = new HTuple();
             HTuple hv_ColumnL1 = new HTuple(), hv_ColumnL2 = new HTuple();
             HTuple hv_RowEdge = new HTuple(), hv_ColumnEdge = new HTuple();
-            HTuple hv_Transition1 = new HTuple(), hv_Amplitude = new HTuple();
+            HTuple hv_EdgeCount = new HTuple(), hv_Amplitude = new HTuple();
             HTuple hv_Distance = new HTuple(), hv_AmplitudeMax = new HTuple();
             HTuple hv_RowMax = new HTuple(), hv_ColumnMax = new HTuple();
             HTuple hv_EdgeIndex = new HTuple();
@@ -259,16 +259,16 @@ namespace DaldaRel.Alogrithms
                     hv_ColumnMax = 0;
                     hv_AmplitudeMax.Dispose();
                     hv_AmplitudeMax = 0;
-                    hv_Transition1.Dispose();
-                    HOperatorSet.TupleLength(hv_RowEdge, out hv_Transition1);
+                    hv_EdgeCount.Dispose();
+                    HOperatorSet.TupleLength(hv_RowEdge, out hv_EdgeCount);
                     // When no edge in this rectangle exceeds Threshold, the rectangle adds nothing
                     // to the result points.
-                    if ((int)(new HTuple(hv_Transition1.TupleLess(1))) != 0)
+                    if ((int)(new HTuple(hv_EdgeCount.TupleLess(1))) != 0)
                     {
                         continue;
                     }
                     //*  get edge with maximum amplitude within rake
-                    HTuple end_val2 = hv_Transition1 - 1;
+                    HTuple end_val2 = hv_EdgeCount - 1;
                     HTuple step_val2 = 1;
                     for (hv_EdgeIndex = 0; hv_EdgeIndex.Continue(end_val2, step_val2); hv_EdgeIndex = hv_EdgeIndex.TupleAdd(step_val2))
                     {
@@ -336,7 +336,7 @@ namespace DaldaRel.Alogrithms
                 hv_ColumnL2.Dispose();
                 hv_RowEdge.Dispose();
                 hv_ColumnEdge.Dispose();
-                hv_Transition1.Dispose();
+                hv_EdgeCount.Dispose();
                 hv_Amplitude.Dispose();
                 hv_Distance.Dispose();
                 hv_AmplitudeMax.Dispose();
@@ -369,7 +369,7 @@ namespace DaldaRel.Alogrithms
                 hv_ColumnL2.Dispose();
                 hv_RowEdge.Dispose();
                 hv_ColumnEdge.Dispose();
-                hv_Transition1.Dispose();
+                hv_EdgeCount.Dispose();
                 hv_Amplitude.Dispose();
                 hv_Distance.Dispose();
                 hv_AmplitudeMax.Dispose();
@@ -410,7 +410,7 @@ namespace DaldaRel.Alogrithms
             HTuple hv_RowL1 = new HTuple(), hv_RowL2 = new HTuple();
             HTuple hv_ColumnL1 = new HTuple(), hv_ColumnL2 = new HTuple();
             HTuple hv_RowEdge = new HTuple(), hv_ColumnEdge = new HTuple();
-            HTuple hv_Transition1 = new HTuple(), hv_Amplitude = new HTuple();
+            HTuple hv_EdgeCount = new HTuple(), hv_Amplitude = new HTuple();
             HTuple hv_Distance = new HTuple(), hv_AmplitudeMax = new HTuple();
             HTuple hv_RowMax = new HTuple(), hv_ColumnMax = new HTuple();
             // Initialize local and output iconic variables 
@@ -535,7 +535,7 @@ namespace DaldaRel.Alogrithms
                 hv_ColumnL2.Dispose();
                 hv_RowEdge.Dispose();
                 hv_ColumnEdge.Dispose();
-                hv_Transition1.Dispose();
+                hv_EdgeCount.Dispose();
                 hv_Amplitude.Dispose();
                 hv_Distance.Dispose();
                 hv_AmplitudeMax.Dispose();
@@ -567,7 +567,7 @@ namespace DaldaRel.Alogrithms
                 hv_ColumnL2.Dispose();
                 hv_RowEdge.Dispose();
                 hv_ColumnEdge.Dispose();
-                hv_Transition1.Dispose();
+                hv_EdgeCount.Dispose();
                 hv_Amplitude.Dispose();
                 hv_Distance.Dispose();
                 hv_AmplitudeMax.Dispose();

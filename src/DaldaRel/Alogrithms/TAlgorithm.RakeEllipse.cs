@@ -19,13 +19,13 @@ namespace DaldaRel.Alogrithms
 
             // Local control variables 
 
-            HTuple hv_Interpolation = new HTuple(), hv_Negative = new HTuple();
+            HTuple hv_SelectMode = new HTuple(), hv_TransitionMode = new HTuple();
             HTuple hv_RowEdge = new HTuple(), hv_ColEdge = new HTuple();
             HTuple hv_Width = new HTuple(), hv_Height = new HTuple();
             HTuple hv_DetectWidth_COPY_INP_TMP = new HTuple(hv_DetectWidth);
             HTuple hv_PhiStart = new HTuple(), hv_PhiEnd = new HTuple();
-            HTuple hv_StepPhi = new HTuple(), hv_RadiusStep = new HTuple();
-            HTuple hv_InnerRadiusCenter = new HTuple(), hv_Index = new HTuple();
+            HTuple hv_StepPhi = new HTuple(), hv_CenterRadius = new HTuple();
+            HTuple hv_CenterPhi = new HTuple(), hv_Index = new HTuple();
             HTuple hv_Phi = new HTuple();
             HTuple hv_RowStart = new HTuple(), hv_ColStart = new HTuple();
             HTuple hv_RowCenter = new HTuple(), hv_ColCenter = new HTuple();
@@ -50,10 +50,10 @@ namespace DaldaRel.Alogrithms
                 //the strongest edge in each rectangle is reported.
 
                 //Create rake
-                hv_Interpolation.Dispose();
-                hv_Interpolation = new HTuple(hv_Select);
-                hv_Negative.Dispose();
-                hv_Negative = new HTuple(hv_Transition);
+                hv_SelectMode.Dispose();
+                hv_SelectMode = new HTuple(hv_Select);
+                hv_TransitionMode.Dispose();
+                hv_TransitionMode = new HTuple(hv_Transition);
                 hv_PhiStart.Dispose();
                 hv_PhiStart = hv_StartPhi;
                 hv_PhiEnd.Dispose();
@@ -131,8 +131,8 @@ namespace DaldaRel.Alogrithms
                         // 120 put the centers at radius 110.
                         ExpTmpOutVar_0 = (hv_Radius1 + hv_Radius2) / 2.0;
                     }
-                    hv_RadiusStep.Dispose();
-                    hv_RadiusStep = ExpTmpOutVar_0;
+                    hv_CenterRadius.Dispose();
+                    hv_CenterRadius = ExpTmpOutVar_0;
                 }
                 HTuple end_val86 = hv_Elements - 1;
                 HTuple step_val86 = 1;
@@ -142,8 +142,8 @@ namespace DaldaRel.Alogrithms
                     //Calculate the center of the rectangle
                     using (new HDevDisposeHelper())
                     {
-                        hv_InnerRadiusCenter.Dispose();
-                        hv_InnerRadiusCenter = hv_PhiStart + (hv_Index * hv_StepPhi);
+                        hv_CenterPhi.Dispose();
+                        hv_CenterPhi = hv_PhiStart + (hv_Index * hv_StepPhi);
                     }
                     using (new HDevDisposeHelper())
                     {
@@ -151,13 +151,13 @@ namespace DaldaRel.Alogrithms
                         // The angle is negated because image rows grow downward. A positive angle
                         // therefore moves the center up, matching the "positive" direction used
                         // for the arcs.
-                        hv_RowEdge = hv_CenterRow + (hv_RadiusStep * (-hv_InnerRadiusCenter).TupleSin()
+                        hv_RowEdge = hv_CenterRow + (hv_CenterRadius * (-hv_CenterPhi).TupleSin()
                             );
                     }
                     using (new HDevDisposeHelper())
                     {
                         hv_ColEdge.Dispose();
-                        hv_ColEdge = hv_CenterColumn + (hv_RadiusStep * (-hv_InnerRadiusCenter).TupleCos()
+                        hv_ColEdge = hv_CenterColumn + (hv_CenterRadius * (-hv_CenterPhi).TupleCos()
                             );
                     }
 
@@ -179,7 +179,7 @@ namespace DaldaRel.Alogrithms
                     using (new HDevDisposeHelper())
                     {
                         hv_Phi.Dispose();
-                        hv_Phi = hv_InnerRadiusCenter.Clone();
+                        hv_Phi = hv_CenterPhi.Clone();
                     }
 
                     //Make a rectangle out of the center and the extend
@@ -243,43 +243,43 @@ namespace DaldaRel.Alogrithms
                     // Any Transition value other than "negative" or "positive" becomes "all".
                     // Because the result is one of the accepted keywords, later passes keep the
                     // same value.
-                    if ((int)(new HTuple(hv_Negative.TupleEqual("negative"))) != 0)
+                    if ((int)(new HTuple(hv_TransitionMode.TupleEqual("negative"))) != 0)
                     {
-                        hv_Negative.Dispose();
-                        hv_Negative = "negative";
+                        hv_TransitionMode.Dispose();
+                        hv_TransitionMode = "negative";
                     }
-                    else if ((int)(new HTuple(hv_Negative.TupleEqual("positive"))) != 0)
+                    else if ((int)(new HTuple(hv_TransitionMode.TupleEqual("positive"))) != 0)
                     {
-                        hv_Negative.Dispose();
-                        hv_Negative = "positive";
+                        hv_TransitionMode.Dispose();
+                        hv_TransitionMode = "positive";
                     }
                     else
                     {
-                        hv_Negative.Dispose();
-                        hv_Negative = "all";
+                        hv_TransitionMode.Dispose();
+                        hv_TransitionMode = "all";
                     }
                     // Any Select value other than "first" or "last" becomes "all".
-                    if ((int)(new HTuple(hv_Interpolation.TupleEqual("first"))) != 0)
+                    if ((int)(new HTuple(hv_SelectMode.TupleEqual("first"))) != 0)
                     {
-                        hv_Interpolation.Dispose();
-                        hv_Interpolation = "first";
+                        hv_SelectMode.Dispose();
+                        hv_SelectMode = "first";
                     }
-                    else if ((int)(new HTuple(hv_Interpolation.TupleEqual("last"))) != 0)
+                    else if ((int)(new HTuple(hv_SelectMode.TupleEqual("last"))) != 0)
                     {
-                        hv_Interpolation.Dispose();
-                        hv_Interpolation = "last";
+                        hv_SelectMode.Dispose();
+                        hv_SelectMode = "last";
                     }
                     else
                     {
-                        hv_Interpolation.Dispose();
-                        hv_Interpolation = "all";
+                        hv_SelectMode.Dispose();
+                        hv_SelectMode = "all";
                     }
                     hv_RowMeasure.Dispose(); hv_ColMeasure.Dispose(); hv_Amplitude.Dispose(); hv_Distance.Dispose();
                     // MeasurePos returns edges ordered along the rectangle's major axis. Amplitude
                     // is signed by transition direction, which is why the loop below compares
                     // absolute values.
                     HOperatorSet.MeasurePos(ho_Image, hv_MeasureHandle, hv_Sigma, hv_Threshold,
-                        hv_Negative, hv_Interpolation, out hv_RowMeasure, out hv_ColMeasure, out hv_Amplitude,
+                        hv_TransitionMode, hv_SelectMode, out hv_RowMeasure, out hv_ColMeasure, out hv_Amplitude,
                         out hv_Distance);
                     // The handle is closed before the empty-result check. The continue below
                     // therefore never skips the close, and each pass releases the handle it
@@ -354,8 +354,8 @@ namespace DaldaRel.Alogrithms
                 ho_Rectangle.Dispose();
 
                 hv_DetectWidth_COPY_INP_TMP.Dispose();
-                hv_Interpolation.Dispose();
-                hv_Negative.Dispose();
+                hv_SelectMode.Dispose();
+                hv_TransitionMode.Dispose();
                 hv_Width.Dispose();
                 hv_Height.Dispose();
                 hv_Index.Dispose();
@@ -365,8 +365,8 @@ namespace DaldaRel.Alogrithms
                 hv_PhiStart.Dispose();
                 hv_PhiEnd.Dispose();
                 hv_StepPhi.Dispose();
-                hv_InnerRadiusCenter.Dispose();
-                hv_RadiusStep.Dispose();
+                hv_CenterPhi.Dispose();
+                hv_CenterRadius.Dispose();
                 hv_RowMeasure.Dispose();
                 hv_ColMeasure.Dispose();
                 hv_Amplitude.Dispose();
@@ -392,8 +392,8 @@ namespace DaldaRel.Alogrithms
                 ho_Circle1.Dispose();
                 ho_Rectangle.Dispose();
                 hv_DetectWidth_COPY_INP_TMP.Dispose();
-                hv_Interpolation.Dispose();
-                hv_Negative.Dispose();
+                hv_SelectMode.Dispose();
+                hv_TransitionMode.Dispose();
                 hv_Width.Dispose();
                 hv_Height.Dispose();
                 hv_Index.Dispose();
@@ -403,8 +403,8 @@ namespace DaldaRel.Alogrithms
                 hv_PhiStart.Dispose();
                 hv_PhiEnd.Dispose();
                 hv_StepPhi.Dispose();
-                hv_InnerRadiusCenter.Dispose();
-                hv_RadiusStep.Dispose();
+                hv_CenterPhi.Dispose();
+                hv_CenterRadius.Dispose();
                 hv_RowMeasure.Dispose();
                 hv_ColMeasure.Dispose();
                 hv_Amplitude.Dispose();
@@ -444,11 +444,11 @@ namespace DaldaRel.Alogrithms
 
             // Local control variables 
 
-            HTuple hv_Interpolation = new HTuple(), hv_Negative = new HTuple();
+            HTuple hv_SelectMode = new HTuple(), hv_TransitionMode = new HTuple();
             HTuple hv_DetectWidth_COPY_INP_TMP = new HTuple(hv_DetectWidth);
             HTuple hv_PhiStart = new HTuple(), hv_PhiEnd = new HTuple();
-            HTuple hv_StepPhi = new HTuple(), hv_RadiusStep = new HTuple();
-            HTuple hv_Index = new HTuple(), hv_Index2 = new HTuple();
+            HTuple hv_StepPhi = new HTuple(), hv_CenterRadius = new HTuple();
+            HTuple hv_Index = new HTuple(), hv_CenterPhi = new HTuple();
             HTuple hv_RowEdge = new HTuple(), hv_ColEdge = new HTuple();
             HTuple hv_Phi = new HTuple();
             HTuple hv_RowStart = new HTuple(), hv_ColStart = new HTuple();
@@ -465,10 +465,10 @@ namespace DaldaRel.Alogrithms
 
 
                 //Create rake
-                hv_Interpolation.Dispose();
-                hv_Interpolation = new HTuple(hv_Select);
-                hv_Negative.Dispose();
-                hv_Negative = new HTuple(hv_Transition);
+                hv_SelectMode.Dispose();
+                hv_SelectMode = new HTuple(hv_Select);
+                hv_TransitionMode.Dispose();
+                hv_TransitionMode = new HTuple(hv_Transition);
                 hv_PhiStart.Dispose();
                 hv_PhiStart = hv_StartPhi;
                 hv_PhiEnd.Dispose();
@@ -526,40 +526,40 @@ namespace DaldaRel.Alogrithms
                 //Iterate over rectangles to evaluate the ring
                 //First, add a rectangle to the ring so that
                 //the ring fits in between
-                hv_RadiusStep.Dispose();
+                hv_CenterRadius.Dispose();
                 using (new HDevDisposeHelper())
                 {
                     // The centers lie on the mean of the two radii, as in RakeEllipse.
-                    hv_RadiusStep = (hv_Radius1 + hv_Radius2) / 2.0;
+                    hv_CenterRadius = (hv_Radius1 + hv_Radius2) / 2.0;
                 }
                 HTuple end_val64 = hv_Elements - 1;
                 HTuple step_val64 = 1;
                 for (hv_Index = 0; hv_Index.Continue(end_val64, step_val64); hv_Index = hv_Index.TupleAdd(step_val64))
                 {
                     //Calculate the center of the rectangle
-                    hv_Index2.Dispose();
+                    hv_CenterPhi.Dispose();
                     using (new HDevDisposeHelper())
                     {
-                        hv_Index2 = hv_PhiStart + (hv_Index * hv_StepPhi);
+                        hv_CenterPhi = hv_PhiStart + (hv_Index * hv_StepPhi);
                     }
                     hv_RowEdge.Dispose();
                     using (new HDevDisposeHelper())
                     {
                         // As in RakeEllipse, the angle is negated to turn a counter-clockwise
                         // angle into image rows, which grow downward.
-                        hv_RowEdge = hv_CenterRow + (hv_RadiusStep * (-hv_Index2).TupleSin()
+                        hv_RowEdge = hv_CenterRow + (hv_CenterRadius * (-hv_CenterPhi).TupleSin()
                             );
                     }
                     hv_ColEdge.Dispose();
                     using (new HDevDisposeHelper())
                     {
-                        hv_ColEdge = hv_CenterColumn + (hv_RadiusStep * (-hv_Index2).TupleCos()
+                        hv_ColEdge = hv_CenterColumn + (hv_CenterRadius * (-hv_CenterPhi).TupleCos()
                             );
                     }
                     hv_Phi.Dispose();
                     using (new HDevDisposeHelper())
                     {
-                        hv_Phi = hv_Index2.Clone();
+                        hv_Phi = hv_CenterPhi.Clone();
                     }
 
                     //Make a rectangle out of the center and the extend
@@ -615,8 +615,8 @@ namespace DaldaRel.Alogrithms
                 ho_Rectangle.Dispose();
 
                 hv_DetectWidth_COPY_INP_TMP.Dispose();
-                hv_Interpolation.Dispose();
-                hv_Negative.Dispose();
+                hv_SelectMode.Dispose();
+                hv_TransitionMode.Dispose();
                 hv_Index.Dispose();
                 hv_Phi.Dispose();
                 hv_RowEdge.Dispose();
@@ -624,8 +624,8 @@ namespace DaldaRel.Alogrithms
                 hv_PhiStart.Dispose();
                 hv_PhiEnd.Dispose();
                 hv_StepPhi.Dispose();
-                hv_Index2.Dispose();
-                hv_RadiusStep.Dispose();
+                hv_CenterPhi.Dispose();
+                hv_CenterRadius.Dispose();
                 hv_RowCenter.Dispose();
                 hv_RowStart.Dispose();
                 hv_ColCenter.Dispose();
@@ -639,8 +639,8 @@ namespace DaldaRel.Alogrithms
                 ho_Circle1.Dispose();
                 ho_Rectangle.Dispose();
                 hv_DetectWidth_COPY_INP_TMP.Dispose();
-                hv_Interpolation.Dispose();
-                hv_Negative.Dispose();
+                hv_SelectMode.Dispose();
+                hv_TransitionMode.Dispose();
                 hv_Index.Dispose();
                 hv_Phi.Dispose();
                 hv_RowEdge.Dispose();
@@ -648,8 +648,8 @@ namespace DaldaRel.Alogrithms
                 hv_PhiStart.Dispose();
                 hv_PhiEnd.Dispose();
                 hv_StepPhi.Dispose();
-                hv_Index2.Dispose();
-                hv_RadiusStep.Dispose();
+                hv_CenterPhi.Dispose();
+                hv_CenterRadius.Dispose();
                 hv_RowCenter.Dispose();
                 hv_RowStart.Dispose();
                 hv_ColCenter.Dispose();
