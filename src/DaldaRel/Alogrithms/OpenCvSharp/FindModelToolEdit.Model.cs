@@ -39,27 +39,27 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                     // define. Text that fails to parse skips model creation without feedback.
                     if (Enum.TryParse(cmbModelType.Text, out modeltype))
                     {
-                        string anlge_start = dtxtModelParam1.Text;
-                        string anlge_end = dtxtModelParam2.Text;
-                        double minscore = Convert.ToDouble(dtxtModelParam3.Text);
-                        double contrast = Convert.ToDouble(dtxtModelParam4.Text);
-                        double min_constrast = Convert.ToDouble(dtxtModelParam5.Text);
-                        double max_overlap = Convert.ToDouble(dtxtModelParam6.Text);
-                        double scaleMin = Convert.ToDouble(dtxtModelParam7.Text);
-                        double scaleMax = Convert.ToDouble(dtxtModelParam8.Text);
-                        string scaleca = dtxtModelParam9.Text;
-                        string ncluster = dtxtModelParam10.Text;
-                        string maxnumlevel = dtxtModelParam11.Text;
-                        int reduce_level = Convert.ToInt16(dtxtModelParam12.Text);
+                        string numLevels = dtxtModelParam1.Text;
+                        string angleStep = dtxtModelParam2.Text;
+                        double angleStart = Convert.ToDouble(dtxtModelParam3.Text);
+                        double angleExtent = Convert.ToDouble(dtxtModelParam4.Text);
+                        double scaleRMin = Convert.ToDouble(dtxtModelParam5.Text);
+                        double scaleRMax = Convert.ToDouble(dtxtModelParam6.Text);
+                        double scaleCMin = Convert.ToDouble(dtxtModelParam7.Text);
+                        double scaleCMax = Convert.ToDouble(dtxtModelParam8.Text);
+                        string optimization = dtxtModelParam9.Text;
+                        string metric = dtxtModelParam10.Text;
+                        string contrast = dtxtModelParam11.Text;
+                        int minContrast = Convert.ToInt16(dtxtModelParam12.Text);
 
 
                         //根据Roi获取结果区域
                         LB_VisionControls.HRectangle2 hRectangle2 = (LB_VisionControls.HRectangle2)createModelImageHSmartWindowControl.oRoi;
-                        HObject ho_TestImage = new HObject();
+                        HObject ho_Rectangle = new HObject();
                         // If oRoi is null or not an HRectangle2, reading it throws. The outer
                         // catch then ends the save with its message, which happens when no ROI was
                         // set up first.
-                        HOperatorSet.GenRectangle2(out ho_TestImage, hRectangle2.Row, hRectangle2.Column, hRectangle2.Phi, hRectangle2.SemiLength1, hRectangle2.SemiLength2);
+                        HOperatorSet.GenRectangle2(out ho_Rectangle, hRectangle2.Row, hRectangle2.Column, hRectangle2.Phi, hRectangle2.SemiLength1, hRectangle2.SemiLength2);
 
 
                         Mat mat = (Mat)(InputImage);
@@ -85,27 +85,27 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                             {
                             }
                         }
-                        HObject ho_image;
-                        HOperatorSet.ReduceDomain(ho_Image, ho_TestImage, out ho_image);
+                        HObject ho_TemplateImage;
+                        HOperatorSet.ReduceDomain(ho_Image, ho_Rectangle, out ho_TemplateImage);
                         // The crop keeps the axis-aligned bounding box of the reduced domain. A
                         // rotated ROI therefore yields a template that also includes pixels
                         // outside the rectangle's edges.
-                        HOperatorSet.CropDomain(ho_image, out ho_image);
+                        HOperatorSet.CropDomain(ho_TemplateImage, out ho_TemplateImage);
 
-                        Mat exmat;
-                        TAlgorithm.HObject2Mat(ho_image, out exmat);
+                        Mat templateMat;
+                        TAlgorithm.HObject2Mat(ho_TemplateImage, out templateMat);
 
-                        bool bok = false;
+                        bool created = false;
                         switch (modeltype)
                         {
                             case FindModelTool.ModelType.金字塔模板:
-                                bok = ((FindModelTool)(Subject)).CreateModel(exmat, modeltype, anlge_start, (double)minscore, contrast, anlge_end, min_constrast, max_overlap, "auto", scaleMin, scaleMax, "auto", scaleca, ncluster, maxnumlevel, reduce_level);
+                                created = ((FindModelTool)(Subject)).CreateModel(templateMat, modeltype, numLevels, angleStart, angleExtent, angleStep, scaleRMin, scaleRMax, "auto", scaleCMin, scaleCMax, "auto", optimization, metric, contrast, minContrast);
                                 break;
                             default:
-                                bok = ((FindModelTool)(Subject)).CreateModel(exmat, modeltype, anlge_start, (double)minscore, contrast, anlge_end, min_constrast, max_overlap, "auto", scaleMin, scaleMax, "auto", scaleca, ncluster, maxnumlevel, reduce_level);
+                                created = ((FindModelTool)(Subject)).CreateModel(templateMat, modeltype, numLevels, angleStart, angleExtent, angleStep, scaleRMin, scaleRMax, "auto", scaleCMin, scaleCMax, "auto", optimization, metric, contrast, minContrast);
                                 break;
                         }
-                        if (bok)
+                        if (created)
                         {
                             HObject ho_Contours = new HObject();
 
