@@ -1676,8 +1676,8 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
 			Margin = new Padding(2, 3, 2, 3);
 			Name = "FindModelToolEdit";
 			Size = new System.Drawing.Size(1044, 599);
-			Load += HFindModelToolEdit_Load;
-			SizeChanged += HFindModelToolEdit_SizeChanged;
+			Load += FindModelToolEdit_Load;
+			SizeChanged += FindModelToolEdit_SizeChanged;
 			tablePanelParas.ResumeLayout(false);
 			tablePanelParas.PerformLayout();
 			TopToolStrip.ResumeLayout(false);

@@ -157,7 +157,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         /// <summary>
         /// A resize redraws the current model by passing it back through ShowModel.
         /// </summary>
-        private void HFindModelToolEdit_SizeChanged(object sender, EventArgs e)
+        private void FindModelToolEdit_SizeChanged(object sender, EventArgs e)
         {
             ShowModel();
         }

@@ -158,7 +158,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         /// Fills the tab panels and combo boxes before LoadParas runs. LoadParas sets combo Text
         /// values that should match the items added here.
         /// </summary>
-        private void HFindModelToolEdit_Load(object sender, EventArgs e)
+        private void FindModelToolEdit_Load(object sender, EventArgs e)
         {
             // The display controls are created in code rather than by the designer, so they must
             // be put into their panels and docked here before any image or region is drawn.
