@@ -523,18 +523,18 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         /// </summary>
         public override void btnLoadImage_Click(object sender, EventArgs e)
         {
-            OpenFileDialog openFileDialog3 = new System.Windows.Forms.OpenFileDialog();
-            openFileDialog3.Multiselect = false;
-            openFileDialog3.Filter = "Image Files (*.png;*.jpg;*.jpeg;*.bmp)|*.png;*.jpg;*.jpeg;*.bmp|All Files (*.*)|*.*";
-            DialogResult result = openFileDialog3.ShowDialog();
+            OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
+            openFileDialog.Multiselect = false;
+            openFileDialog.Filter = "Image Files (*.png;*.jpg;*.jpeg;*.bmp)|*.png;*.jpg;*.jpeg;*.bmp|All Files (*.*)|*.*";
+            DialogResult result = openFileDialog.ShowDialog();
             if (result == DialogResult.OK)
             {
-                string[] dirs = openFileDialog3.FileNames;
+                string[] fileNames = openFileDialog.FileNames;
                 // Guards against an OK with no file, even though only one file can be chosen.
-                if (dirs.Length < 1) return;
+                if (fileNames.Length < 1) return;
                 // Reading with ImreadModes.Color always yields three channels, so the conversion
                 // below runs for every file.
-                Mat mat = Cv2.ImRead(dirs[0], ImreadModes.Color);
+                Mat mat = Cv2.ImRead(fileNames[0], ImreadModes.Color);
                 if (mat.Channels() != 1)
                 {
                     Cv2.CvtColor(mat, mat, ColorConversionCodes.BGR2GRAY);
