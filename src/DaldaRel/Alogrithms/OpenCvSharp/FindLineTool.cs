@@ -93,9 +93,9 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
         /// </summary>
         public override void TAlgorithmMain()
         {
-            HObject hoRegionImage, hoDilationRegion;
+            HObject hoRegionImage, hoLine;
             HOperatorSet.GenEmptyObj(out hoRegionImage);
-            HOperatorSet.GenEmptyObj(out hoDilationRegion);
+            HOperatorSet.GenEmptyObj(out hoLine);
 
             try
             {
@@ -232,9 +232,9 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 Y.AddRange(Ypoints);
                 LineSegment segment = FitLineToPoints(edgePoints);
                 //根据点得到Xld
-                TAlgorithm.pts_to_best_line(out hoDilationRegion, Ypoints, Xpoints, ignoreCount, out HTuple hv_RowBegin, out HTuple hv_ColBegin, out HTuple hv_RowEnd, out HTuple hv_ColEnd);
+                TAlgorithm.pts_to_best_line(out hoLine, Ypoints, Xpoints, ignoreCount, out HTuple hv_RowBegin, out HTuple hv_ColBegin, out HTuple hv_RowEnd, out HTuple hv_ColEnd);
                 //创建记录xld
-                Record.AddXld(hoDilationRegion, true);
+                Record.AddXld(hoLine, true);
 
                 // The centre is the midpoint of the fitted end points, not the mean of the edge
                 // points.
@@ -591,8 +591,8 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
 
                     if (bestEdge.index >= 0)
                     {
-                        Point2f pk = RefineEdgePosition(profile, profilePoints, bestEdge.index);
-                        edges.Add(pk);
+                        Point2f edgePoint = RefineEdgePosition(profile, profilePoints, bestEdge.index);
+                        edges.Add(edgePoint);
                     }
                 }
             }
@@ -649,14 +649,14 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
             // Without a gradient peak at the pixel (a flat or rising run, as on a ramp) the fit has
             // no vertex within half a sample of it, and the pixel itself is kept.
             if (!(y1 - 2 * y2 + y3 < 0 && Math.Abs(offset) <= 0.5)) offset = 0;
-            Point currentPoint = profilePoints[edgeIndex - 1];
-            Point previousPoint = profilePoints[edgeIndex];
+            Point previousPoint = profilePoints[edgeIndex - 1];
+            Point currentPoint = profilePoints[edgeIndex];
             Point nextPoint = profilePoints[edgeIndex + 1];
 
             // The step per sample is taken as half the vector between the outer neighbours. The
             // result is based on the pixel at edgeIndex.
-            double refinedX = previousPoint.X + offset * (nextPoint.X - currentPoint.X)/2;
-            double refinedY = previousPoint.Y + offset * (nextPoint.Y - currentPoint.Y)/2;
+            double refinedX = currentPoint.X + offset * (nextPoint.X - previousPoint.X)/2;
+            double refinedY = currentPoint.Y + offset * (nextPoint.Y - previousPoint.Y)/2;
 
             return new Point2f((float)refinedX, (float)refinedY);
         }
