@@ -31,9 +31,9 @@ namespace DaldaRel.Alogrithms
                 Record = new ObjectRecord(null);
                 object hSeg = Params.Inputs["基准线段"];
                 object hSeg2 = Params.Inputs["相交线段"];
-                bool hopes = Convert.ToBoolean(Params.Inputs["是否期望有交点"]);
-                bool check = Convert.ToBoolean(Params.Inputs["要求交点在线段上"]);
-                double iAngle = 0;
+                bool expectIntersection = Convert.ToBoolean(Params.Inputs["是否期望有交点"]);
+                bool onSegments = Convert.ToBoolean(Params.Inputs["要求交点在线段上"]);
+                double angleDegrees = 0;
 
                 global::OpenCvSharp.Point2d? opt = null;
                    
@@ -50,13 +50,13 @@ namespace DaldaRel.Alogrithms
                 // below instead of aborting the step.
                 try
                 {
-                    // When check is true, a crossing that lies only on the extended lines counts
+                    // When onSegments is true, a crossing that lies only on the extended lines counts
                     // as no intersection.
                     opt = GetLineIntersection(
                       segment.StartPoint.ToPoint2d(),
                       segment.EndPoint.ToPoint2d(),
                       segment2.StartPoint.ToPoint2d(),
-                      segment2.EndPoint.ToPoint2d(), check
+                      segment2.EndPoint.ToPoint2d(), onSegments
                     );
                     HTuple angle;
                     HOperatorSet.AngleLl(segment.StartPoint.Row, segment.StartPoint.Column, segment.EndPoint.Row, segment.EndPoint.Column,
@@ -64,11 +64,11 @@ namespace DaldaRel.Alogrithms
 
                     // AngleLl returns radians; converted to degrees for the "Angle" output, e.g.
                     // 1.5708 rad gives 90.
-                    iAngle = angle.D * 180 / Math.PI;
+                    angleDegrees = angle.D * 180 / Math.PI;
                 }
                 catch
                 {
-                    iAngle = 0;
+                    angleDegrees = 0;
                     opt = null;
                 }
               
@@ -78,7 +78,7 @@ namespace DaldaRel.Alogrithms
                 {
                     Params.Outputs["X"] = 0;
                     Params.Outputs["Y"] = 0;
-                    Params.Outputs["Angle"] = iAngle;
+                    Params.Outputs["Angle"] = angleDegrees;
                     Params.Outputs["HPoint"] = new HPoint();
                 }
                 else
@@ -89,7 +89,7 @@ namespace DaldaRel.Alogrithms
                     Record.AddXld(hResultHobject, isCalcul: true);
                     Params.Outputs["X"] = opt.Value.X;
                     Params.Outputs["Y"] = opt.Value.Y;
-                    Params.Outputs["Angle"] = iAngle;
+                    Params.Outputs["Angle"] = angleDegrees;
                     Params.Outputs["HPoint"] = new HPoint(opt.Value.X, opt.Value.Y, 0);
                 }
                 try
@@ -114,12 +114,12 @@ namespace DaldaRel.Alogrithms
                 }
                 // Result fails only when the outcome contradicts the expectation; when it matches,
                 // Result and Msg are left as they were before this check.
-                if (hopes && !opt.HasValue)
+                if (expectIntersection && !opt.HasValue)
                 {
                     Msg = "两条线段没有交点";
                     Result = false;
                 }
-                else if (!hopes && opt.HasValue)
+                else if (!expectIntersection && opt.HasValue)
                 {
                     Msg = "两条线段有交点";
                     Result = false;
