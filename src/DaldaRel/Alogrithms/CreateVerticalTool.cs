@@ -39,25 +39,25 @@ namespace DaldaRel.Alogrithms
                 Record = new ObjectRecord();
 
                 HPoint feetPoint;
-                HPoint center = new HPoint(Convert.ToDouble(Params.Inputs["X"]), Convert.ToDouble(Params.Inputs["Y"]),0);
+                HPoint point = new HPoint(Convert.ToDouble(Params.Inputs["X"]), Convert.ToDouble(Params.Inputs["Y"]),0);
                 HSegment inputsegment;
                 // Any input that is not an HSegment, including null, ends the run with Result
                 // false and zeroed outputs.
-                object inputPR = Params.Inputs["HSegment"];
-                if (inputPR is HSegment)
+                object input = Params.Inputs["HSegment"];
+                if (input is HSegment)
                 {
-                    inputsegment = (HSegment)inputPR;
-                    Point2f centerf = new Point2f(Convert.ToSingle(center.X), Convert.ToSingle(center.Y));
+                    inputsegment = (HSegment)input;
+                    Point2f pointf = new Point2f(Convert.ToSingle(point.X), Convert.ToSingle(point.Y));
                     Point2f P1 = new Point2f(Convert.ToSingle(inputsegment.StartX), Convert.ToSingle(inputsegment.StartY));
                     Point2f P2 = new Point2f(Convert.ToSingle(inputsegment.EndX), Convert.ToSingle(inputsegment.EndY));
                     // The foot point is computed in single precision from the uncorrected
                     // coordinates, so the segment and point must share the same image frame.
-                    Point2f feetf = CalculateFootPoint(centerf, P1, P2);
+                    Point2f feetf = CalculateFootPoint(pointf, P1, P2);
                     feetPoint = new HPoint(feetf.X, feetf.Y, 0);
                     HObject hSegment;
-                    // The drawn line joins the raw centre and foot in row-then-column order,
+                    // The drawn line joins the raw point and foot in row-then-column order,
                     // before any distortion correction is applied.
-                    HOperatorSet.GenRegionLine(out hSegment, center.Row, center.Column, feetPoint.Row, feetPoint.Column);
+                    HOperatorSet.GenRegionLine(out hSegment, point.Row, point.Column, feetPoint.Row, feetPoint.Column);
                     Record.AddXld(hSegment);
                 }
                 else
@@ -87,12 +87,12 @@ namespace DaldaRel.Alogrithms
                     HCaltabMap hCaltabMap = dicHCaltabMaps[key];
                     // Both endpoints are corrected after the foot is found, so the perpendicular
                     // is measured in image space and only the result is mapped.
-                    hCaltabMap.GetCaltbPoint(center, out center);
+                    hCaltabMap.GetCaltbPoint(point, out point);
                     hCaltabMap.GetCaltbPoint(feetPoint, out feetPoint);
                 }
                 Params.Outputs.Add("FeetX", feetPoint.X);
                 Params.Outputs.Add("FeetY", feetPoint.Y);
-                HSegment vertical = new HSegment(center, feetPoint);
+                HSegment vertical = new HSegment(point, feetPoint);
                 // The segment's X and Y are used here, unlike the midpoint used by the segment
                 // tool; these outputs hold whatever HSegment exposes as X and Y.
                 Params.Outputs.Add("CenterX", vertical.X);
