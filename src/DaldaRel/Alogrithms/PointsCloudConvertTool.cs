@@ -47,7 +47,7 @@ namespace DaldaRel.Alogrithms
                 bool isPostTreat = Convert.ToBoolean(Params.Inputs["是否后处理"]);
                 // TryParse is case-sensitive here and also accepts numeric strings, so "1" parses
                 // as PointsCloud.
-                if (!Enum.TryParse(ProcessParams.ConvertToString(Params.Inputs["输入格式"]), out ImageType imageType))
+                if (!Enum.TryParse(ProcessParams.ConvertToString(Params.Inputs["输入格式"]), out ImageType inputType))
                 {
                     Msg = "输入格式不存在";
                     Result = false;
@@ -55,21 +55,21 @@ namespace DaldaRel.Alogrithms
                     return;
                 }
 
-                if (!Enum.TryParse(ProcessParams.ConvertToString(Params.Inputs["输出格式"]), out ImageType imageType2))
+                if (!Enum.TryParse(ProcessParams.ConvertToString(Params.Inputs["输出格式"]), out ImageType outputType))
                 {
                     Msg = "输出格式不存在";
                     Result = false;
                     AsyncLogHelper.Error(Msg);
                     return;
                 }
-                switch (imageType)
+                switch (inputType)
                 {
                     case ImageType.DeepImage:
                         // A depth image must arrive as an HObject; any other runtime type fails
                         // with its type name in the message.
                         if (InputImage is HObject inputDeepImage)
                         {
-                            switch (imageType2)
+                            switch (outputType)
                             {
                                 case ImageType.DeepImage:
                                     // The copy gives later steps their own object, so disposing it
@@ -77,8 +77,8 @@ namespace DaldaRel.Alogrithms
                                     OutputImage = inputDeepImage.CopyObj(1, -1);
                                     break;
                                 case ImageType.PointsCloud:
-                                    DeepImage2PointsCloud(inputDeepImage, out HTuple x, 1, 1, 1, 0, 0, 0, 180, 0.8);
-                                    OutputImage = x;
+                                    DeepImage2PointsCloud(inputDeepImage, out HTuple pointsCloud, 1, 1, 1, 0, 0, 0, 180, 0.8);
+                                    OutputImage = pointsCloud;
                                     break;
                                 default:
                                     Msg = "不支持的输出格式";
@@ -100,11 +100,11 @@ namespace DaldaRel.Alogrithms
                         // A point cloud must arrive as an HTuple.
                         if (InputImage is HTuple inputPointsCloud)
                         {
-                            switch (imageType2)
+                            switch (outputType)
                             {
                                 case ImageType.DeepImage:
-                                    PointsCloud2DeepImage(inputPointsCloud, out HObject depthImag, 1);
-                                    OutputImage = depthImag;
+                                    PointsCloud2DeepImage(inputPointsCloud, out HObject depthImage, 1);
+                                    OutputImage = depthImage;
                                     break;
                                 case ImageType.PointsCloud:
                                     OutputImage = inputPointsCloud.Clone();
