@@ -488,13 +488,13 @@ namespace DaldaRel.Alogrithms
                                     {
                                         if (matH.Channels() == 3)
                                         {
-                                            Mat temp1 = new Mat();
+                                            Mat hsvH = new Mat();
                                             // For 8-bit images OpenCV stores hue as degrees
                                             // divided by 2, from 0 to 179, so 240° is stored as
                                             // 120. S and V run from 0 to 255. A slope of 2 maps
                                             // hue 120 to 240, and hue 150 saturates at 255.
-                                            Cv2.CvtColor(matH, temp1, ColorConversionCodes.BGR2HSV);
-                                            matTemp = temp1.Split()[0];
+                                            Cv2.CvtColor(matH, hsvH, ColorConversionCodes.BGR2HSV);
+                                            matTemp = hsvH.Split()[0];
                                             if (slope != 1.0D)
                                             {
                                                 Cv2.Multiply(matTemp, slope, matTemp, 1, -1);
@@ -508,9 +508,9 @@ namespace DaldaRel.Alogrithms
                                     {
                                         if (matS.Channels() == 3)
                                         {
-                                            Mat temp2 = new Mat();
-                                            Cv2.CvtColor(matS, temp2, ColorConversionCodes.BGR2HSV);
-                                            matTemp = temp2.Split()[1];
+                                            Mat hsvS = new Mat();
+                                            Cv2.CvtColor(matS, hsvS, ColorConversionCodes.BGR2HSV);
+                                            matTemp = hsvS.Split()[1];
                                             if (slope != 1.0D)
                                             {
                                                 Cv2.Multiply(matTemp, slope, matTemp, 1, -1);
@@ -524,9 +524,9 @@ namespace DaldaRel.Alogrithms
                                     {
                                         if (matV.Channels() == 3)
                                         {
-                                            Mat temp3 = new Mat();
-                                            Cv2.CvtColor(matV, temp3, ColorConversionCodes.BGR2HSV);
-                                            matTemp = temp3.Split()[2];
+                                            Mat hsvV = new Mat();
+                                            Cv2.CvtColor(matV, hsvV, ColorConversionCodes.BGR2HSV);
+                                            matTemp = hsvV.Split()[2];
                                             if (slope != 1.0D)
                                             {
                                                 Cv2.Multiply(matTemp, slope, matTemp, 1, -1);
@@ -552,24 +552,24 @@ namespace DaldaRel.Alogrithms
                             switch (ePostProcess)
                             {
                                 case PixelType.Gray:
-                                    HObject hoGGray;
+                                    HObject hoGray;
                                     // The direct cast throws if the crop did not return a Bitmap.
                                     // The outer catch then reports the failure.
-                                    Bitmap2HObject((Bitmap)image, out hoGGray);
-                                    HOperatorSet.Rgb1ToGray(hoGGray, out HObject hoGrayResult);
+                                    Bitmap2HObject((Bitmap)image, out hoGray);
+                                    HOperatorSet.Rgb1ToGray(hoGray, out HObject hoGrayResult);
                                     image = hoGrayResult;
                                     Bitmap bmpTemp;
                                     HObject2Bitmap(hoGrayResult, out bmpTemp);
                                     image = bmpTemp;
                                     break;
                                 case PixelType.ChannelR:
-                                    HObject hoColor1R;
-                                    Bitmap2HObject((Bitmap)image, out hoColor1R);
-                                    HOperatorSet.CountChannels(hoColor1R, out HTuple hChannels);
+                                    HObject hoColorR;
+                                    Bitmap2HObject((Bitmap)image, out hoColorR);
+                                    HOperatorSet.CountChannels(hoColorR, out HTuple hChannels);
                                     if (hChannels.I == 3)
                                     {
-                                        HOperatorSet.Decompose3(hoColor1R, out HObject ho_ConvertImage11, out ho_Discard1, out ho_Discard2);
-                                        HObject2Bitmap(ho_ConvertImage11, out bmpTemp);
+                                        HOperatorSet.Decompose3(hoColorR, out HObject ho_ConvertImageR1, out ho_Discard1, out ho_Discard2);
+                                        HObject2Bitmap(ho_ConvertImageR1, out bmpTemp);
                                         image = bmpTemp;
                                     }
                                     break;
