@@ -274,7 +274,7 @@ namespace DaldaRel.Alogrithms
                         default:
                             this.Msg = "不支持的输入格式";
                             this.Result = false;
-                            AsyncLogHelper.Error(Msg); ;
+                            AsyncLogHelper.Error(Msg);
                             return;
                     }
                 }

@@ -211,7 +211,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                     return;
                 }
                 List<double> X = new List<double>();
-                List<double> Y = new List<double>(); ;
+                List<double> Y = new List<double>();
                 double xResult = 0;
                 double yResult = 0;
                 double phiResult = 0;
