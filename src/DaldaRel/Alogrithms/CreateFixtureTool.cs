@@ -77,7 +77,7 @@ namespace DaldaRel.Alogrithms
                 else
                 {
                     Result = true;
-                    ((MsgRecord)Record).AddRecord("·", (double)dY, (double)dX, null);
+                    ((MsgRecord)Record).AddRecord("·", dY, dX, null);
                     return Result;
                 }
             }
@@ -85,7 +85,7 @@ namespace DaldaRel.Alogrithms
             {
                 OutputImage = null;
                 Result = false;
-                Msg = string.Format("运行出现异常");
+                Msg = "运行出现异常";
                 LB_SmartVisionCommon.AsyncLogHelper.Error(Msg);
                 return Result;
             }
