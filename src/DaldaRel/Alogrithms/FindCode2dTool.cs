@@ -119,12 +119,12 @@ namespace DaldaRel.Alogrithms
                             case Code2dType.None:
                                 break;
                             case Code2dType.QRCode:
-                                BinaryBitmap s = null;
-                                TAlgorithm.Bitmap2BinaryBitmap(bitmap_Ori, out s);
-                                results = zx_QRCodeHandle.decodeMultiple(s);
+                                BinaryBitmap binaryBitmap = null;
+                                TAlgorithm.Bitmap2BinaryBitmap(bitmap_Ori, out binaryBitmap);
+                                results = zx_QRCodeHandle.decodeMultiple(binaryBitmap);
                                 // The binarized image replaces the original, so the QR branch
                                 // outputs the thresholded bitmap.
-                                TAlgorithm.BinaryBitmap2Bitmap(s, out bitmap_Ori);
+                                TAlgorithm.BinaryBitmap2Bitmap(binaryBitmap, out bitmap_Ori);
                                 break;
                             case Code2dType.BarCode:
                                 results = zx_BarCodeHandle.DecodeMultiple(bitmap_Ori);
@@ -139,10 +139,10 @@ namespace DaldaRel.Alogrithms
                             case Code2dType.None:
                                 break;
                             case Code2dType.QRCode:
-                                BinaryBitmap s = null;
-                                TAlgorithm.Bitmap2BinaryBitmap(bitmap_Ori, out s);
-                                results = zx_QRCodeHandle.decodeMultiple(s);
-                                TAlgorithm.BinaryBitmap2Bitmap(s, out bitmap_Ori);
+                                BinaryBitmap binaryBitmap = null;
+                                TAlgorithm.Bitmap2BinaryBitmap(bitmap_Ori, out binaryBitmap);
+                                results = zx_QRCodeHandle.decodeMultiple(binaryBitmap);
+                                TAlgorithm.BinaryBitmap2Bitmap(binaryBitmap, out bitmap_Ori);
                                 break;
                             case Code2dType.BarCode:
                                 results = zx_BarCodeHandle.DecodeMultiple(bitmap_Ori);
@@ -161,8 +161,8 @@ namespace DaldaRel.Alogrithms
                                 // skips the length check.
                                 if (code2dStr.StartsWith(codeHead) && (codeLength <= 0 || code2dStr.Length == codeLength))
                                 {
-                                    var afb = code.ResultPoints;
-                                    ((MsgRecord)Record).AddRecord(code.Text, afb[0].Y, afb[0].X);
+                                    var resultPoints = code.ResultPoints;
+                                    ((MsgRecord)Record).AddRecord(code.Text, resultPoints[0].Y, resultPoints[0].X);
                                     OutputImage = bitmap_Ori;
                                     codeStrings.Add(code2dStr);
                                     Params.Outputs["CodeStrings"] = codeStrings;
@@ -198,8 +198,8 @@ namespace DaldaRel.Alogrithms
                         {
                             codeStrings1.Add(code.Text);
                             //输出结果
-                            var afb = code.ResultPoints;
-                            ((MsgRecord)Record).AddRecord(code.Text, afb[0].Y, afb[0].X);
+                            var resultPoints = code.ResultPoints;
+                            ((MsgRecord)Record).AddRecord(code.Text, resultPoints[0].Y, resultPoints[0].X);
                         }
 
                     }
