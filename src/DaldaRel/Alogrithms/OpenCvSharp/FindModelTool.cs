@@ -183,7 +183,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                     // Greediness is the number of steps across the range. With 0.9 to 1.1 and
                     // greediness 2, the step is 0.1, giving scales 0.9, 1.0 and 1.1, subject to
                     // floating-point drift.
-                    double scaleStep2 = (finalScaleMax - finalScaleMin) / greediness;
+                    double scaleStep = (finalScaleMax - finalScaleMin) / greediness;
 
                     List<MatchResult> results = new List<MatchResult>();
                     // Only grayscale matching is dispatched; any other type fails the run.
@@ -199,7 +199,7 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                                 angleStep: angleExtent / greediness,               // 角度步进 
                                 scaleStart: finalScaleMin,        // 尺度起始
                                 scaleEnd: finalScaleMax,            // 尺度结束
-                                scaleStep: scaleStep2,          // 尺度步进
+                                scaleStep: scaleStep,          // 尺度步进
                                 threshold: minScore,          // 匹配阈值
                                 NMS: maxOverlap            // 非极大值抑制阈值
                             );
@@ -223,11 +223,11 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                         // The matcher angle is in degrees. HALCON needs radians, so 180 degrees
                         // becomes pi.
                         Phi.Add(results[i].RotatedRect.Angle / 180f * Math.PI);
-                        HObject obj;
+                        HObject rectangle;
                         // GenRectangle2 takes (row, column), so Y goes first. The half lengths
                         // come from the unscaled template, so they ignore the matched scale.
-                        HOperatorSet.GenRectangle2(out obj, CenterY[i], CenterX[i], Phi[i], Width / 2, Height / 2);
-                        Record.AddRecord(obj, true);
+                        HOperatorSet.GenRectangle2(out rectangle, CenterY[i], CenterX[i], Phi[i], Width / 2, Height / 2);
+                        Record.AddRecord(rectangle, true);
                     }
                     Params.Outputs["CenterX"] = CenterX;
                     Params.Outputs["CenterY"] = CenterY;
