@@ -80,9 +80,9 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
 
                 string fileName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
                 // The template image is dir\<name>.bmp, named after the JSON or model path.
-                string _filename = Path.Combine(_dirPath, fileName + ".bmp");
-                if (System.IO.File.Exists(_filename))
-                    hoImage = Cv2.ImRead(_filename, ImreadModes.Color);
+                string imagePath = Path.Combine(_dirPath, fileName + ".bmp");
+                if (System.IO.File.Exists(imagePath))
+                    hoImage = Cv2.ImRead(imagePath, ImreadModes.Color);
                 else
                     hoImage = null;
 
@@ -123,8 +123,8 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 ModelName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
 
                 string fileName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
-                string _filename = Path.Combine(_dirPath, fileName + ".bmp");
-                return Cv2.ImWrite(_filename, hoImage);
+                string imagePath = Path.Combine(_dirPath, fileName + ".bmp");
+                return Cv2.ImWrite(imagePath, hoImage);
             }
             catch
             {
@@ -154,8 +154,8 @@ namespace DaldaRel.Alogrithms.OpenCvSharp
                 this.Type = modelType;
 
                 string fileName = System.IO.Path.GetFileNameWithoutExtension(fullPath);
-                string _filename = Path.Combine(_dirPath, fileName + ".bmp");
-                return Cv2.ImWrite(_filename, hoImage);
+                string imagePath = Path.Combine(_dirPath, fileName + ".bmp");
+                return Cv2.ImWrite(imagePath, hoImage);
             }
             catch
             {
