@@ -302,8 +302,8 @@ namespace DaldaRel.Alogrithms
             var openFileDialog = new OpenFileDialog();
             openFileDialog.Multiselect = false;
             openFileDialog.Filter = "Image Files (*.png;*.jpg;*.jpeg;*.bmp)|*.png;*.jpg;*.jpeg;*.bmp|All Files (*.*)|*.*";
-            var isSuccess = openFileDialog.ShowDialog();
-            if (isSuccess == DialogResult.OK)
+            var result = openFileDialog.ShowDialog();
+            if (result == DialogResult.OK)
             {
                 var fileNames = openFileDialog.FileNames;
                 // Multiselect is off, so only the first file is ever read.
@@ -344,16 +344,16 @@ namespace DaldaRel.Alogrithms
             // The inputs are pulled from the controls first, so the saved file reflects the
             // current text boxes and ROI.
             UpdataInputs();
-            using (SaveFileDialog saveFileDialog1 = new SaveFileDialog())
+            using (SaveFileDialog saveFileDialog = new SaveFileDialog())
             {
-                saveFileDialog1.Title = "保存文件";
-                saveFileDialog1.InitialDirectory = Application.StartupPath;
-                saveFileDialog1.Filter = "文本文件 (*.json)|*.json|所有文件 (*.*)|*.*";
-                saveFileDialog1.FileName = $"{Subject.strProcessName}.json";
+                saveFileDialog.Title = "保存文件";
+                saveFileDialog.InitialDirectory = Application.StartupPath;
+                saveFileDialog.Filter = "文本文件 (*.json)|*.json|所有文件 (*.*)|*.*";
+                saveFileDialog.FileName = $"{Subject.strProcessName}.json";
                 // 显示对话框并检查用户是否选择了文件
-                if (saveFileDialog1.ShowDialog() == DialogResult.OK)
+                if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    string filePath = saveFileDialog1.FileName;
+                    string filePath = saveFileDialog.FileName;
 
                     Debug.WriteLine("选择的文件路径是: " + filePath);
                     // The chosen file name, without its extension, becomes the process name. Save
